@@ -1,0 +1,75 @@
+using System;
+using System.IO;
+using Aliyun.OSS;
+using System.Threading;
+namespace DormeVo.Commons
+{
+    public class AliyunOSS
+    {
+        private static OssClient ossClient = new OssClient(ConfigInfo.publicParam.aliyun_endPoint, ConfigInfo.publicParam.aliyun_accessKeyId, ConfigInfo.publicParam.aliyun_accessKeySecret);
+
+        public static bool PutObject(string filePath, string key)
+        {
+            FileStream objStream = null;
+            bool isOk = false;
+            try
+            {
+                Thread threadToKill = null;
+                Action dothing = () =>
+                {
+                    threadToKill = Thread.CurrentThread;//获取当前线程
+                    try
+                    {
+
+                        objStream = new FileStream(filePath, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
+                        ObjectMetadata objectMeta = new ObjectMetadata();
+                        string ossKey = key;
+                        var result = ossClient.PutObject(ConfigInfo.publicParam.aliyun_bucketName, ossKey, objStream, objectMeta);
+                        if (result != null && !string.IsNullOrEmpty(result.ETag))
+                        {
+                            isOk = true;
+                        }
+
+
+
+                    }
+                    catch (Exception ex)
+                    {
+                        Util.LogFile.WriteErrorLogMessage("阿里云进行对象存储失败," + ex.ToString());
+
+                    }
+                };//定义一个匿名方法
+                var result1 = dothing.BeginInvoke(null, null);//异步执行这个方法
+                if (result1.AsyncWaitHandle.WaitOne(30000))//等待30000ms
+                {
+                    dothing.EndInvoke(result1);
+                }
+                else//超时采取的行动
+                {
+                    isOk = false;
+                    threadToKill.Abort();
+                    Util.LogFile.WriteErrorLogMessage("++++++=====++++阿里云进行对象存储30秒超时,文件" + filePath);
+                }
+
+            }
+            catch (Exception ex)
+            {
+                Util.LogFile.WriteErrorLogMessage("阿里云进行对象存储失败2," + ex.ToString());
+            }
+            finally
+            {
+
+                if (objStream != null)
+                {
+                    objStream.Close();
+                    objStream.Dispose();
+                }
+                if (!isOk)
+                {
+                    ossClient = new OssClient(ConfigInfo.publicParam.aliyun_endPoint, ConfigInfo.publicParam.aliyun_accessKeyId, ConfigInfo.publicParam.aliyun_accessKeySecret);
+                }
+            }
+            return isOk;
+        }
+    }
+}
