@@ -84,7 +84,7 @@ namespace DormeVo.Commons.CommonBusiness
                         // The fixed IDs above are handled first and never reach the operator
                         // lookup. If the lookup throws, the error is logged and an empty name is
                         // returned.
-                        strName = (new pb_operator()).Get_OperatorName(operatorID.ToString());
+                        strName = (new BLL.pb_operator()).Get_OperatorName(operatorID.ToString());
                         break;
                 }
             }

@@ -11,11 +11,11 @@ namespace DormeVo.Commons.CommonData
     /// </summary>
     public class TriggerCarCodeOutData
     {
-        private tc_usercrdtm_in _modeltc_usercrdtm_in;
+        private Model.tc_usercrdtm_in _modeltc_usercrdtm_in;
         /// <summary>
        /// 进场对象
         /// </summary>
-        public tc_usercrdtm_in modeltc_usercrdtm_in
+        public Model.tc_usercrdtm_in modeltc_usercrdtm_in
         {
             get { return _modeltc_usercrdtm_in; }
             set { _modeltc_usercrdtm_in = value; }
@@ -69,7 +69,7 @@ namespace DormeVo.Commons.CommonData
         /// The mode defaults to OpenGate, so a caller that passes no mode gets an exit that opens
         /// the gate rather than a recharge.
         /// </summary>
-        public TriggerCarCodeOutData(tc_usercrdtm_in modeltc_usercrdtm_in, int channelID, string triggerCarCode,TriggerCarCodeOutMode triggerCarCodeOutMode=TriggerCarCodeOutMode.OpenGate)
+        public TriggerCarCodeOutData(Model.tc_usercrdtm_in modeltc_usercrdtm_in, int channelID, string triggerCarCode,TriggerCarCodeOutMode triggerCarCodeOutMode=TriggerCarCodeOutMode.OpenGate)
         {
             // The entry record is stored as given; a null record is accepted here and only fails
             // later where a caller reads it.

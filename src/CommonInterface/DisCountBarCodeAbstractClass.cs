@@ -99,14 +99,14 @@ namespace DormeVo.Commons.CommonInterface
             // Ids of zero or less return null without looking up the record.
             if (JMTypeID > 0)
             {
-                tc_Charge_JM tcJMModel = new tc_Charge_JM().GetModel(JMTypeID);
+                Model.tc_Charge_JM tcJMModel = new BLL.tc_Charge_JM().GetModel(JMTypeID);
                 result = GetReliefByTC_Charge_JMModel(tcJMModel, operatorID,DeviceSysID);
             }
 
             return result;
         }
 
-        public static MallConsumerReliefModel GetReliefByTC_Charge_JMModel(tc_Charge_JM tc_Charge_JM,
+        public static MallConsumerReliefModel GetReliefByTC_Charge_JMModel(Model.tc_Charge_JM tc_Charge_JM,
             int operatorID
             ,int DeviceSysID)
         {
@@ -245,7 +245,7 @@ namespace DormeVo.Commons.CommonInterface
         /// <summary>
         /// 进出记录
         /// </summary>
-        public tc_usercrdtm_in model_crdtmIn { get; set; }
+        public Model.tc_usercrdtm_in model_crdtmIn { get; set; }
 
         /// <summary>
         /// 收费时间
@@ -263,7 +263,7 @@ namespace DormeVo.Commons.CommonInterface
         /// <param name="channelID">通道ID</param>
         /// <param name="MallConsumerReliefModelList">已经有效的减免规则,可能是收费记录查出来的,也可能是正在处理但还没付的减免规则</param>
         /// <returns></returns>
-        public static DisCountBarCodeAbstractClass GetNewReliefOnline(tc_usercrdtm_in model_crdtmIn, decimal chargeMoney
+        public static DisCountBarCodeAbstractClass GetNewReliefOnline(Model.tc_usercrdtm_in model_crdtmIn, decimal chargeMoney
             , decimal hisChargeMoney, DateTime payTime, int operatorID,int channelID, List<MallConsumerReliefModel> MallConsumerReliefModelList)
         {
             try

@@ -16,11 +16,11 @@ namespace DormeVo.Commons.VideoRecognition
 {
     public class CameraE : AbstractCamera
     {
-        private static tc_recognitioncamera bll_camera = new tc_recognitioncamera();
+        private static BLL.tc_recognitioncamera bll_camera = new BLL.tc_recognitioncamera();
 
         private static tc_opengaterecord bll_opengate = new tc_opengaterecord();
 
-        private static tc_channel bll_channel = new tc_channel();
+        private static BLL.tc_channel bll_channel = new BLL.tc_channel();
 
 
         /// <summary>
@@ -83,7 +83,7 @@ namespace DormeVo.Commons.VideoRecognition
             bool bResult = false;
             try
             {
-                tc_recognitioncamera Mc_recognitioncamera = bll_camera.GetModel(int.Parse(CameraID));
+                Model.tc_recognitioncamera Mc_recognitioncamera = bll_camera.GetModel(int.Parse(CameraID));
                 if (Mc_recognitioncamera != null)
                 {
                     bResult = ConnectCamera(CameraID,
@@ -213,10 +213,10 @@ namespace DormeVo.Commons.VideoRecognition
         public bool NEWConnect_CameraAll()
         {
             bool Result = false;
-            List<tc_recognitioncamera> Mc_recognitioncameras = bll_camera.GetModelList("CameraType=0 and CameraBrandType=3");
+            List<Model.tc_recognitioncamera> Mc_recognitioncameras = bll_camera.GetModelList("CameraType=0 and CameraBrandType=3");
             if (Mc_recognitioncameras != null && Mc_recognitioncameras.Count > 0)
             {
-                foreach (tc_recognitioncamera mc_RecognitionCamera in Mc_recognitioncameras)
+                foreach (Model.tc_recognitioncamera mc_RecognitionCamera in Mc_recognitioncameras)
                 {
                     ConnectCamera(mc_RecognitionCamera.CameraID.ToString(), 1);
                 }
