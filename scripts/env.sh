@@ -15,18 +15,21 @@ fi
 export LANG=zh_CN.UTF-8 MONO_IOMAP=all DOTNET_CLI_UI_LANGUAGE=en DOTNET_NOLOGO=1 DOTNET_CLI_TELEMETRY_OPTOUT=1
 ROOT="$PWD"
 NATIVE="$ROOT/.build/native"
-bash stubs/native/build.sh "$NATIVE"
+[ -f stubs/native/build.sh ] && bash stubs/native/build.sh "$NATIVE"
 export LD_LIBRARY_PATH="$NATIVE${LD_LIBRARY_PATH:+:$LD_LIBRARY_PATH}"
 
 DB_DIR=/tmp/dormevo-mariadb DB_SOCK=/tmp/dormevo-mariadb.sock
 if ! mariadb-admin -S "$DB_SOCK" -u root ping >/dev/null 2>&1; then
-  rm -rf "$DB_DIR"; mkdir -p "$DB_DIR"
+  rm -rf "$DB_DIR" "$DB_DIR.hash"; mkdir -p "$DB_DIR"
   mariadb-install-db --user=root --datadir="$DB_DIR" >/dev/null
   (mariadbd --user=root --datadir="$DB_DIR" --socket="$DB_SOCK" --port=3316 \
      --bind-address=127.0.0.1 --character-set-server=utf8mb4 >"$DB_DIR.log" 2>&1 &)
   for _ in $(seq 60); do mariadb-admin -S "$DB_SOCK" -u root ping >/dev/null 2>&1 && break; sleep 1; done
 fi
-mariadb -S "$DB_SOCK" -u root <<'SQL'
+shopt -s nullglob
+HASH=$(cat db/*.sql 2>/dev/null | md5sum || true)
+if [ "$(cat "$DB_DIR.hash" 2>/dev/null)" != "$HASH" ]; then
+  mariadb -S "$DB_SOCK" -u root <<'SQL'
 DROP DATABASE IF EXISTS parking;
 CREATE DATABASE parking CHARACTER SET utf8mb4;
 CREATE USER IF NOT EXISTS 'dormevo'@'localhost' IDENTIFIED BY 'dormevo';
@@ -34,4 +37,6 @@ CREATE USER IF NOT EXISTS 'dormevo'@'127.0.0.1' IDENTIFIED BY 'dormevo';
 GRANT ALL ON parking.* TO 'dormevo'@'localhost';
 GRANT ALL ON parking.* TO 'dormevo'@'127.0.0.1';
 SQL
-for f in db/*.sql; do mariadb -S "$DB_SOCK" -u root parking < "$f"; done
+  for f in db/*.sql; do mariadb -S "$DB_SOCK" -u root parking < "$f"; done
+  echo "$HASH" > "$DB_DIR.hash"
+fi

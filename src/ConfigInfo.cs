@@ -1029,9 +1029,9 @@ namespace DormeVo.Commons
                     // Only an endpoint whose address contains "8888" after its first character
                     // replaces the current result. Each match overwrites the earlier one, so the
                     // last matching endpoint in config order wins.
-                    if (element.Address.ToString().LastIndexOf("8888") > 0) _result = element.Address.ToString();
-                    if (_result != "")
+                    if (element.Address.ToString().LastIndexOf("8888") > 0)
                     {
+                        _result = element.Address.ToString();
                         int regIndex = _result.LastIndexOf(":");
                         _result = _result.Substring(0, regIndex).Replace("http://", "");
                     }
