@@ -15,7 +15,7 @@ fi
 export LANG=zh_CN.UTF-8 MONO_IOMAP=all DOTNET_CLI_UI_LANGUAGE=en DOTNET_NOLOGO=1 DOTNET_CLI_TELEMETRY_OPTOUT=1
 ROOT="$PWD"
 NATIVE="$ROOT/.build/native"
-[ -f stubs/native/build.sh ] && bash stubs/native/build.sh "$NATIVE"
+bash stubs/native/build.sh "$NATIVE"
 export LD_LIBRARY_PATH="$NATIVE${LD_LIBRARY_PATH:+:$LD_LIBRARY_PATH}"
 
 DB_DIR=/tmp/dormevo-mariadb DB_SOCK=/tmp/dormevo-mariadb.sock

@@ -215,7 +215,7 @@ namespace DormeVo.Commons
             {
                 // A missing key or an unreadable config file lands here, and this fixed init frame
                 // is used instead.
-                initCmd = "AA A5 18 00 00 00 00 00 00 00 00 00 00 86 01 00 01 01 00 00 00 00 00 00 00 00 00 00 00 01 20 15 10 30 10 42 35 19 EB CD ";
+                initCmd = "AA A5 18 00 00 00 00 00 00 00 00 00 00 86 01 00 01 01 00 00 00 00 00 00 00 00 00 00 00 01 20 15 10 30 10 42 35 19 EB CD";
             }
 
             //读卡指令

@@ -628,12 +628,12 @@ namespace DormeVo.Commons
                                 }
                                 break;
                             case "C":
-                                // The old balance is read from the first 10 chars of block 2. If
-                                // the charge would make it negative, the old balance is written
+                                // The old balance is read as hex from the first 10 chars of block 2.
+                                // If the charge would make it negative, the old balance is written
                                 // back unchanged instead of going below zero.
-                                int iLastChargeAmount = int.Parse(s_Block2Info.Substring(0, 10)) - ChargeAmount;
+                                int iLastChargeAmount = Convert.ToInt32(s_Block2Info.Substring(0, 10), 16) - ChargeAmount;
                                 if (iLastChargeAmount < 0)
-                                    iLastChargeAmount = int.Parse(s_Block2Info.Substring(0, 10));
+                                    iLastChargeAmount = Convert.ToInt32(s_Block2Info.Substring(0, 10), 16);
                                 string s_BlockBalance = iLastChargeAmount.ToString("x").PadLeft(10, '0');
                                 string s_BlockChargeTime = ChargeTime.ToString("yyMMdd");
                                 string s_ChargeAmount = ChargeAmount.ToString().PadLeft(8, '0');

@@ -220,9 +220,9 @@ namespace LF
                     outNext.pRecordList = Marshal.AllocHGlobal(nFileCount * record_size);
                     for (int i = 0; i < nFileCount; i++)
                     {
-                        // Record offsets are computed with ToInt32, so the pointer arithmetic
-                        // assumes addresses fit in 32 bits.
-                        Marshal.StructureToPtr(record[i], (IntPtr)(outNext.pRecordList.ToInt32() + i * record_size), true);
+                        // Record offsets are computed with ToInt64, so the pointer arithmetic
+                        // works in a 64-bit process too.
+                        Marshal.StructureToPtr(record[i], (IntPtr)(outNext.pRecordList.ToInt64() + i * record_size), true);
                     }
 
                     uint dwRetNmu = 0;
@@ -232,7 +232,7 @@ namespace LF
                         for (int i = 0; i < nFileCount; i++)
                         {
                             record[i] = (DAHUASDK.NET_TRAFFIC_LIST_RECORD)Marshal.PtrToStructure(
-                                (IntPtr)(outNext.pRecordList.ToInt32() + i * record_size),
+                                (IntPtr)(outNext.pRecordList.ToInt64() + i * record_size),
                                 typeof(DAHUASDK.NET_TRAFFIC_LIST_RECORD));
                         }
                         // Only the first nRetRecordNum records are real; the rest of the 10 are

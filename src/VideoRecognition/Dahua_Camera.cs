@@ -1044,7 +1044,7 @@ namespace DormeVo.Commons.VideoRecognition
                 bool _query_states = Dahua_SDK.CLIENT_QueryIOControlState(item.loginid, IOTYPE.DH_ALARMOUTPUT, point, length, out res, 1000);
                 for (int i = 0; i < 4; i++)
                 {
-                    IntPtr newPiont = (IntPtr)((uint)(int)point + (i * sizeof(int)));
+                    IntPtr newPiont = (IntPtr)(point.ToInt64() + (i * sizeof(int)));
                     ary_state[i] = (ALARM_CONTROL)Marshal.PtrToStructure(newPiont, typeof(ALARM_CONTROL));
                 }
             }

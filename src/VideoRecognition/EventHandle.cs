@@ -134,7 +134,7 @@ namespace DormeVo.Commons.VideoRecognition
                 var temp = new VideoEvent();
                 temp.Time = DateTime.Now;
                 temp.Type = VideoEventType.CONNECT;
-                OnCameraMessage(packateKey, temp);
+                UploadCarStop(packateKey, temp);
             }
         }
     }

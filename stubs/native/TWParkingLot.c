@@ -1,0 +1,80 @@
+/*
+ * Stand-in for TWParkingLot.dll, the SDK of the payment-code scanner with a screen, which can't be
+ * had here. Built as libTWParkingLot.so (see build.sh).
+ *
+ * It keeps each device that IF_InitEnvironment is given (its ipInfo text and scan callback) and
+ * answers for those devices only: a known device reports status 0 (communication normal), an
+ * unknown one 1. It has no device serial number, so IF_GetSerialNum fails. A scan is delivered by
+ * the test through Stub_Scan(ip, laneId, qrCode), which builds the <ScanInfo> text the device
+ * sends and passes it, with option 1, to every kept callback, as the SDK does.
+ */
+#include <stdio.h>
+#include <stdlib.h>
+#include <string.h>
+
+typedef void (*scan_callback)(int option, char *code);
+
+#define MAX_DEVICES 64
+static struct { char *ipInfo; scan_callback func; } devices[MAX_DEVICES];
+static int ndevices;
+static char last_error[128] = "";
+
+static int find(const char *ipInfo)
+{
+    for (int i = 0; i < ndevices; i++)
+        if (ipInfo && strcmp(devices[i].ipInfo, ipInfo) == 0) return i;
+    snprintf(last_error, sizeof last_error, "device not initialised");
+    return -1;
+}
+
+int IF_InitEnvironment(const char *ipInfo, scan_callback func)
+{
+    if (!ipInfo || !func) { snprintf(last_error, sizeof last_error, "bad parameter"); return 0; }
+    int i = find(ipInfo);
+    if (i < 0) {
+        if (ndevices == MAX_DEVICES) { snprintf(last_error, sizeof last_error, "too many devices"); return 0; }
+        i = ndevices++;
+        devices[i].ipInfo = strdup(ipInfo);
+    }
+    devices[i].func = func;
+    return 1;
+}
+
+int IF_Destroy(void)
+{
+    for (int i = 0; i < ndevices; i++) free(devices[i].ipInfo);
+    ndevices = 0;
+    return 1;
+}
+
+/* the caller's marshaller frees the returned text */
+char *IF_GetLastErrorDesc(void) { return strdup(last_error); }
+
+int IF_StartScan(const char *szParamContext, int iParamSize, int iFormatType, const char *ipInfo) { return find(ipInfo) >= 0; }
+int IF_StopScan(const char *ipInfo) { return find(ipInfo) >= 0; }
+int IF_SetMMI(char *voiseText, int vtlen, char *showText, int stlen, const char *ipInfo) { return find(ipInfo) >= 0; }
+
+int IF_GetComponentStatus(int *status, const char *ipInfo)
+{
+    *status = find(ipInfo) >= 0 ? 0 : 1;
+    return 1;
+}
+
+int IF_GetSerialNum(char *czSerialNum, int *size, const char *ipInfo)
+{
+    *size = 0;
+    snprintf(last_error, sizeof last_error, "no serial number");
+    return 0;
+}
+
+/* returns the number of callbacks the scan was passed to */
+int Stub_Scan(const char *ip, const char *laneId, const char *qrCode)
+{
+    size_t n = strlen(ip) + strlen(laneId) + strlen(qrCode) + 100;
+    char *text = malloc(n);
+    snprintf(text, n, "<ScanInfo><sIP>%s</sIP><sLaneID>%s</sLaneID><sQRCode>%s</sQRCode></ScanInfo>", ip, laneId, qrCode);
+    int count = ndevices;
+    for (int i = 0; i < count; i++) devices[i].func(1, text);
+    free(text);
+    return count;
+}
