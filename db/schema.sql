@@ -535,6 +535,14 @@ CREATE TABLE IF NOT EXISTS tc_usercarcodewhiteinfo (
   Remark VARCHAR(255) NULL DEFAULT ''
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
 
+-- 清除场内车辆记录（tc_usercrdtm_in.DeleteModelAndAddClearCarInfoRecord）
+CREATE TABLE IF NOT EXISTS tc_clearcarinfo (
+  RecordId INT NOT NULL AUTO_INCREMENT PRIMARY KEY, InRecordID INT NOT NULL DEFAULT 0,
+  CarCode VARCHAR(255) NULL DEFAULT '', Crdtm DATETIME NOT NULL DEFAULT '1900-01-01',
+  ChannelID INT NOT NULL DEFAULT 0, ParkingLotID INT NOT NULL DEFAULT 0, OperatorID INT NOT NULL DEFAULT 0,
+  OperatorName VARCHAR(255) NULL DEFAULT '', ClearTime DATETIME NOT NULL DEFAULT '1900-01-01'
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
 -- ===== 视图 =====
 
 -- 识别相机及其所在通道：通道的主相机（CameraID）或辅相机（CameraID2）。没有通道的相机不在视图中。

@@ -23,7 +23,8 @@ if ! mariadb-admin -S "$DB_SOCK" -u root ping >/dev/null 2>&1; then
   rm -rf "$DB_DIR" "$DB_DIR.hash"; mkdir -p "$DB_DIR"
   mariadb-install-db --user=root --datadir="$DB_DIR" >/dev/null
   (mariadbd --user=root --datadir="$DB_DIR" --socket="$DB_SOCK" --port=3316 \
-     --bind-address=127.0.0.1 --character-set-server=utf8mb4 >"$DB_DIR.log" 2>&1 &)
+     --bind-address=127.0.0.1 --character-set-server=utf8mb4 \
+     --old-mode=UTF8_IS_UTF8MB3,NO_NULL_COLLATION_IDS >"$DB_DIR.log" 2>&1 &)
   for _ in $(seq 60); do mariadb-admin -S "$DB_SOCK" -u root ping >/dev/null 2>&1 && break; sleep 1; done
 fi
 shopt -s nullglob
