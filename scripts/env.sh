@@ -7,11 +7,16 @@ command -v xvfb-run >/dev/null || need+=(xvfb xauth)
 command -v mariadbd >/dev/null || need+=(mariadb-server mariadb-client)
 command -v gcc >/dev/null || need+=(gcc)
 [ -e /usr/include/openssl/evp.h ] || need+=(libssl-dev)
+[ -e /etc/locale.gen ] || need+=(locales)
 if [ ${#need[@]} -gt 0 ]; then
   apt-get update -qq
   DEBIAN_FRONTEND=noninteractive apt-get install -y -qq "${need[@]}" >/dev/null
 fi
 
+# Mono takes its culture and Encoding.Default from LANG, which needs the zh_CN.UTF-8 locale.
+if ! locale -a 2>/dev/null | grep -qi '^zh_CN.utf8$'; then
+  sed -i 's/^# *zh_CN.UTF-8 UTF-8/zh_CN.UTF-8 UTF-8/' /etc/locale.gen && locale-gen >/dev/null
+fi
 export LANG=zh_CN.UTF-8 MONO_IOMAP=all DOTNET_CLI_UI_LANGUAGE=en DOTNET_NOLOGO=1 DOTNET_CLI_TELEMETRY_OPTOUT=1
 ROOT="$PWD"
 NATIVE="$ROOT/.build/native"

@@ -1,7 +1,4 @@
 using DormeVo.BLL;
-using DormeVo.Commons.ConstKeys;
-using DormeVo.Commons.ErrorMessage;
-using DormeVo.Commons.Logs;
 using DormeVo.Model;
 
 namespace DormeVo.Commons.CommonData
