@@ -638,7 +638,6 @@ namespace DormeVo.Commons
                                 string s_BlockChargeTime = ChargeTime.ToString("yyMMdd");
                                 string s_ChargeAmount = ChargeAmount.ToString().PadLeft(8, '0');
                                 string szTemp = s_Block2Info.Substring(24, 4);
-                                string szTemp1 = s_Block1Info.Substring(28, 4);
                                 // Charge record: balance (10), date yyMMdd (6), charge amount as 8
                                 // decimal digits, and 4 chars kept from offset 24. That totals 28
                                 // before the CRC.
