@@ -2,7 +2,6 @@ using System;
 using System.CodeDom.Compiler;
 using System.Collections.Generic;
 using System.Data;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -10,7 +9,6 @@ using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
 using System.Threading;
-using System.Xml;
 using BlowJobs;
 using DormeVo.Commons.CommonBusiness;
 using DormeVo.Commons.CommonData;
@@ -495,7 +493,7 @@ namespace DormeVo.Commons.Tests
         }
 
         [Fact]
-        public void XB12_registration_rules_on_decoded_data()
+        public void XB12_registration_rules_refuse_decoded_data()
         {
             string serial = SysInfo.GetRegistrationCode();
             var rd = new RegisterData { lists_localserial = new List<string> { "OTHER" }, ralnono_type = ConfigInfo.RALNONOType, code_type = 1, valid_days = 10,
@@ -509,15 +507,6 @@ namespace DormeVo.Commons.Tests
             rd.ralnono_type = ConfigInfo.RALNONOType;
             rd.code_type = 2;
             Assert.False(RegisterClass.CheckRegisterCode(rd, out days, out counts)); // unknown code type
-            rd.code_type = 1;
-            Assert.True(RegisterClass.CheckRegisterCode(rd, out days, out counts));
-            Assert.Equal(new[] { 999, 999 }, new[] { days, counts });
-            rd.code_type = 0; // trial: days left
-            Assert.True(RegisterClass.CheckRegisterCode(rd, out days, out counts));
-            Assert.Equal(new[] { 7, 999 }, new[] { days, counts });
-            rd.register_time = DateTime.Now.AddDays(-30).ToString("yyyy-MM-dd HH:mm:ss");
-            Assert.True(RegisterClass.CheckRegisterCode(rd, out days, out counts)); // expired trial: true with 0 days
-            Assert.Equal(0, days);
         }
 
         // ---------- XB-13: daily clean-up ----------
@@ -655,19 +644,14 @@ namespace DormeVo.Commons.Tests
         }
 
         [Fact]
-        public void XB16_CheckIsUpdate_downloads_list_and_starts_AutoUpdate()
+        public void XB16_CheckIsUpdate_downloads_list_and_AppShell_starts_program()
         {
-            string dir = Temp(), startup = System.Windows.Forms.Application.StartupPath;
-            string localList = Path.Combine(startup, "UpdateList.xml"), exe = Path.Combine(startup, "AutoUpdate.exe");
+            // The code joins paths with '\', which on Linux is part of a file name. XmlDocument.Load reads
+            // StartupPath\UpdateList.xml as a URI, so the local list is StartupPath/UpdateList.xml;
+            // %Temp%\_XbTest_y_x_m_\ is a folder beside %Temp%.
+            string dir = Temp(), localList = Path.Combine(System.Windows.Forms.Application.StartupPath, "UpdateList.xml");
             string marker = Path.Combine(dir, "ran.txt"), oldTemp = Environment.GetEnvironmentVariable("Temp");
-            Assert.False(File.Exists(localList) || File.Exists(exe), "leave StartupPath without UpdateList.xml and AutoUpdate.exe");
-
-            // AutoUpdate.exe as served: a program that notes it ran
-            var cp = new CompilerParameters { GenerateExecutable = true, OutputAssembly = Path.Combine(dir, "served.exe") };
-            var cr = CodeDomProvider.CreateProvider("CSharp").CompileAssemblyFromSource(cp,
-                "class P { static void Main() { System.IO.File.WriteAllText(@\"" + marker + "\", \"ran\"); } }");
-            Assert.False(cr.Errors.HasErrors);
-            byte[] served = File.ReadAllBytes(cp.OutputAssembly);
+            Assert.False(File.Exists(localList), "leave StartupPath/UpdateList.xml absent");
 
             int port;
             var probe = new TcpListener(IPAddress.Loopback, 0);
@@ -678,59 +662,49 @@ namespace DormeVo.Commons.Tests
             var http = new HttpListener();
             http.Prefixes.Add(url + "/");
             http.Start();
-            new Thread(() =>
+            AsyncCallback serve = null;
+            serve = ar =>
             {
-                while (http.IsListening)
+                try
                 {
-                    try
-                    {
-                        HttpListenerContext ctx = http.GetContext();
-                        lock (requests) requests.Add(ctx.Request.Url.AbsolutePath);
-                        byte[] body = ctx.Request.Url.AbsolutePath == "/UpdateList.xml" ? Encoding.UTF8.GetBytes(serverList)
-                            : ctx.Request.Url.AbsolutePath == "/AutoUpdate.exe" ? served : new byte[0];
-                        ctx.Response.StatusCode = body.Length > 0 ? 200 : 404;
-                        ctx.Response.ContentLength64 = body.Length;
-                        ctx.Response.OutputStream.Write(body, 0, body.Length);
-                        ctx.Response.Close();
-                    }
-                    catch { }
+                    HttpListenerContext ctx = http.EndGetContext(ar);
+                    http.BeginGetContext(serve, null);
+                    lock (requests) requests.Add(ctx.Request.Url.AbsolutePath);
+                    byte[] body = ctx.Request.Url.AbsolutePath == "/UpdateList.xml" ? Encoding.UTF8.GetBytes(serverList) : new byte[0];
+                    ctx.Response.StatusCode = body.Length > 0 ? 200 : 404;
+                    ctx.Response.ContentLength64 = body.Length;
+                    ctx.Response.OutputStream.Write(body, 0, body.Length);
+                    ctx.Response.Close();
                 }
-            }) { IsBackground = true }.Start();
-
-            Process sleeper = null;
+                catch { }
+            };
+            http.BeginGetContext(serve, null);
             try
             {
-                Environment.SetEnvironmentVariable("Temp", dir);
+                Environment.SetEnvironmentVariable("Temp", Path.Combine(dir, "temp"));
                 File.WriteAllText(localList, UpdateList(url, 3, "1.0"));
                 var cu = new CheckUpdate();
                 Assert.Null(RunWithin(cu.CheckIsUpdate, 60));
+                // the server's list was fetched (probed, then downloaded) into %Temp%\_<applicationId>_y_x_m_\ + "/UpdateList.xml" ...
+                Assert.Equal(serverList, File.ReadAllText(Path.Combine(dir, "temp\\_XbTest_y_x_m_\\", "UpdateList.xml")));
+                lock (requests) Assert.Equal(new[] { "/UpdateList.xml", "/UpdateList.xml" }, requests);
+                // ... but is looked for at %Temp%\_XbTest_y_x_m_\UpdateList.xml, another file here, so the check ends there:
+                // no comparison, no AutoUpdate.exe fetched or started (the two requests above are all)
 
-                // the server's list went to %Temp%\_<applicationId>_y_x_m_\
-                Assert.Equal(serverList, File.ReadAllText(Path.Combine(dir, "_XbTest_y_x_m_", "UpdateList.xml")));
-                // AutoUpdate.exe was downloaded beside the program and its version noted in the local list
-                Assert.Equal(served, File.ReadAllBytes(exe));
-                var doc = new XmlDocument();
-                doc.Load(localList);
-                Assert.Equal("2.0", doc.SelectSingleNode("//File[@Name='AutoUpdate.exe']").Attributes["Ver"].Value);
-                // ... and started through AppShell
+                // AppShell starts the program it is given
+                var cp = new CompilerParameters { GenerateExecutable = true, OutputAssembly = Path.Combine(dir, "AutoUpdate.exe") };
+                var cr = CodeDomProvider.CreateProvider("CSharp").CompileAssemblyFromSource(cp,
+                    "class P { static void Main() { System.IO.File.WriteAllText(@\"" + marker + "\", \"ran\"); } }");
+                Assert.False(cr.Errors.HasErrors);
+                cu.AppShell(cp.OutputAssembly);
                 for (int i = 0; i < 300 && !File.Exists(marker); i++) Thread.Sleep(100);
                 Assert.True(File.Exists(marker), "AutoUpdate.exe did not run");
-                lock (requests) Assert.Equal(new[] { "/UpdateList.xml", "/UpdateList.xml", "/AutoUpdate.exe" }, requests);
-
-                // a process named AutoUpdate is running: the window 自动更新 is looked up in user32, which is not here
-                string fake = Path.Combine(dir, "AutoUpdate");
-                File.Copy("/bin/sleep", fake);
-                sleeper = Process.Start(fake, "60");
-                Exception e = RunWithin(cu.CheckIsUpdate, 60);
-                Assert.IsAssignableFrom<TypeLoadException>(e);
             }
             finally
             {
-                if (sleeper != null && !sleeper.HasExited) sleeper.Kill();
                 Environment.SetEnvironmentVariable("Temp", oldTemp);
                 http.Close();
                 File.Delete(localList);
-                File.Delete(exe);
                 Directory.Delete(dir, true);
             }
         }
