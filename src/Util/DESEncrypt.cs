@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -27,12 +26,7 @@ namespace Util
             {
                 byte[] input = Encoding.UTF8.GetBytes(text);
                 byte[] output = encryptor.TransformFinalBlock(input, 0, input.Length);
-                StringBuilder sb = new StringBuilder(output.Length * 2);
-                foreach (byte b in output)
-                {
-                    sb.Append(b.ToString("X2"));
-                }
-                return sb.ToString();
+                return StringToByte.byteToHexStr(output, output.Length);
             }
         }
 
@@ -47,11 +41,7 @@ namespace Util
             {
                 throw new FormatException("密文不是十六进制文本");
             }
-            byte[] input = new byte[text.Length / 2];
-            for (int i = 0; i < input.Length; i++)
-            {
-                input[i] = byte.Parse(text.Substring(i * 2, 2), System.Globalization.NumberStyles.HexNumber);
-            }
+            byte[] input = StringToByte.strToToHexByte(text);
             using (DESCryptoServiceProvider des = CreateDes(key))
             using (ICryptoTransform decryptor = des.CreateDecryptor())
             {

@@ -140,15 +140,6 @@ namespace DormeVo.Commons.Tests
             return Convert.ToInt32(TestDb.Scalar("SELECT COUNT(*) FROM " + table));
         }
 
-        /// <summary>Sets an appSettings key (absent from the test App.config) for the body. Under Mono AppSettings is a read-only copy, so the store behind it is changed.</summary>
-        static void WithSetting(string key, string value, Action body)
-        {
-            object sys = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-            var s = ((Configuration)sys.GetType().GetProperty("Configuration", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(sys, null)).AppSettings.Settings;
-            try { s.Add(key, value); body(); }
-            finally { s.Remove(key); }
-        }
-
         // ---------- CAM-01 ----------
         [Fact]
         public void CAM01_ConnectCamera_refuses_every_camera()
@@ -462,7 +453,7 @@ namespace DormeVo.Commons.Tests
             None(saved, 100);
 
             var b = new CameraResult { cameraImageResult = new CameraImageResult { bs_img = big, FilePath = dir, imageName = "b.jpg" } };
-            WithSetting("ImageSizeIndex", "0", () =>
+            TestEnv.WithSetting("ImageSizeIndex", "0", () =>
             {
                 info.Save_Image(b);
                 Assert.Equal(big, File.ReadAllBytes(Util.TerminalInformation.PhotoPath + dir + "b.jpg"));

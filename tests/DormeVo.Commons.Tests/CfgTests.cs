@@ -22,27 +22,6 @@ namespace DormeVo.Commons.Tests
                 id, name, intParam, varChar);
         }
 
-        /// <summary>
-        /// The appSettings behind ConfigurationManager.AppSettings. Under Mono each read of AppSettings is a new
-        /// read-only copy of this collection, so a test changes the collection itself.
-        /// </summary>
-        static KeyValueConfigurationCollection AppSettingsStore()
-        {
-            object sys = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-            var cfg = (Configuration)sys.GetType().GetProperty("Configuration", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(sys, null);
-            return cfg.AppSettings.Settings;
-        }
-
-        /// <summary>Sets an appSettings key for the body (null removes it), then puts back what was there.</summary>
-        static void WithSetting(string key, string value, Action body)
-        {
-            var s = AppSettingsStore();
-            var old = s[key];
-            string oldValue = old == null ? null : old.Value;
-            try { s.Remove(key); if (value != null) s.Add(key, value); body(); }
-            finally { AppSettingsStore().Remove(key); if (old != null) AppSettingsStore().Add(key, oldValue); }
-        }
-
         static string SecretFile
         {
             get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Reformer", "secretfile"); }
@@ -157,10 +136,10 @@ namespace DormeVo.Commons.Tests
         [Fact]
         public void CFG01_Get_ConfigValueByName_reads_app_settings()
         {
-            WithSetting("BillingService", "1", () =>
-            WithSetting("RepeatRecordTime", "5", () =>
-            WithSetting("Remote_CardType", "R", () =>
-            WithSetting("WatchHouse", "no", () =>
+            TestEnv.WithSetting("BillingService", "1", () =>
+            TestEnv.WithSetting("RepeatRecordTime", "5", () =>
+            TestEnv.WithSetting("Remote_CardType", "R", () =>
+            TestEnv.WithSetting("WatchHouse", "no", () =>
             {
                 ConfigInfo.Get_ConfigValueByName();
                 Assert.True(ConfigInfo.IsBillingService);
@@ -351,8 +330,7 @@ namespace DormeVo.Commons.Tests
         [Fact]
         public void CFG05_SelfCheck_restores_park_from_AppMobileServer_ini_only_with_old_serial()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "cfg05_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
+            string dir = TestEnv.TempDir("cfg05_");
             var global = ConfigInfo.publicParam;
             try
             {
@@ -523,8 +501,8 @@ namespace DormeVo.Commons.Tests
             TestDb.Clear("pb_pstation");
             try
             {
-                WithSetting("Write_Logs", "1", () =>
-                WithSetting("ClearPicturesAndLogDay", null, () =>
+                TestEnv.WithSetting("Write_Logs", "1", () =>
+                TestEnv.WithSetting("ClearPicturesAndLogDay", null, () =>
                 {
                     ModelInfo.Get_ConfigInfo();
                     Assert.False(ModelInfo.GGenLinkLog);
@@ -532,7 +510,7 @@ namespace DormeVo.Commons.Tests
                     Assert.Equal(6500, ModelInfo.DeviceServicePort);
                     Assert.True(ModelInfo.RemoteCard_EditCw);
                 }));
-                WithSetting("Write_Logs", "True", () => { ModelInfo.Get_ConfigInfo(); Assert.True(ModelInfo.GGenLinkLog); });
+                TestEnv.WithSetting("Write_Logs", "True", () => { ModelInfo.Get_ConfigInfo(); Assert.True(ModelInfo.GGenLinkLog); });
 
                 ModelInfo.ServiceIP = "";
                 Assert.Equal("", ModelInfo.ServiceIP); // no station: "" and asked again next time
@@ -585,20 +563,20 @@ namespace DormeVo.Commons.Tests
         public void CFG11_ConString_plain_and_database_ip()
         {
             const string plain = "Server=localhost;Port=3306;Database=parking;Uid=root;Pwd=secret";
-            WithSetting("ConnectionString", plain, () =>
-            WithSetting("ConStringEncrypt", "false", () =>
+            TestEnv.WithSetting("ConnectionString", plain, () =>
+            TestEnv.WithSetting("ConStringEncrypt", "false", () =>
             {
                 Assert.False(ConntionConfig.IsEncrypt());
                 Assert.Equal(plain, ConntionConfig.ConString());
                 Assert.Equal("127.0.0.1", Host.GetDatabaseIPAdrress());
             }));
-            WithSetting("ConnectionString", Util.DESEncrypt.Encrypt(EncPlain), () => Assert.Equal("192.168.1.20", Host.GetDatabaseIPAdrress()));
-            WithSetting("ConnectionString", "server=db1\\inst;Port=3306", () => Assert.Equal("db1", Host.GetDatabaseIPAdrress()));
-            WithSetting("ConnectionString", "Port=3306;Database=parking", () => Assert.Equal("", Host.GetDatabaseIPAdrress()));
+            TestEnv.WithSetting("ConnectionString", Util.DESEncrypt.Encrypt(EncPlain), () => Assert.Equal("192.168.1.20", Host.GetDatabaseIPAdrress()));
+            TestEnv.WithSetting("ConnectionString", "server=db1\\inst;Port=3306", () => Assert.Equal("db1", Host.GetDatabaseIPAdrress()));
+            TestEnv.WithSetting("ConnectionString", "Port=3306;Database=parking", () => Assert.Equal("", Host.GetDatabaseIPAdrress()));
             foreach (var flag in new[] { "1", "TRUE", "true" })
-                WithSetting("ConStringEncrypt", flag, () => Assert.True(ConntionConfig.IsEncrypt()));
+                TestEnv.WithSetting("ConStringEncrypt", flag, () => Assert.True(ConntionConfig.IsEncrypt()));
             foreach (var flag in new[] { "True", "yes", null })
-                WithSetting("ConStringEncrypt", flag, () => Assert.False(ConntionConfig.IsEncrypt()));
+                TestEnv.WithSetting("ConStringEncrypt", flag, () => Assert.False(ConntionConfig.IsEncrypt()));
         }
 
         [Fact]

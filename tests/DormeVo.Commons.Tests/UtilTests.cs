@@ -20,13 +20,6 @@ namespace DormeVo.Commons.Tests
     {
         static DateTime D(string s) { return DateTime.ParseExact(s, "yyyy-MM-dd HH:mm:ss", null); }
 
-        static string TempDir()
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "utiltests_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            return dir;
-        }
-
         static void AssertSlot(TimeSlot ts, string start, string end, int id, double hours)
         {
             Assert.Equal(D(start), ts.startTime);
@@ -351,7 +344,7 @@ namespace DormeVo.Commons.Tests
         [Fact]
         public void UTIL11_Write_ANSIFile_default_code_page()
         {
-            string dir = TempDir();
+            string dir = TestEnv.TempDir("utiltests_");
             try
             {
                 string path = Path.Combine(dir, "a.txt");
@@ -485,7 +478,7 @@ namespace DormeVo.Commons.Tests
         [Fact]
         public void UTIL16_ClearLogs_deletes_dated_files_30_days_old()
         {
-            string dir = TempDir();
+            string dir = TestEnv.TempDir("utiltests_");
             try
             {
                 DateTime today = DateTime.Today;
@@ -524,7 +517,7 @@ namespace DormeVo.Commons.Tests
         [Fact]
         public void UTIL17_CheckForUpdate_compares_lists()
         {
-            string dir = TempDir();
+            string dir = TestEnv.TempDir("utiltests_");
             try
             {
                 var cu = new CheckUpdate();
@@ -549,7 +542,7 @@ namespace DormeVo.Commons.Tests
         [Fact]
         public void UTIL17_newer_main_version_and_new_updater()
         {
-            string dir = TempDir();
+            string dir = TestEnv.TempDir("utiltests_");
             try
             {
                 var cu = new CheckUpdate();

@@ -78,13 +78,6 @@ namespace DormeVo.Commons.Tests
 
         static int I(object o) { return Convert.ToInt32(o); }
 
-        static string Temp()
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "xbtests_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            return dir;
-        }
-
         // ---------- XB-01, XB-02: old layout format ----------
 
         [Fact]
@@ -514,7 +507,7 @@ namespace DormeVo.Commons.Tests
         [Fact]
         public void XB13_ClearPictureAndLogs_timer_and_purge_step()
         {
-            string photo = Temp(), oldPhoto = Util.TerminalInformation.PhotoPath;
+            string photo = TestEnv.TempDir("xbtests_"), oldPhoto = Util.TerminalInformation.PhotoPath;
             string capture = Path.Combine(photo, "Capture_Images");
             string oldDir = Path.Combine(capture, DateTime.Now.AddDays(-40).ToString("yyyyMMdd"));
             string keptDir = Path.Combine(capture, DateTime.Now.AddDays(-1).ToString("yyyyMMdd"));
@@ -568,7 +561,7 @@ namespace DormeVo.Commons.Tests
         [Fact]
         public void XB14_AliyunOSS_PutObject_stores_picture()
         {
-            string dir = Temp();
+            string dir = TestEnv.TempDir("xbtests_");
             string stored = Path.Combine(Path.GetTempPath(), "OssLocal", "xbtest");
             try
             {
@@ -649,7 +642,7 @@ namespace DormeVo.Commons.Tests
             // The code joins paths with '\', which on Linux is part of a file name. XmlDocument.Load reads
             // StartupPath\UpdateList.xml as a URI, so the local list is StartupPath/UpdateList.xml;
             // %Temp%\_XbTest_y_x_m_\ is a folder beside %Temp%.
-            string dir = Temp(), localList = Path.Combine(System.Windows.Forms.Application.StartupPath, "UpdateList.xml");
+            string dir = TestEnv.TempDir("xbtests_"), localList = Path.Combine(System.Windows.Forms.Application.StartupPath, "UpdateList.xml");
             string marker = Path.Combine(dir, "ran.txt"), oldTemp = Environment.GetEnvironmentVariable("Temp");
             Assert.False(File.Exists(localList), "leave StartupPath/UpdateList.xml absent");
 
