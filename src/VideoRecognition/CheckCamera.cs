@@ -149,7 +149,7 @@ namespace DormeVo.Commons.VideoRecognition
                 byte[] bcsuserdata = new byte[256];
                 ipcsdk.ICE_IPCSDK_ReadUserData(pUid[0], bcsuserdata, 256);
 
-                if (null == bcsuserdata)
+                if (0 == bcsuserdata[0])
                 {
                     Util.LogFile.WriteLogMessage("该rv140b相机未写入过标识符");
                     return ResultB;

@@ -147,25 +147,28 @@ namespace DormeVo.Commons.Tests
             Camera(4, "192.168.1.109", 37777, 1);
             Camera(5, "192.168.1.110", 0, 2);
             Camera(6, "192.168.1.111", 30000, 3);
-            Lane(3, 4, null); Lane(4, 5, null); Lane(5, 6, null);
+            Camera(9, "192.168.1.112", 0, 2);
+            Lane(3, 4, null); Lane(4, 5, null); Lane(5, 6, null); Lane(9, 9, null);
             var dev = Dahua_SDK.AddDevice("192.168.1.109", 37777, "DH0000SN11112222", 1009, 5009);
             dev.MachineName = "0123456789ABCDEF0123456789ABCDEF";   // something stored, but not made with the real key
             ipcsdk.AddDevice("192.168.1.110", "00:11:22:33:44:55").UserData = Encoding.ASCII.GetBytes("0123456789ABCDEF");
+            ipcsdk.AddDevice("192.168.1.112", "00:11:22:33:44:66");          // nothing stored in its user area
             CameraE_SDK.AddDevice("192.168.1.111", 30000, "E000SN33334444").UserData = Encoding.ASCII.GetBytes("0123456789ABCDEF");
             string ini = Application.StartupPath + "\\CameraConfigInfo.ini";
             bool iniBefore = File.Exists(ini);
             var view = new DormeVo.BLL.view_camerabychannel();
 
-            foreach (var ip in new[] { "192.168.1.109", "192.168.1.110", "192.168.1.111" })
+            foreach (var ip in new[] { "192.168.1.109", "192.168.1.110", "192.168.1.111", "192.168.1.112" })
                 Assert.False(CameraHelp.ConnectCamera(view.GetModelByCameraIP(ip)));
 
             Assert.False(dev.LoggedIn);                                   // the Dahua login is closed again
             Assert.False(Dahua_Camera.DaHuaCameraList["4"].connect);
             Assert.Equal(iniBefore, File.Exists(ini));                    // INI written only after the check passes
-            Assert.DoesNotContain(CameraHelp.GetConnectedCameraList(), id => id >= 4 && id <= 6);
+            Assert.DoesNotContain(CameraHelp.GetConnectedCameraList(), id => id >= 4 && id <= 6 || id == 9);
             string log = File.ReadAllText(Path.Combine(Util.LogFile.LogDir, DateTime.Now.ToString("yyyyMMdd") + ".log"));
-            foreach (var ip in new[] { "192.168.1.109", "192.168.1.110", "192.168.1.111" })
+            foreach (var ip in new[] { "192.168.1.109", "192.168.1.110", "192.168.1.111", "192.168.1.112" })
                 Assert.Contains(ip + "识别相机没有初始化，无法正常使用。", log);
+            Assert.Contains("该rv140b相机未写入过标识符", log);
         }
 
         // ---------- CAM-02 ----------

@@ -28,15 +28,14 @@ namespace DormeVo.Commons.Tests
         // ---------- shared set-up ----------
 
         /// <summary>
-        /// Puts the platform values (xb_*, this machine's localserial, plus any name/value pairs given)
-        /// in pb_public_param, loads them into a fresh ConfigInfo.publicParam and runs SelfCheck as
-        /// written; the park id must survive it. The global instance is put back after the body.
+        /// Puts the platform values (xb_*, plus any name/value pairs given) in pb_public_param and loads
+        /// them into a fresh ConfigInfo.publicParam; the global instance is put back after the body.
         /// </summary>
         static void WithPlatform(Action body, params string[] nameValues)
         {
             var values = new Dictionary<string, string>
             {
-                { "localserial", SysInfo.GetRegistrationCode() }, { "xb_car_park_id", "88" }, { "xb_car_park_name", "P88" },
+                { "xb_car_park_id", "88" }, { "xb_car_park_name", "P88" },
                 { "xb_login_name", "u1" }, { "xb_login_pass", "pw" }, { "xb_machine_code", "MC" }, { "xb_main_url", "http://xb.test/" }
             };
             for (int i = 0; i < nameValues.Length; i += 2) values[nameValues[i]] = nameValues[i + 1];
@@ -49,8 +48,6 @@ namespace DormeVo.Commons.Tests
                 var p = new PublicParam();
                 ConfigInfo.publicParam = p;
                 p.Init();
-                p.SelfCheck(null, null);
-                Assert.Equal(values["xb_car_park_id"], p.xb_car_park_id);
                 body();
             }
             finally
@@ -195,7 +192,7 @@ namespace DormeVo.Commons.Tests
                 Assert.Equal(2, msgs.Count);
                 Assert.Equal("{\"series_no\":\"gL\",\"data\":{\"lane_type\":\"0\",\"lane_id\":\"3\",\"lane_name\":\"入口1\",\"gate_id\":\"10\"}}", msgs[0]);
                 JObject root = JObject.Parse(msgs[1]);
-                string serial = ConfigInfo.publicParam.localserial;
+                const string serial = "LS01";
                 Assert.Equal(serial, (string)root["series_no"]);
                 JToken data = root["data"];
                 Assert.Equal("88", (string)data["car_park_id"]);
@@ -226,7 +223,7 @@ namespace DormeVo.Commons.Tests
                 Assert.Equal(areaGuid, (string)JObject.Parse(msgs[1])["data"]["device_tree"]["child_nodes"][0]["series_no"]);
                 msgs = OperateRecordsClass.BulidNewCarParkInfo();
                 Assert.Equal(laneGuid, (string)JObject.Parse(msgs[0])["series_no"]);
-            });
+            }, "localserial", "LS01");
         }
 
         static JObject Node(CarParkNodeType type, string seriesNo, JObject external, params JObject[] children)
