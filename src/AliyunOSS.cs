@@ -21,7 +21,7 @@ namespace DormeVo.Commons
                     try
                     {
 
-                        objStream = new FileStream(filePath, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
+                        objStream = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                         ObjectMetadata objectMeta = new ObjectMetadata();
                         string ossKey = key;
                         var result = ossClient.PutObject(ConfigInfo.publicParam.aliyun_bucketName, ossKey, objStream, objectMeta);

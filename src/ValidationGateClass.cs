@@ -3652,10 +3652,12 @@ namespace DormeVo.Commons
                                     //判断该车是否在场内
                                     if (!bll_crdtmIn.IsExistByCarCodeAndInTime(item.CarCode, item.InTime))
                                     {
-                                        // Stale switch-over records are deleted here but stay in
-                                        // LongUserList, so they are still counted in the total
-                                        // below.
+                                        // Stale switch-over records are deleted here. As in the
+                                        // personal overload, a successful delete takes the record
+                                        // out of the count added below.
                                         bool deleteResult = bll_LongToTemp.DeleteByCarCodeInTime(item.CarCode, DateTime.Now);
+                                        if (deleteResult)
+                                            CarCount--;
                                         Util.LogFile.WriteLogMessage("进场删除已经存在的一位多车数据，但没有场内记录的数据，被删除车牌号：" + item.CarCode + "进场车牌：" + view_deptuser.CarCode);
                                     }
                                 }

@@ -29,28 +29,31 @@ namespace DormeVo.Commons.AppConfig
         {
             // Any failure to open, including a malformed string, is reported as false rather than
             // thrown.
-            using (MySqlConnection sqlConn = new MySqlConnection(connectionString))
+            try
             {
-                try
+                using (MySqlConnection sqlConn = new MySqlConnection(connectionString))
                 {
-                    // A new connection starts closed, so this branch does not run for a fresh
-                    // object.
-                    if (sqlConn.State == ConnectionState.Open)
+                    try
+                    {
+                        // A new connection starts closed, so this branch does not run for a fresh
+                        // object.
+                        if (sqlConn.State == ConnectionState.Open)
+                        {
+                            sqlConn.Close();
+                        }
+                        sqlConn.Open();
+                        return true;
+                    }
+                    finally
                     {
                         sqlConn.Close();
+                        sqlConn.Dispose();
                     }
-                    sqlConn.Open();
-                    return true;
                 }
-                catch
-                {
-                    return false;
-                }
-                finally
-                {
-                    sqlConn.Close();
-                    sqlConn.Dispose();
-                }
+            }
+            catch
+            {
+                return false;
             }
         }
 
@@ -66,18 +69,12 @@ namespace DormeVo.Commons.AppConfig
             {
                 try //加密解密 
                 {
-                    // The decrypted value is written back into AppSettings, so a second call
-                    // decrypts plaintext, which throws and lands in the catch below.
-                    ConfigurationManager.AppSettings["ConnectionString"] = DESEncrypt.Decrypt(ConfigurationManager.AppSettings["ConnectionString"]);//解密
-                    conStr = ConfigurationManager.AppSettings["ConnectionString"];
+                    conStr = DESEncrypt.Decrypt(ConfigurationManager.AppSettings["ConnectionString"]);//解密
 
                 }
                 catch //密钥不对或当前还没加密
                 {
-                    // On a bad key the setting is blanked in memory, so every later call in this
-                    // process also yields an empty string.
-                    ConfigurationManager.AppSettings["ConnectionString"] = string.Empty; //密钥错了，且返回的内容为空
-                    return string.Empty;
+                    return string.Empty; //密钥错了，且返回的内容为空
                 }
             }
             else

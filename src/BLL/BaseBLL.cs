@@ -14,24 +14,9 @@ namespace DormeVo.BLL
     /// </summary>
     public static class DbHelperMySQL
     {
-        static string _encryptedConStr;
-
-        /// <summary>
-        /// 连接串。加密时 ConString() 只能解密一次（它把明文写回配置），所以解密结果留在这里。
-        /// </summary>
-        static string ConStr
-        {
-            get
-            {
-                if (!ConntionConfig.IsEncrypt()) return ConntionConfig.ConString();
-                if (string.IsNullOrEmpty(_encryptedConStr)) _encryptedConStr = ConntionConfig.ConString();
-                return _encryptedConStr;
-            }
-        }
-
         static T Run<T>(string sql, object[] args, Func<MySqlCommand, T> action)
         {
-            using (MySqlConnection conn = new MySqlConnection(ConStr))
+            using (MySqlConnection conn = new MySqlConnection(ConntionConfig.ConString()))
             using (MySqlCommand cmd = new MySqlCommand(sql, conn))
             {
                 for (int i = 0; i < args.Length; i++)

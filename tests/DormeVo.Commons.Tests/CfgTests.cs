@@ -580,10 +580,40 @@ namespace DormeVo.Commons.Tests
         }
 
         [Fact]
+        public void CFG11_encrypted_connection_string_reads_the_database()
+        {
+            string plain = ConfigurationManager.AppSettings["ConnectionString"];
+            bool oldShow = ConfigInfo.IsShowLedCharge;
+            TestDb.Clear("pb_sysparam");
+            Param(7, "显示LED收费", 1, null);
+            ConfigInfo.IsShowLedCharge = false;
+            try
+            {
+                TestEnv.WithSetting("ConStringEncrypt", "true", () =>
+                {
+                    TestEnv.WithSetting("ConnectionString", Util.DESEncrypt.Encrypt(plain), () =>
+                    {
+                        Assert.Equal(plain, ConntionConfig.ConString());
+                        Assert.Equal(plain, ConntionConfig.ConString());
+                        Assert.True(ConfigInfo.Get_ConfigInfo(false));
+                        Assert.True(ConfigInfo.IsShowLedCharge);
+                    });
+                    TestEnv.WithSetting("ConnectionString", "not encrypted", () => Assert.Equal("", ConntionConfig.ConString()));
+                });
+            }
+            finally
+            {
+                ConfigInfo.IsShowLedCharge = oldShow;
+                TestDb.Clear("pb_sysparam");
+            }
+        }
+
+        [Fact]
         public void CFG11_TestConntion()
         {
             Assert.True(ConntionConfig.TestConntion(ConntionConfig.ConString()));
             Assert.False(ConntionConfig.TestConntion("Server=127.0.0.1;Port=1;Database=parking;Uid=dormevo;Pwd=dormevo;Connection Timeout=3"));
+            Assert.False(ConntionConfig.TestConntion("this is not a connection string"));
         }
 
         // ---------- CFG-12 ----------

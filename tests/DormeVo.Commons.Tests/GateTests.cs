@@ -257,6 +257,12 @@ namespace DormeVo.Commons.Tests
             TestDb.Exec("UPDATE tc_userinfo SET ParkingLot=1");
             TestDb.Exec("INSERT INTO tc_usercrdtm_in_auxiliary (CarCode,ChargeRuleID,Crdtm) VALUES ('京A11111',5,@p0)", t1);
             Assert.True(Vg.LongUerInCheckAuxiliaryCarCode("京A33333"));
+            // a company's stale switch-over row is deleted and not counted: its one space stays free
+            TestDb.Clear("tc_usercrdtm_in", "tc_deptcarinfo");
+            TestDb.Exec("INSERT INTO tc_deptcarinfo (DeptId,CarCode) VALUES (7,'津A00001'),(7,'津A00002')");
+            TestDb.Exec("INSERT INTO tc_longusertocasualuser (CarCode,ChargeRuleID,InTime,LastUserCarCode) VALUES ('津A00002',1001,@p0,'津A00001')", t1);
+            Assert.False(Vg.DeptUserInTempUserCharge(new view_deptuser { DeptId = 7, CarCode = "津A00001", ParkingLot = 1 }));
+            Assert.Equal(0, Count("tc_longusertocasualuser"));
         }
 
         [Fact]

@@ -418,6 +418,13 @@ namespace DormeVo.Commons.Tests
                 Assert.True(OperateDiscountClass.SaveXBDiscountWriteOffRecord(1234, payTime, 1500, xb, "粤A1"));
                 Assert.False(OperateDiscountClass.SaveXBDiscountWriteOffRecord(1234, payTime, 1500, null));
                 Assert.Equal(2, I(TestDb.Scalar("SELECT COUNT(*) FROM tc_upload_httprequest")));
+                // a settled coupon rebuilt from its rule id queues the rule's whole-number value
+                TestDb.Exec("INSERT INTO tc_Charge_JM (JMTypeId, JMTypeName, JMKind, discount_key, discount_value, card_id) VALUES (9, '满减', 1000001, 2, 120, 'K2')");
+                MallConsumerReliefModel settled = OperateDiscountClass.BuildXBSaveReliefModel("9", "60", "500", "500", 0, 3, "1000001", "券", "C2", "2", "120", "m1", "M", "K2", "K");
+                Assert.True(OperateDiscountClass.SaveXBDiscountWriteOffRecord(1234, payTime, 1500, settled));
+                Assert.Equal(BJNetComm.encString_SIMPLE_CHANGE("{\"discount_code\":\"C2\",\"discount_value\":\"120\",\"order_amount\":1500," +
+                    "\"order_no\":\"88_1234_20240105100000\",\"plate_no\":\"\",\"service_provider_id\":\"ralnono\"}"),
+                    TestDb.Scalar("SELECT RequestData FROM tc_upload_httprequest ORDER BY RecordId DESC LIMIT 1"));
             });
             TestDb.Clear("tc_Charge_JM", "tc_upload_httprequest");
         }
@@ -572,6 +579,10 @@ namespace DormeVo.Commons.Tests
                     // a file that can't be opened: false
                     Assert.False(AliyunOSS.PutObject(Path.Combine(dir, "none", "b.jpg"), "temporary/parking_entrance/b.jpg"));
                     Assert.False(File.Exists(Path.Combine(stored, "temporary", "parking_entrance", "b.jpg")));
+                    // a missing picture: false, nothing stored, no file created
+                    Assert.False(AliyunOSS.PutObject(Path.Combine(dir, "c.jpg"), "temporary/parking_entrance/c.jpg"));
+                    Assert.False(File.Exists(Path.Combine(stored, "temporary", "parking_entrance", "c.jpg")));
+                    Assert.False(File.Exists(Path.Combine(dir, "c.jpg")));
                 }, "aliyun_bucketName", "xbtest");
             }
             finally
