@@ -1,6 +1,7 @@
 // Stand-in for the descriptors of Google.ProtocolBuffers (protobuf-csharp-port 2.4.1); only what
-// ProtoMyRequest.cs and ProtoMyResponse.cs use, plus each field's name, number and type. The
-// serialized FileDescriptorProto is parsed by the served package Google.Protobuf.
+// ProtoMyRequest.cs and ProtoMyResponse.cs use, plus what the field accessor table reads (each
+// message's full name and fields, each field's name and type). The serialized FileDescriptorProto is
+// parsed by the served package Google.Protobuf.
 using System.Collections.Generic;
 using System.Linq;
 using Google.Protobuf.Reflection;
@@ -17,8 +18,6 @@ namespace Google.ProtocolBuffers.Descriptors
     {
         public delegate ExtensionRegistry InternalDescriptorAssigner(FileDescriptor descriptor);
 
-        public string Name { get; private set; }
-        public string Package { get; private set; }
         public IList<MessageDescriptor> MessageTypes { get; private set; }
 
         /// <summary>
@@ -29,22 +28,20 @@ namespace Google.ProtocolBuffers.Descriptors
         public static void InternalBuildGeneratedFileFrom(byte[] descriptorData, FileDescriptor[] dependencies, InternalDescriptorAssigner descriptorAssigner)
         {
             FileDescriptorProto proto = FileDescriptorProto.Parser.ParseFrom(descriptorData);
-            FileDescriptor file = new FileDescriptor { Name = proto.Name, Package = proto.Package };
-            file.MessageTypes = proto.MessageType.Select(m => new MessageDescriptor(m, file)).ToList().AsReadOnly();
+            FileDescriptor file = new FileDescriptor();
+            file.MessageTypes = proto.MessageType.Select(m => new MessageDescriptor(m, proto.Package)).ToList().AsReadOnly();
             descriptorAssigner(file);
         }
     }
 
     public sealed class MessageDescriptor
     {
-        internal MessageDescriptor(DescriptorProto proto, FileDescriptor file)
+        internal MessageDescriptor(DescriptorProto proto, string package)
         {
-            Name = proto.Name;
-            FullName = string.IsNullOrEmpty(file.Package) ? proto.Name : file.Package + "." + proto.Name;
+            FullName = string.IsNullOrEmpty(package) ? proto.Name : package + "." + proto.Name;
             Fields = proto.Field.Select(f => new FieldDescriptor(f)).ToList().AsReadOnly();
         }
 
-        public string Name { get; private set; }
         public string FullName { get; private set; }
         public IList<FieldDescriptor> Fields { get; private set; }
     }
@@ -54,12 +51,10 @@ namespace Google.ProtocolBuffers.Descriptors
         internal FieldDescriptor(FieldDescriptorProto proto)
         {
             Name = proto.Name;
-            FieldNumber = proto.Number;
             FieldType = (FieldType)(int)proto.Type;
         }
 
         public string Name { get; private set; }
-        public int FieldNumber { get; private set; }
         public FieldType FieldType { get; private set; }
     }
 }

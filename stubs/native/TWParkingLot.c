@@ -6,7 +6,9 @@
  * answers for those devices only: a known device reports status 0 (communication normal), an
  * unknown one 1. It has no device serial number, so IF_GetSerialNum fails. A scan is delivered by
  * the test through Stub_Scan(ip, laneId, qrCode), which builds the <ScanInfo> text the device
- * sends and passes it, with option 1, to every kept callback, as the SDK does.
+ * sends and passes it, with option 1, to every kept callback, as the SDK does. It keeps, per device,
+ * the last text IF_StartScan shows (amount and plate) and the last voice and screen text of
+ * IF_SetMMI; the test reads them through Stub_Kept(ip, what).
  */
 #include <stdio.h>
 #include <stdlib.h>
@@ -15,7 +17,8 @@
 typedef void (*scan_callback)(int option, char *code);
 
 #define MAX_DEVICES 64
-static struct { char *ipInfo; scan_callback func; } devices[MAX_DEVICES];
+enum { KEPT_SCAN, KEPT_VOICE, KEPT_SHOW, KEPT_COUNT };
+static struct { char *ipInfo; scan_callback func; char *kept[KEPT_COUNT]; } devices[MAX_DEVICES];
 static int ndevices;
 static char last_error[128] = "";
 
@@ -42,17 +45,41 @@ int IF_InitEnvironment(const char *ipInfo, scan_callback func)
 
 int IF_Destroy(void)
 {
-    for (int i = 0; i < ndevices; i++) free(devices[i].ipInfo);
+    for (int i = 0; i < ndevices; i++) {
+        free(devices[i].ipInfo);
+        for (int k = 0; k < KEPT_COUNT; k++) { free(devices[i].kept[k]); devices[i].kept[k] = NULL; }
+    }
     ndevices = 0;
     return 1;
+}
+
+static void keep(int i, int what, const char *text)
+{
+    free(devices[i].kept[what]);
+    devices[i].kept[what] = strdup(text ? text : "");
 }
 
 /* the caller's marshaller frees the returned text */
 char *IF_GetLastErrorDesc(void) { return strdup(last_error); }
 
-int IF_StartScan(const char *szParamContext, int iParamSize, int iFormatType, const char *ipInfo) { return find(ipInfo) >= 0; }
+int IF_StartScan(const char *szParamContext, int iParamSize, int iFormatType, const char *ipInfo)
+{
+    int i = find(ipInfo);
+    if (i < 0) return 0;
+    keep(i, KEPT_SCAN, szParamContext);
+    return 1;
+}
+
 int IF_StopScan(const char *ipInfo) { return find(ipInfo) >= 0; }
-int IF_SetMMI(char *voiseText, int vtlen, char *showText, int stlen, const char *ipInfo) { return find(ipInfo) >= 0; }
+
+int IF_SetMMI(char *voiseText, int vtlen, char *showText, int stlen, const char *ipInfo)
+{
+    int i = find(ipInfo);
+    if (i < 0) return 0;
+    keep(i, KEPT_VOICE, voiseText);
+    keep(i, KEPT_SHOW, showText);
+    return 1;
+}
 
 int IF_GetComponentStatus(int *status, const char *ipInfo)
 {
@@ -65,6 +92,18 @@ int IF_GetSerialNum(char *czSerialNum, int *size, const char *ipInfo)
     *size = 0;
     snprintf(last_error, sizeof last_error, "no serial number");
     return 0;
+}
+
+/* what: 0 the IF_StartScan text, 1 the voice, 2 the screen text of the device at ip; "" when none is
+   kept. The caller's marshaller frees the returned text. */
+char *Stub_Kept(const char *ip, int what)
+{
+    char key[64];
+    snprintf(key, sizeof key, "<sIP>%s</sIP>", ip);
+    for (int i = 0; i < ndevices; i++)
+        if (strstr(devices[i].ipInfo, key) && what >= 0 && what < KEPT_COUNT && devices[i].kept[what])
+            return strdup(devices[i].kept[what]);
+    return strdup("");
 }
 
 /* returns the number of callbacks the scan was passed to */

@@ -165,7 +165,7 @@ namespace DormeVo.Commons.Tests
             Assert.False(Dahua_Camera.DaHuaCameraList["4"].connect);
             Assert.Equal(iniBefore, File.Exists(ini));                    // INI written only after the check passes
             Assert.DoesNotContain(CameraHelp.GetConnectedCameraList(), id => id >= 4 && id <= 6 || id == 9);
-            string log = File.ReadAllText(Path.Combine(Util.LogFile.LogDir, DateTime.Now.ToString("yyyyMMdd") + ".log"));
+            string log = TestEnv.TodayLog();
             foreach (var ip in new[] { "192.168.1.109", "192.168.1.110", "192.168.1.111", "192.168.1.112" })
                 Assert.Contains(ip + "识别相机没有初始化，无法正常使用。", log);
             Assert.Contains("该rv140b相机未写入过标识符", log);

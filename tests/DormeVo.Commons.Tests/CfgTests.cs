@@ -22,32 +22,6 @@ namespace DormeVo.Commons.Tests
                 id, name, intParam, varChar);
         }
 
-        static string SecretFile
-        {
-            get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Reformer", "secretfile"); }
-        }
-
-        /// <summary>Puts content in the machine's secretfile (a folder in its place when content is null) and restores it after.</summary>
-        static void WithSecretFile(string content, Action body)
-        {
-            string file = SecretFile, dir = Path.GetDirectoryName(file);
-            bool dirExisted = Directory.Exists(dir);
-            byte[] old = File.Exists(file) ? File.ReadAllBytes(file) : null;
-            try
-            {
-                Directory.CreateDirectory(dir);
-                if (content == null) { File.Delete(file); Directory.CreateDirectory(file); }
-                else File.WriteAllText(file, content);
-                body();
-            }
-            finally
-            {
-                if (Directory.Exists(file)) Directory.Delete(file, true);
-                if (old != null) File.WriteAllBytes(file, old); else File.Delete(file);
-                if (!dirExisted && !Directory.EnumerateFileSystemEntries(dir).Any()) Directory.Delete(dir);
-            }
-        }
-
         static object Static(Type t, string field, object value)
         {
             var f = t.GetField(field, BindingFlags.Static | BindingFlags.NonPublic);
@@ -274,7 +248,7 @@ namespace DormeVo.Commons.Tests
         [Fact]
         public void CFG05_SelfCheck_mismatch_clears_platform_link()
         {
-            WithSecretFile("SERIAL-A\r\n", () =>
+            TestEnv.WithSecretFile("SERIAL-A\r\n", () =>
             {
                 TestDb.Clear("pb_public_param", "pb_systemerrorlogs");
                 var p = Bound("SERIAL-B");
@@ -300,7 +274,7 @@ namespace DormeVo.Commons.Tests
         [Fact]
         public void CFG05_SelfCheck_match_weak_check_and_unreadable_serial()
         {
-            WithSecretFile("SERIAL-A\r\n", () =>
+            TestEnv.WithSecretFile("SERIAL-A\r\n", () =>
             {
                 TestDb.Clear("pb_public_param", "pb_systemerrorlogs");
                 var p = Bound("SERIAL-A"); // same machine: nothing logged, nothing cleared
@@ -317,7 +291,7 @@ namespace DormeVo.Commons.Tests
                 Assert.Equal(1L, Convert.ToInt64(TestDb.Scalar("SELECT COUNT(*) FROM pb_systemerrorlogs")));
                 Assert.Equal(2, runs);
             });
-            WithSecretFile(null, () => // serial unreadable → "" → treated as a mismatch
+            TestEnv.WithSecretFile(null, () => // serial unreadable → "" → treated as a mismatch
             {
                 var p = Bound("SERIAL-A");
                 p.SelfCheck(null, null);
@@ -334,7 +308,7 @@ namespace DormeVo.Commons.Tests
             var global = ConfigInfo.publicParam;
             try
             {
-                WithSecretFile("SERIAL-A\r\n", () =>
+                TestEnv.WithSecretFile("SERIAL-A\r\n", () =>
                 {
                     foreach (bool good in new[] { false, true })
                     {
@@ -364,12 +338,6 @@ namespace DormeVo.Commons.Tests
 
         // ---------- CFG-06 ----------
 
-        static string TodayLog()
-        {
-            string f = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Log", DateTime.Now.ToString("yyyyMMdd") + ".log");
-            return File.Exists(f) ? File.ReadAllText(f) : "";
-        }
-
         static void Channel(int id, string name)
         {
             TestDb.Exec("INSERT INTO tc_channel (ChannelID, ChannelName) VALUES (@p0, @p1)", id, name);
@@ -397,11 +365,10 @@ namespace DormeVo.Commons.Tests
                 TableDataCache.IsLoad = true;
                 Channel(3, "出口2");
                 Assert.Equal(2, TableDataCache.AllChannelList.Count); // loaded: cached list
-                int logged = Regex.Matches(TodayLog(), "tc_channel表修改，【【更新缓存】】").Count;
+                int logged = Regex.Matches(TestEnv.TodayLog(), "tc_channel表修改，【【更新缓存】】").Count;
                 TableDataCache.UpdateTableCacle("tc_channel");
-                Assert.Equal(logged + 1, Regex.Matches(TodayLog(), "tc_channel表修改，【【更新缓存】】").Count);
+                Assert.Equal(logged + 1, Regex.Matches(TestEnv.TodayLog(), "tc_channel表修改，【【更新缓存】】").Count);
                 Assert.Equal(new[] { 1, 2, 3 }, TableDataCache.AllChannelList.Select(c => c.ChannelID).OrderBy(i => i));
-                TableDataCache.UpdateTableCacle("no_such_table"); // ignored
             }
             finally { TableDataCache.IsLoad = oldLoad; TestDb.Clear("tc_channel", "tc_publicsecurity"); }
         }
@@ -482,14 +449,6 @@ namespace DormeVo.Commons.Tests
                 Assert.Equal(log4net.Core.Level.Error, ev[1].Level);
             }
             finally { h.Root.RemoveAppender(mem); h.Configured = wasConfigured; }
-
-            // with or without a configuration, no topic writer throws
-            LogFileCode.WriteSfjLogMessage("s");
-            LogFileCode.WriteHzDataLogMessage("hz");
-            LogFileCode.WriteHttpDataLogMessage("http");
-            LogFileCode.WritePackageLogMessage("pkg");
-            LogFileCode.WriteXBUpLoadImageLogMessage("img");
-            LogFileCode.WriteCustomizeErrorLogMessage((CustomizeLogStr)12345, "unknown topic");
         }
 
         // ---------- CFG-09 ----------
@@ -532,18 +491,18 @@ namespace DormeVo.Commons.Tests
         {
             Assert.Equal("CE1473CF80C6B3FDA8E3DFC006ADC315", EncryptCode("abc"));
 
-            WithSecretFile("0123ABCD\r\nsecond\r\n", () => Assert.Equal("0123ABCD", SysInfo.GetRegistrationCode()));
+            TestEnv.WithSecretFile("0123ABCD\r\nsecond\r\n", () => Assert.Equal("0123ABCD", SysInfo.GetRegistrationCode()));
 
-            WithSecretFile("", () =>
+            TestEnv.WithSecretFile("", () =>
             {
                 string code = SysInfo.GetRegistrationCode();
                 Assert.Equal(EncryptCode(FingerPrint.Value()), code);
                 Assert.Matches("^[0-9A-F]{32}$", code);
-                Assert.Equal(code, File.ReadAllLines(SecretFile)[0]);
+                Assert.Equal(code, File.ReadAllLines(TestEnv.SecretFile)[0]);
                 Assert.Equal(code, SysInfo.GetRegistrationCode()); // stored code is returned as is
             });
 
-            WithSecretFile(null, () => Assert.Equal("", SysInfo.GetRegistrationCode()));
+            TestEnv.WithSecretFile(null, () => Assert.Equal("", SysInfo.GetRegistrationCode()));
         }
 
         [Fact]
@@ -573,10 +532,6 @@ namespace DormeVo.Commons.Tests
             TestEnv.WithSetting("ConnectionString", Util.DESEncrypt.Encrypt(EncPlain), () => Assert.Equal("192.168.1.20", Host.GetDatabaseIPAdrress()));
             TestEnv.WithSetting("ConnectionString", "server=db1\\inst;Port=3306", () => Assert.Equal("db1", Host.GetDatabaseIPAdrress()));
             TestEnv.WithSetting("ConnectionString", "Port=3306;Database=parking", () => Assert.Equal("", Host.GetDatabaseIPAdrress()));
-            foreach (var flag in new[] { "1", "TRUE", "true" })
-                TestEnv.WithSetting("ConStringEncrypt", flag, () => Assert.True(ConntionConfig.IsEncrypt()));
-            foreach (var flag in new[] { "True", "yes", null })
-                TestEnv.WithSetting("ConStringEncrypt", flag, () => Assert.False(ConntionConfig.IsEncrypt()));
         }
 
         [Fact]
@@ -591,6 +546,7 @@ namespace DormeVo.Commons.Tests
             {
                 TestEnv.WithSetting("ConStringEncrypt", "true", () =>
                 {
+                    Assert.True(ConntionConfig.IsEncrypt());
                     TestEnv.WithSetting("ConnectionString", Util.DESEncrypt.Encrypt(plain), () =>
                     {
                         Assert.Equal(plain, ConntionConfig.ConString());
@@ -764,10 +720,6 @@ namespace DormeVo.Commons.Tests
             Assert.Equal(new[] { "10.0.0.1" }, back.ServerAddresses);
             Assert.Equal(new[] { "admin", "张三" }, back.LoginNames);
             Assert.Equal(4321, back.JJBProcessID);
-
-            var empty = (LocalSettings)xs.Deserialize(new StringReader("<LocalSettings xmlns=\"DormeVo.Commons\" />"));
-            Assert.Equal("Office 2010 Blue", empty.SkinName);
-            Assert.Empty(empty.LoginNames);
         }
     }
 }

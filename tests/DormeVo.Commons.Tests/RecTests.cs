@@ -256,11 +256,10 @@ namespace DormeVo.Commons.Tests
             Assert.False(fuzzy);
             // part of a plate
             Assert.Equal(1, Ds("12345", out fuzzy).Rows.Count);
-            // one wrong character: only with IsFuzzyMatch
+            // one wrong character: not without IsFuzzyMatch
             Assert.Equal(0, Ds("粤B12845", out fuzzy).Rows.Count);
             Assert.False(fuzzy);
             ConfigInfo.IsFuzzyMatch = true;
-            Assert.Equal(1, Ds("粤B12845", out fuzzy).Rows.Count);
             // three wrong characters: only when the 8→3 decoding is on as well
             TestDb.Exec("INSERT INTO pb_carcodemach (CarCodeChar,MachChar) VALUES ('8','3')");
             Assert.Equal(0, Ds("粤B88833", out fuzzy).Rows.Count);

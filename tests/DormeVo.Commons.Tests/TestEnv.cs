@@ -1,6 +1,7 @@
 using System;
 using System.Configuration;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 
 namespace DormeVo.Commons.Tests
@@ -27,6 +28,39 @@ namespace DormeVo.Commons.Tests
             string oldValue = old == null ? null : old.Value;
             try { s.Remove(key); if (value != null) s.Add(key, value); body(); }
             finally { AppSettingsStore().Remove(key); if (old != null) AppSettingsStore().Add(key, oldValue); }
+        }
+
+        /// <summary>Today's run log ("" before anything is logged today).</summary>
+        public static string TodayLog()
+        {
+            string f = Path.Combine(Util.LogFile.LogDir, DateTime.Now.ToString("yyyyMMdd") + ".log");
+            return File.Exists(f) ? File.ReadAllText(f) : "";
+        }
+
+        public static string SecretFile
+        {
+            get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Reformer", "secretfile"); }
+        }
+
+        /// <summary>Puts content in the machine's secretfile (a folder in its place when content is null) and restores it after.</summary>
+        public static void WithSecretFile(string content, Action body)
+        {
+            string file = SecretFile, dir = Path.GetDirectoryName(file);
+            bool dirExisted = Directory.Exists(dir);
+            byte[] old = File.Exists(file) ? File.ReadAllBytes(file) : null;
+            try
+            {
+                Directory.CreateDirectory(dir);
+                if (content == null) { File.Delete(file); Directory.CreateDirectory(file); }
+                else File.WriteAllText(file, content);
+                body();
+            }
+            finally
+            {
+                if (Directory.Exists(file)) Directory.Delete(file, true);
+                if (old != null) File.WriteAllBytes(file, old); else File.Delete(file);
+                if (!dirExisted && !Directory.EnumerateFileSystemEntries(dir).Any()) Directory.Delete(dir);
+            }
         }
 
         /// <summary>A new empty folder under the temp folder.</summary>

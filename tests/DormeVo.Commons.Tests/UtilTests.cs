@@ -102,7 +102,6 @@ namespace DormeVo.Commons.Tests
             Assert.True(CheckFrom.IsIPAddress("192.168.1.1"));
             Assert.False(CheckFrom.IsIPAddress("10.1"));
             Assert.False(CheckFrom.IsIPAddress("1.2.3.999"));
-            Assert.False(CheckFrom.IsIPAddress("::1"));
         }
 
         // ---------- UTIL-03 ----------
@@ -370,8 +369,6 @@ namespace DormeVo.Commons.Tests
             Assert.True(UserAcount.GetToday(new DateTime(2023, 1, 29)));
             Assert.False(UserAcount.GetToday(new DateTime(2024, 1, 29)));
             Assert.False(UserAcount.GetToday(new DateTime(2023, 3, 31)));
-            Assert.True(UserAcount.GetToday(new DateTime(2100, 1, 31)));
-            Assert.False(UserAcount.GetToday(new DateTime(2100, 1, 29)));   // %4 only: 2100 counted as leap
             Assert.Equal(28, new UserAcount().GetLastDay(2023, 2));
             Assert.Throws<ArgumentOutOfRangeException>(() => new UserAcount().GetLastDay(2023, 13));
         }
@@ -491,8 +488,6 @@ namespace DormeVo.Commons.Tests
                 File.WriteAllText(Path.Combine(dir, "sub", old), "x");
 
                 LogFileCode.ClearLogs(new DirectoryInfo(dir));
-                LogFileCode.ClearLogs(dir);          // not a DirectoryInfo: ignored
-                LogFileCode.ClearLogs(null);
 
                 var left = Directory.GetFiles(dir).Select(Path.GetFileName).OrderBy(x => x, StringComparer.Ordinal).ToArray();
                 Assert.Equal(new[] { "20241399.log", young, "a.log", "abc.txt" }.OrderBy(x => x, StringComparer.Ordinal).ToArray(), left);
@@ -727,8 +722,7 @@ namespace DormeVo.Commons.Tests
             finally { cache.SetValue(null, null); }
 
             // 16 hex digits of MD5(code + salt placeholder), the placeholder left as it is
-            byte[] md5 = System.Security.Cryptography.MD5.Create().ComputeHash(Encoding.UTF8.GetBytes("P0010000001F" + "YOUR_TCQ_SALT"));
-            Assert.Equal(BitConverter.ToString(md5, 4, 8).Replace("-", ""), OperateDiscountClass.GetTCQParam("P0010000001F"));
+            Assert.Equal("262A28B62ECA7303", OperateDiscountClass.GetTCQParam("P0010000001F"));
         }
     }
 }

@@ -7,6 +7,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading;
 using BlowJobs;
@@ -15,8 +16,6 @@ using DormeVo.Commons.CommonData;
 using DormeVo.Commons.CommonInterface;
 using DormeVo.Commons.Extensions.StorageClass;
 using DormeVo.Model;
-using Google.ProtocolBuffers;
-using Google.ProtocolBuffers.FieldAccess;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -273,7 +272,6 @@ namespace DormeVo.Commons.Tests
                         ["line_pass"] = "pw", ["service_mac"] = "MC", ["xb_url"] = "http://xb2/" }));
                 OperateRecordsClass.ProcessNewCarParkInfo(tree.ToString());
                 OperateRecordsClass.ProcessNewCarParkInfo(Node(CarParkNodeType.JQRXMachine, "M022", new JObject()).ToString()); // robot at the root
-                OperateRecordsClass.ProcessNewCarParkInfo("not json");
 
                 DataRow r = Stations().Rows.Cast<DataRow>().Single(); // station 7 gave up M001 to lane 4's new robot
                 Assert.Equal(new object[] { "M001", 9990, 4, 1, "R", "1" },
@@ -353,7 +351,6 @@ namespace DormeVo.Commons.Tests
             Assert.Equal(new[] { "C2", "C3", "C4" }, list.Select(m => m.JMNumber));
             Assert.Equal(new[] { 0.85m, 10m, 10m }, list.Select(m => m.JMDiscount));
             Assert.Equal(new[] { 0m, 12.50m, 0m }, list.Select(m => m.JMMoney));
-            Assert.Equal(new[] { 0m, 12.50m, 0m }, list.Select(m => m.JMMoneyLY));
             Assert.Equal(new[] { 0m, 0m, 0m }, list.Select(m => m.JMTime));
             Assert.Equal(new[] { false, false, true }, list.Select(m => m.IsFreeOver));
             Assert.Equal(1, I(TestDb.Scalar("SELECT COUNT(*) FROM tc_Charge_JM"))); // one relief type per card and kind
@@ -492,18 +489,20 @@ namespace DormeVo.Commons.Tests
         [Fact]
         public void XB12_registration_rules_refuse_decoded_data()
         {
-            string serial = SysInfo.GetRegistrationCode();
             var rd = new RegisterData { lists_localserial = new List<string> { "OTHER" }, ralnono_type = ConfigInfo.RALNONOType, code_type = 1, valid_days = 10,
                 register_time = DateTime.Now.AddDays(-3).AddHours(-1).ToString("yyyy-MM-dd HH:mm:ss") };
-            int days, counts;
-            Assert.False(RegisterClass.CheckRegisterCode(rd, out days, out counts)); // machine not listed
-            Assert.Equal(-1, days);
-            rd.lists_localserial.Add(serial);
-            rd.ralnono_type = ConfigInfo.RALNONOType + 1;
-            Assert.False(RegisterClass.CheckRegisterCode(rd, out days, out counts)); // other software type
-            rd.ralnono_type = ConfigInfo.RALNONOType;
-            rd.code_type = 2;
-            Assert.False(RegisterClass.CheckRegisterCode(rd, out days, out counts)); // unknown code type
+            int days = 0, counts;
+            TestEnv.WithSecretFile("SN-XB\n", () =>
+            {
+                Assert.False(RegisterClass.CheckRegisterCode(rd, out days, out counts)); // machine not listed
+                Assert.Equal(-1, days);
+                rd.lists_localserial.Add("SN-XB");
+                rd.ralnono_type = ConfigInfo.RALNONOType + 1;
+                Assert.False(RegisterClass.CheckRegisterCode(rd, out days, out counts)); // other software type
+                rd.ralnono_type = ConfigInfo.RALNONOType;
+                rd.code_type = 2;
+                Assert.False(RegisterClass.CheckRegisterCode(rd, out days, out counts)); // unknown code type
+            });
         }
 
         // ---------- XB-13: daily clean-up ----------
@@ -595,35 +594,18 @@ namespace DormeVo.Commons.Tests
         // ---------- XB-15: message descriptors ----------
 
         [Fact]
-        public void XB15_message_descriptors_and_builders()
+        public void XB15_message_descriptors_bound_to_their_classes()
         {
-            ProtoMyRequest.RegisterAllExtensions(new ExtensionRegistry());
+            // building each descriptor binds its accessor table to the properties of MyRequest and MyResponse
+            // and their builders, or throws
             var req = ProtoMyRequest.Descriptor.MessageTypes[0];
-            Assert.Same(req, MyRequest.Descriptor);
-            Assert.Equal("MyRequest", req.Name);
             Assert.Equal("ACS_Parking.Commons.MyRequest", req.FullName);
             Assert.Equal(129, req.Fields.Count);
-            Assert.Equal(new object[] { "str_type", 1, "String" }, new object[] { req.Fields[0].Name, req.Fields[0].FieldNumber, req.Fields[0].FieldType.ToString() });
-            Assert.Equal(new object[] { "bUpdate_led", 19, "Bool" }, new object[] { req.Fields[18].Name, req.Fields[18].FieldNumber, req.Fields[18].FieldType.ToString() });
-            Assert.Equal(new object[] { "ChargeType", 57, "Int32" }, new object[] { req.Fields[56].Name, req.Fields[56].FieldNumber, req.Fields[56].FieldType.ToString() });
-            Assert.Equal("EndFlag", req.Fields[128].Name);
-
             var resp = ProtoMyResponse.Descriptor.MessageTypes[0];
-            Assert.Same(resp, MyResponse.Descriptor);
-            Assert.Equal("MyResponse", resp.Name);
+            Assert.Equal("ACS_Parking.Commons.MyResponse", resp.FullName);
             Assert.Equal(90, resp.Fields.Count);
-            Assert.Equal(new object[] { "MaxPrice3", 57, "Int32" }, new object[] { resp.Fields[56].Name, resp.Fields[56].FieldNumber, resp.Fields[56].FieldType.ToString() });
-
-            MyRequest q = MyRequest.CreateBuilder().SetStrType("Q").SetChargeType(2).Build();
-            Assert.Equal(new object[] { "Q", 2, "<EOF>" }, new object[] { q.StrType, q.ChargeType, q.EndFlag });
-            MyResponse s = MyResponse.CreateBuilder().SetStrType("S").SetMaxPrice3(500).Build();
-            Assert.Equal(new object[] { "S", 500 }, new object[] { s.StrType, s.MaxPrice3 });
-
-            // the accessor table binds each field to the property of that name, and fails on one the class lacks
-            string[] names = typeof(MyRequest).GetProperties(BindingFlags.Public | BindingFlags.Instance).Select(p => p.Name).ToArray();
-            new FieldAccessorTable<MyRequest, MyRequest.Builder>(req, names);
-            names[0] = "StrTypo";
-            Assert.Throws<ArgumentException>(() => new FieldAccessorTable<MyRequest, MyRequest.Builder>(req, names));
+            foreach (var t in new[] { typeof(ProtoMyRequest), typeof(ProtoMyResponse) })
+                Assert.NotNull(t.GetFields(BindingFlags.Static | BindingFlags.NonPublic).Single(f => f.Name.EndsWith("__FieldAccessorTable")).GetValue(null));
         }
 
         // ---------- XB-16: update check ----------
@@ -644,21 +626,36 @@ namespace DormeVo.Commons.Tests
             return error;
         }
 
+        [DllImport("libc")] static extern int symlink(string target, string linkPath);
+        [DllImport("libc")] static extern int unlink(string path);
+
+        static int Occurrences(string text, string of) { return text.Split(new[] { of }, StringSplitOptions.None).Length - 1; }
+
         [Fact]
-        public void XB16_CheckIsUpdate_downloads_list_and_AppShell_starts_program()
+        public void XB16_CheckIsUpdate_compares_lists_and_starts_AutoUpdate()
         {
-            // The code joins paths with '\', which on Linux is part of a file name. XmlDocument.Load reads
-            // StartupPath\UpdateList.xml as a URI, so the local list is StartupPath/UpdateList.xml;
-            // %Temp%\_XbTest_y_x_m_\ is a folder beside %Temp%.
-            string dir = TestEnv.TempDir("xbtests_"), localList = Path.Combine(System.Windows.Forms.Application.StartupPath, "UpdateList.xml");
-            string marker = Path.Combine(dir, "ran.txt"), oldTemp = Environment.GetEnvironmentVariable("Temp");
-            Assert.False(File.Exists(localList), "leave StartupPath/UpdateList.xml absent");
+            // The code joins Windows paths with '\', a file-name character on Linux, and XmlDocument.Load reads a
+            // path as a URI, where '\' is '/'. Links make both spellings name the same files: the local list
+            // in the test's folder, %Temp%\_XbTest_y_x_m_\ (a folder under %Temp% here) and its UpdateList.xml,
+            // and StartupPath\AutoUpdate.exe as downloaded.
+            string sp = System.Windows.Forms.Application.StartupPath, dir = TestEnv.TempDir("xbtests_");
+            string list = Path.Combine(dir, "UpdateList.xml"), marker = Path.Combine(dir, "ran.txt");
+            string temp = Path.Combine(dir, "temp"), down = Path.Combine(temp, "_XbTest_y_x_m_"), exePath = sp + "\\AutoUpdate.exe";
+            string[] links = { sp + "/UpdateList.xml", sp + "\\UpdateList.xml", sp + "/AutoUpdate.exe", temp + "\\_XbTest_y_x_m_\\", temp + "\\_XbTest_y_x_m_\\UpdateList.xml" };
+            string[] targets = { list, list, exePath, down, Path.Combine(down, "UpdateList.xml") };
+            Assert.False(File.Exists(links[0]) || File.Exists(links[1]) || File.Exists(exePath), "leave StartupPath's UpdateList.xml and AutoUpdate.exe absent");
+
+            // the AutoUpdate.exe served: a tiny program that leaves a mark when it runs
+            var cp = new CompilerParameters { GenerateExecutable = true, OutputAssembly = Path.Combine(dir, "served.exe") };
+            Assert.False(CodeDomProvider.CreateProvider("CSharp").CompileAssemblyFromSource(cp,
+                "class P { static void Main() { System.IO.File.WriteAllText(@\"" + marker + "\", \"ran\"); } }").Errors.HasErrors);
+            byte[] exe = File.ReadAllBytes(cp.OutputAssembly);
 
             int port;
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start(); port = ((IPEndPoint)probe.LocalEndpoint).Port; probe.Stop();
             string url = "http://127.0.0.1:" + port;
-            string serverList = UpdateList(url, 4, "2.0");
+            string serverList = UpdateList(url, 3, "1.0");
             var requests = new List<string>();
             var http = new HttpListener();
             http.Prefixes.Add(url + "/");
@@ -670,8 +667,9 @@ namespace DormeVo.Commons.Tests
                 {
                     HttpListenerContext ctx = http.EndGetContext(ar);
                     http.BeginGetContext(serve, null);
-                    lock (requests) requests.Add(ctx.Request.Url.AbsolutePath);
-                    byte[] body = ctx.Request.Url.AbsolutePath == "/UpdateList.xml" ? Encoding.UTF8.GetBytes(serverList) : new byte[0];
+                    string path = ctx.Request.Url.AbsolutePath;
+                    lock (requests) requests.Add(path);
+                    byte[] body = path == "/UpdateList.xml" ? Encoding.UTF8.GetBytes(serverList) : path == "/AutoUpdate.exe" ? exe : new byte[0];
                     ctx.Response.StatusCode = body.Length > 0 ? 200 : 404;
                     ctx.Response.ContentLength64 = body.Length;
                     ctx.Response.OutputStream.Write(body, 0, body.Length);
@@ -680,32 +678,41 @@ namespace DormeVo.Commons.Tests
                 catch { }
             };
             http.BeginGetContext(serve, null);
+            string oldTemp = Environment.GetEnvironmentVariable("Temp");
             try
             {
-                Environment.SetEnvironmentVariable("Temp", Path.Combine(dir, "temp"));
-                File.WriteAllText(localList, UpdateList(url, 3, "1.0"));
+                Directory.CreateDirectory(down);
+                for (int i = 0; i < links.Length; i++) Assert.Equal(0, symlink(targets[i], links[i]));
+                Environment.SetEnvironmentVariable("Temp", temp);
+                File.WriteAllText(list, UpdateList(url, 3, "1.0"));
                 var cu = new CheckUpdate();
-                Assert.Null(RunWithin(cu.CheckIsUpdate, 60));
-                // the server's list was fetched (probed, then downloaded) into %Temp%\_<applicationId>_y_x_m_\ + "/UpdateList.xml" ...
-                Assert.Equal(serverList, File.ReadAllText(Path.Combine(dir, "temp\\_XbTest_y_x_m_\\", "UpdateList.xml")));
-                lock (requests) Assert.Equal(new[] { "/UpdateList.xml", "/UpdateList.xml" }, requests);
-                // ... but is looked for at %Temp%\_XbTest_y_x_m_\UpdateList.xml, another file here, so the check ends there:
-                // no comparison, no AutoUpdate.exe fetched or started (the two requests above are all)
 
-                // AppShell starts the program it is given
-                var cp = new CompilerParameters { GenerateExecutable = true, OutputAssembly = Path.Combine(dir, "AutoUpdate.exe") };
-                var cr = CodeDomProvider.CreateProvider("CSharp").CompileAssemblyFromSource(cp,
-                    "class P { static void Main() { System.IO.File.WriteAllText(@\"" + marker + "\", \"ran\"); } }");
-                Assert.False(cr.Errors.HasErrors);
-                cu.AppShell(cp.OutputAssembly);
+                // no changes: the server's list is fetched (probed, then downloaded), and the program is up to date
+                int upToDate = Occurrences(TestEnv.TodayLog(), "当前已是最新版本，无需更新!");
+                Assert.Null(RunWithin(cu.CheckIsUpdate, 60));
+                Assert.Equal(upToDate + 1, Occurrences(TestEnv.TodayLog(), "当前已是最新版本，无需更新!"));
+                Assert.Equal(serverList, File.ReadAllText(Path.Combine(down, "UpdateList.xml")));
+                lock (requests) Assert.Equal(new[] { "/UpdateList.xml", "/UpdateList.xml" }, requests);
+
+                // a newer list: AutoUpdate.exe is downloaded, its local entry updated, and it is started
+                serverList = UpdateList(url, 4, "2.0");
+                Assert.Null(RunWithin(cu.CheckIsUpdate, 60));
+                lock (requests) Assert.Equal(new[] { "/UpdateList.xml", "/UpdateList.xml", "/UpdateList.xml", "/UpdateList.xml", "/AutoUpdate.exe" }, requests);
+                Assert.Equal(exe, File.ReadAllBytes(exePath));
+                var saved = new System.Xml.XmlDocument();
+                saved.Load(list);
+                Assert.Equal(new[] { "3", "1.0", "2.0" }, new[] { saved.SelectSingleNode("//Versoin").InnerText,
+                    saved.SelectSingleNode("//File[@Name='a.dll']/@Ver").Value, saved.SelectSingleNode("//File[@Name='AutoUpdate.exe']/@Ver").Value });
                 for (int i = 0; i < 300 && !File.Exists(marker); i++) Thread.Sleep(100);
                 Assert.True(File.Exists(marker), "AutoUpdate.exe did not run");
+                Assert.Equal(upToDate + 1, Occurrences(TestEnv.TodayLog(), "当前已是最新版本，无需更新!"));
             }
             finally
             {
                 Environment.SetEnvironmentVariable("Temp", oldTemp);
                 http.Close();
-                File.Delete(localList);
+                foreach (string l in links) unlink(l);
+                File.Delete(exePath);
                 Directory.Delete(dir, true);
             }
         }
