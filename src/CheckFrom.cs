@@ -269,9 +269,9 @@ namespace DormeVo.Commons
         public static string CheckPhoneNumber(string str, string Msg)
         {
             string strReturn = string.Empty;
-            // The pattern is not anchored, so a match anywhere passes: any text containing seven
-            // consecutive digits is accepted. The first alternative is 11 digits starting with 1.
-            string telphone_reg = @"(1\d{2}\d{8})|(0\d{2,3}-\d{7,8})|(0\d{9,10})|(\d{7,8})";
+            // The whole value must be one of the forms. The first alternative is 11 digits
+            // starting with 1.
+            string telphone_reg = @"^((1\d{2}\d{8})|(0\d{2,3}-\d{7,8})|(0\d{9,10})|(\d{7,8}))$";
             if (!Regular(str, telphone_reg))
             {
                 strReturn = Msg;
@@ -303,9 +303,8 @@ namespace DormeVo.Commons
         public static string CheckEmail(string str, string Msg)
         {
             string strReturn = string.Empty;
-            // Also unanchored, so an address-shaped substring inside longer text is enough to
-            // pass.
-            string mail_reg = @"\w+([-+.]\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*";
+            // Anchored too, so the whole value must be an address.
+            string mail_reg = @"^\w+([-+.]\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*$";
             if (!Regular(str, mail_reg))
             {
                 strReturn = Msg;

@@ -72,7 +72,7 @@ namespace DormeVo.Commons.Tests
             Assert.Equal("", CheckFrom.Check(null, 1));
             Assert.Equal("", CheckFrom.Check("", 3));
             Assert.Equal("m", CheckFrom.Check("", 1, "m"));
-            Assert.Equal("", CheckFrom.Check("电话 0571-88888888 转", 2));  // unanchored
+            Assert.Equal("电话号码格式不正确。格式：0571-88888888", CheckFrom.Check("电话 0571-88888888 转", 2));  // the whole value must be a number
             // lengths in Encoding.Default bytes; both messages when SLen > ELen
             Assert.Equal("e", CheckFrom.CheckLengh("abcd", 2, 3, "s", "e"));
             Assert.Equal("s", CheckFrom.CheckLengh("a", 2, 3, "s", "e"));
@@ -97,6 +97,8 @@ namespace DormeVo.Commons.Tests
             Assert.Equal("", CheckFrom.CheckPhoneNumber("13800138000"));
             Assert.Equal("", CheckFrom.CheckEmail("a.b@mail.example.cn"));
             Assert.Equal("Email格式不正确。格式：temp@mail.example", CheckFrom.CheckEmail("abc"));
+            Assert.Equal("电话号码格式不正确。格式：0571-88888888", CheckFrom.CheckPhoneNumber("tel 13800138000"));
+            Assert.Equal("Email格式不正确。格式：temp@mail.example", CheckFrom.CheckEmail("mail a.b@mail.example.cn now"));
             Assert.True(CheckFrom.Regular("abc", "^ab"));
             Assert.False(CheckFrom.Regular("abc", "^b"));
             Assert.True(CheckFrom.IsIPAddress("192.168.1.1"));
