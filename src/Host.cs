@@ -29,10 +29,10 @@ namespace DormeVo.Commons
 
             for (int i = 9000; i < 10000; i++)
             {
+                Socket serverSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
                 try
                 {
                     IPEndPoint iep = new IPEndPoint(ip, i);
-                    Socket serverSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
                     serverSocket.Bind(iep);
                     serverSocket.Close();
                     Port = i;
@@ -40,6 +40,7 @@ namespace DormeVo.Commons
                 }
                 catch
                 {
+                    serverSocket.Close();
                     continue;
                 }
             }
@@ -125,8 +126,8 @@ namespace DormeVo.Commons
             {
                 bConnect = true;
                 socket.Shutdown(SocketShutdown.Both);
-                socket.Close();
             }
+            socket.Close();
             return bConnect;
         }
         private static void CallBackMethod(IAsyncResult ar)
@@ -165,15 +166,16 @@ namespace DormeVo.Commons
                     str = ConfigurationManager.AppSettings["ConnectionString"];
                 }
 
-                // This takes the text between "server=" (matched in any case) and the first ';'.
-                // If either is missing, or the first ';' comes before the value, the result is
-                // empty.
+                // This takes the text between "server=" (matched in any case) and the next ';',
+                // or the end of the string. Without "server=", or with an empty value, the result
+                // is empty.
                 int Temp = str.ToLower().IndexOf("server=");
                 if (Temp != -1)
                 {
                     Temp += 7;
                 }
-                int Temp2 = str.IndexOf(";");
+                int Temp2 = str.IndexOf(";", Math.Max(Temp, 0));
+                if (Temp2 == -1) Temp2 = str.Length;
 
                 if (Temp == -1 || Temp2 == -1 || Temp >= Temp2)
                 {

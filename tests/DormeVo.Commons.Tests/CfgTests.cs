@@ -532,6 +532,9 @@ namespace DormeVo.Commons.Tests
             TestEnv.WithSetting("ConnectionString", Util.DESEncrypt.Encrypt(EncPlain), () => Assert.Equal("192.168.1.20", Host.GetDatabaseIPAdrress()));
             TestEnv.WithSetting("ConnectionString", "server=db1\\inst;Port=3306", () => Assert.Equal("db1", Host.GetDatabaseIPAdrress()));
             TestEnv.WithSetting("ConnectionString", "Port=3306;Database=parking", () => Assert.Equal("", Host.GetDatabaseIPAdrress()));
+            // the server entry anywhere in the string
+            TestEnv.WithSetting("ConnectionString", "Port=3306;server=db2;Database=parking", () => Assert.Equal("db2", Host.GetDatabaseIPAdrress()));
+            TestEnv.WithSetting("ConnectionString", "Port=3306;Database=parking;Server=db3", () => Assert.Equal("db3", Host.GetDatabaseIPAdrress()));
         }
 
         [Fact]

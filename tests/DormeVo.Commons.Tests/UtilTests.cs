@@ -463,6 +463,10 @@ namespace DormeVo.Commons.Tests
             Assert.False(Host.TestNetConnected("1.2.3", 10, 2));
             Assert.False(Host.TestNetConnected("127.0.0.1", 10, 0));
             Assert.False(Host.PingIP("no.such.host.invalid"));
+            // a failed attempt leaves no socket open
+            int fds = Directory.GetFileSystemEntries("/proc/self/fd").Length;
+            for (int i = 0; i < 20; i++) Assert.False(Host.SocketConnect(new IPEndPoint(IPAddress.Loopback, 1), 1000));
+            Assert.InRange(Directory.GetFileSystemEntries("/proc/self/fd").Length, 0, fds + 5);
 
             Assert.True(Host.CheckIPAddr("127.0.0.1"));
             Assert.True(Host.CheckIPAddr("0.0.0.255"));
