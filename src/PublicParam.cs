@@ -277,8 +277,8 @@ namespace DormeVo.Commons
             return value;
         }
         /// <summary>
-        /// Returns false when the write throws. The exception is logged together with the value, so
-        /// it can include passwords.
+        /// Returns false when the write throws. The exception is logged with the name only, as the
+        /// value can be a password.
         /// </summary>
         public static bool SetValueByName(string name, string value)
         {
@@ -289,7 +289,7 @@ namespace DormeVo.Commons
             }
             catch (Exception ex)
             {
-                Util.LogFile.WriteErrorLogMessage("设置公共参数异常：" + name + ";" + value + ";" + ex.ToString());
+                Util.LogFile.WriteErrorLogMessage("设置公共参数异常：" + name + ";" + ex.ToString());
             }
             return result;
         }

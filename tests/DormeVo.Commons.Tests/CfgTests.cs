@@ -231,6 +231,14 @@ namespace DormeVo.Commons.Tests
             Assert.Equal("u2", PublicParam.GetValueByName("xb_login_name"));
             Assert.Equal("pw", PublicParam.GetValueByName("xb_login_pass"));
             Assert.Equal("M9", PublicParam.GetValueByName("xb_machine_code"));
+
+            // a write that fails is logged with the name but without the value
+            string secret = "pw" + Guid.NewGuid().ToString("N");
+            TestEnv.WithSetting("ConnectionString", "Server=127.0.0.1;Port=1;Database=parking;Uid=dormevo;Pwd=dormevo;Connection Timeout=3", () =>
+                Assert.False(PublicParam.SetValueByName("xb_login_pass", secret)));
+            string errors = File.ReadAllText(Path.Combine(Util.LogFile.LogDir, "Error", DateTime.Now.ToString("yyyyMMdd") + ".log"));
+            Assert.Contains("设置公共参数异常：xb_login_pass", errors);
+            Assert.DoesNotContain(secret, errors);
             TestDb.Clear("pb_public_param", "pb_systemerrorlogs");
         }
 
