@@ -106,6 +106,7 @@ namespace DormeVo.Commons
             catch (Exception ex)
             {
                 LogFile.WriteErrorLogMessage("临停规则回滚失败：" + ex.ToString());
+                TemFlg = false;
             }
             return TemFlg;
         }
@@ -193,8 +194,8 @@ namespace DormeVo.Commons
                             back_tm.Type = temId;
                             back_tm.OldRecordid = int.Parse(ds_Tem.Tables[0].Rows[i]["ChargeRuleID"].ToString());
 
-                            // The result is true if at least one row was saved, even if other rows
-                            // failed.
+                            // A row that fails to save throws, and the catch below makes the
+                            // result false.
                             if (bll_rollback.Add(back_tm))
                             {
                                 BuckFlg = true;
@@ -211,6 +212,7 @@ namespace DormeVo.Commons
             catch (Exception ex)
             {
                 LogFile.WriteErrorLogMessage("备份临停规则数据出错：" + ex.ToString());
+                BuckFlg = false;
             }
             return BuckFlg;
         }

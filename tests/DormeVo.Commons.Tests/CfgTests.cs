@@ -693,6 +693,11 @@ namespace DormeVo.Commons.Tests
             Assert.Equal("临时车B", TestDb.Scalar("SELECT ChargeRuleName FROM tc_chargerule WHERE ChargeRuleID=2"));
             Assert.Equal("b", TestDb.Scalar("SELECT AllFilesName FROM tc_chargerule WHERE ChargeRuleID=2"));
 
+            // a later row that fails in the database: the rollback is not reported as done
+            var failing = ds.Copy();
+            failing.Tables[0].Rows[1]["BackUp"] = Util.JSONConvert.GetJson(new DormeVo.Model.tc_chargerule { ChargeRuleID = 2, ChargeRuleName = new string('长', 300) });
+            Assert.False(cr.RollBack(failing, "TempRuleInfo"));
+
             // an empty table of backups rolls nothing back
             var empty = new DataSet();
             empty.Tables.Add(ds.Tables[0].Clone());
