@@ -118,7 +118,7 @@ namespace DormeVo.Commons
                             bll.Update(model);
 
                         }
-                        catch (Exception) { }
+                        catch (Exception ex) { LogFile.WriteErrorLogMessage("辅通道场内记录更新失败，" + ex); }
                         // An existing record is refreshed in place and false is returned, so no
                         // second inside row is made for the same plate.
                         return false;
@@ -291,10 +291,10 @@ namespace DormeVo.Commons
                     }
                 }
                 // Auxiliary inside rows for both plates are cleared too, so a car recorded at the
-                // main entry is no longer shown inside a sub-area. These calls get the plates as
-                // given, null or empty included.
-                bll_ax.DeleteByCarCode(CarCode);
-                bll_ax.DeleteByCarCode(CarCode2);
+                // main entry is no longer shown inside a sub-area. An empty plate or "无车牌" is
+                // shared by other cars, so it clears nothing.
+                if (CarCode != "无车牌") bll_ax.DeleteByCarCode(CarCode);
+                if (CarCode2 != "无车牌") bll_ax.DeleteByCarCode(CarCode2);
 
 
                 // Here model is always null, so a new record is always built.
@@ -631,13 +631,16 @@ namespace DormeVo.Commons
                             // database. Serial is set to empty when null.
                             model.Serial = (model.Serial == null) ? "" : model.Serial;
                             model.CarLabel = "缓存";
-                            if (TableDataCache.AllUsercrdtmList.ContainsKey(Result.pateno + "&" + Result.EventDt))
-                                TableDataCache.AllUsercrdtmList[Result.pateno + "&" + Result.EventDt].Insert(0, model);
-                            else
+                            lock (TableDataCache.AllUsercrdtmList)
                             {
-                                List<tc_usercrdtm> CacleList = new List<tc_usercrdtm>();
-                                CacleList.Add(model);
-                                TableDataCache.AllUsercrdtmList[Result.pateno + "&" + Result.EventDt] = CacleList;
+                                if (TableDataCache.AllUsercrdtmList.ContainsKey(Result.pateno + "&" + Result.EventDt))
+                                    TableDataCache.AllUsercrdtmList[Result.pateno + "&" + Result.EventDt].Insert(0, model);
+                                else
+                                {
+                                    List<tc_usercrdtm> CacleList = new List<tc_usercrdtm>();
+                                    CacleList.Add(model);
+                                    TableDataCache.AllUsercrdtmList[Result.pateno + "&" + Result.EventDt] = CacleList;
+                                }
                             }
                         }
                     }

@@ -62,6 +62,11 @@ namespace DormeVo.Commons.Tests
             Assert.Equal(1, I(r["CarType"]));
             Assert.Equal(6, I(r["ChargeRuleID"]));
             Assert.Equal("财务部", r["UserName"]);
+
+            // a car with no plate leaves the sub-area rows of the other cars with no plate
+            TestDb.Exec("INSERT INTO tc_usercrdtm_in_auxiliary (CarCode) VALUES ('无车牌')");
+            Assert.True(SaveIn("无车牌", Now));
+            Assert.Equal(1, Count("tc_usercrdtm_in_auxiliary", "CarCode='无车牌'"));
         }
 
         [Fact]
