@@ -155,6 +155,10 @@ namespace DormeVo.Commons
             {
                 MessageBox.Show(webEx.Message.ToString(), "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
+            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+            {
+                MessageBox.Show(ex.Message, "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
         }
 
         //下载AutoUpdate.exe升级文件;
@@ -162,6 +166,7 @@ namespace DormeVo.Commons
         {
             if (!Directory.Exists(downpath)) Directory.CreateDirectory(downpath);
             string dir = downpath + "/UpdateList.xml";
+            File.Delete(dir);
             try
             {
                 WebRequest wReq = WebRequest.Create(UpdaterUr);
@@ -178,6 +183,7 @@ namespace DormeVo.Commons
                     catch (WebException webEx)
                     {
                         MessageBox.Show(webEx.Message.ToString(), "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        wResp.Close();
                         return;
                     }
                 }
