@@ -33,10 +33,9 @@ namespace DormeVo.Commons.CommonBusiness
 
                             }
                         }
-                        catch
+                        catch (Exception ex)
                         {
-
-
+                            Util.LogFile.WriteErrorLogMessage("清除图片失败：" + ex.ToString());
                         }
                         try
                         {
@@ -49,10 +48,9 @@ namespace DormeVo.Commons.CommonBusiness
 
                             }
                         }
-                        catch
+                        catch (Exception ex)
                         {
-
-
+                            Util.LogFile.WriteErrorLogMessage("清除日志失败：" + ex.ToString());
                         }
                     }
                     catch { }

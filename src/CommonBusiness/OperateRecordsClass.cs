@@ -1181,9 +1181,9 @@ namespace DormeVo.Commons.CommonBusiness
                     mstationBLL.Update(OperatorInfo.Model_mstation);
                 }
             }
-            catch
+            catch (Exception ex)
             {
-
+                Util.LogFile.WriteErrorLogMessage("更新工作站状态失败：" + ex.ToString());
             }
         }
 
