@@ -1030,8 +1030,8 @@ namespace DormeVo.Commons.VideoRecognition
         }
         public ALARM_CONTROL[] QueryQueryIOControlState(string CameraID)
         {
-            // When the list is empty, four zeroed states are returned, and the gate methods read
-            // those as "not on".
+            // When the list is empty or the query fails, four zeroed states are returned, and the
+            // gate methods read those as "not on".
             ALARM_CONTROL[] ary_state = new ALARM_CONTROL[4];
             if (DaHuaCameraList != null && DaHuaCameraList.Count > 0)
             {
@@ -1042,7 +1042,7 @@ namespace DormeVo.Commons.VideoRecognition
                 // The native state array is sized for four ALARM_CONTROL entries, with a 1000 ms
                 // timeout.
                 bool _query_states = Dahua_SDK.CLIENT_QueryIOControlState(item.loginid, IOTYPE.DH_ALARMOUTPUT, point, length, out res, 1000);
-                for (int i = 0; i < 4; i++)
+                for (int i = 0; _query_states && i < 4; i++)
                 {
                     IntPtr newPiont = (IntPtr)(point.ToInt64() + (i * sizeof(int)));
                     ary_state[i] = (ALARM_CONTROL)Marshal.PtrToStructure(newPiont, typeof(ALARM_CONTROL));

@@ -356,6 +356,8 @@ namespace DormeVo.Commons.Tests
             Assert.Equal(0, dh.AlarmOut[0]);
             Assert.Equal(4, Rows("tc_opengaterecord"));
             Array.Clear(dh.AlarmOut, 0, 4);
+            dc.Disconnect("3");                                           // the state query fails: no output reads as on
+            Assert.All(dc.QueryQueryIOControlState("3"), s => Assert.Equal(0, s.state));
         }
 
         [Fact]
