@@ -876,7 +876,7 @@ namespace DormeVo.Commons.VideoRecognition
         /// <returns></returns>
         public static bool GetWhiteItem(int cameraID, out List<White> whiteList)
         {
-            bool isFlag = true;
+            bool isFlag = false;
             whiteList = new List<White>();
             try
             {
@@ -906,7 +906,7 @@ namespace DormeVo.Commons.VideoRecognition
                         {
                             // Starts at row 1 to skip the CSV header. Each row must hold plate,
                             // start and end, with times in yyyyMMdd_HH:mm:ss format, or parsing
-                            // throws and the rows read so far are kept.
+                            // throws and false is returned.
                             for (int i = 1; i < list.Count; i++)
                             {
                                 White m_White = new White();
@@ -916,6 +916,7 @@ namespace DormeVo.Commons.VideoRecognition
                                 whiteList.Add(m_White);
                             }
                         }
+                        isFlag = true;
                     }
                 }
             }

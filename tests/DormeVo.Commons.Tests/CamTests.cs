@@ -420,6 +420,8 @@ namespace DormeVo.Commons.Tests
             Assert.Equal(2, ce.WhiteListMode);
             Assert.True(cam.SetWhiteBlackMode(7, false));
             Assert.Equal(3, ce.WhiteListMode);
+            cam.Disconnect("7");                                           // offline: no list is read
+            Assert.False(CameraE.GetWhiteItem(7, out list));
 
             // Dahua, through LF.LF on the login of camera 3
             var dc = Dh();
