@@ -139,8 +139,8 @@ namespace DormeVo.Commons
         /// <returns></returns>
         public static bool NewConnectCamrea(view_camerabychannel model_viewcamera)
         {
-            // Starts true, so only a zero handle from the SDK open marks failure before the brand
-            // connect sets it again.
+            // Starts true, so only a zero handle from the SDK open or an exception marks failure
+            // before the brand connect sets it again.
             bool isconnect = true;
             try
             {
@@ -169,6 +169,7 @@ namespace DormeVo.Commons
                    
                     if (!checkobj.CheckBJID(pUid))
                     {
+                        camera.Disconnect(pUid[0]);
                         string sErr = model_viewcamera.CameraIP + "识别相机没有初始化，无法正常使用。";
                         Util.LogFile.WriteLogMessage(sErr);
                         DevMessageBox.Info(sErr);
@@ -203,8 +204,8 @@ namespace DormeVo.Commons
             }
             catch (Exception ex)
             {
-                // Exceptions are logged and not rethrown; the returned flag keeps the last value
-                // set before the exception.
+                // Exceptions are logged and not rethrown, and the connect counts as failed.
+                isconnect = false;
                 LogFile.WriteLogMessage("连接BJ的相机失败！" + ex);
             }
             return isconnect;
@@ -241,6 +242,7 @@ namespace DormeVo.Commons
 
                     if (!checkobj.CheckCameraE(loginId))
                     {
+                        camera.Disconnect(loginId);
                         string sErr = model_viewcamera.CameraIP + "识别相机没有初始化，无法正常使用。";
                         Util.LogFile.WriteLogMessage(sErr);
                         DevMessageBox.Info(sErr);
@@ -273,6 +275,7 @@ namespace DormeVo.Commons
             }
             catch (Exception ex)
             {
+                isconnect = false;
                 LogFile.WriteLogMessage("添加RV140E相机连接,异常" + ex);
             }
             return isconnect;
