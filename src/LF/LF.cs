@@ -17,8 +17,8 @@ namespace LF
         /// <summary>
         /// Reuses the cached login handle when the camera is already connected, otherwise logs in
         /// and fills the shared camera entry. Only brand type 1 is handled; any other brand returns
-        /// and leaves nLoginID unchanged. Every exception is swallowed, so callers must check
-        /// nLoginID rather than expect an error.
+        /// and leaves nLoginID unchanged. Every exception is swallowed and sets nLoginID to 0, so
+        /// callers must check nLoginID rather than expect an error.
         /// </summary>
         public static void GetLoginID(string CameraID)
         {
@@ -66,6 +66,7 @@ namespace LF
             }
             catch
             {
+                nLoginID = 0;
             }
         }
 
@@ -349,6 +350,7 @@ namespace LF
             trafficListRecord.nRecordNo = nRecordNo;
 
             DAHUASDK.NET_UPDATE_RECORD_INFO updateRecordInfo = new DAHUASDK.NET_UPDATE_RECORD_INFO();
+            updateRecordInfo.dwSize = (uint)Marshal.SizeOf(updateRecordInfo);
             updateRecordInfo.pRecordInfo = Marshal.AllocHGlobal(Marshal.SizeOf(trafficListRecord)); ;
             Marshal.StructureToPtr(trafficListRecord, updateRecordInfo.pRecordInfo, true);
 

@@ -44,11 +44,12 @@ namespace DAHUASDK
             return true;
         }
 
-        /// <summary>白名单增、改、删；pstOpreateInfo 按操作类型指向 NET_INSERT/UPDATE/REMOVE_RECORD_INFO</summary>
+        /// <summary>白名单增、改、删；pstOpreateInfo 按操作类型指向 NET_INSERT/UPDATE/REMOVE_RECORD_INFO，其 dwSize 未填(0)时同 SDK 拒绝</summary>
         public static bool DHOperateTrafficList(int lLoginID, ref NET_IN_OPERATE_TRAFFIC_LIST_RECORD pstInParam, ref NET_OUT_OPERATE_TRAFFIC_LIST_RECORD pstOutParam, int waittime)
         {
             Dahua_SDK.Device dev = Dahua_SDK.ByLogin(lLoginID);
-            if (dev == null || pstInParam.emRecordType != EM_NET_RECORD_TYPE.NET_RECORD_TRAFFICREDLIST || pstInParam.pstOpreateInfo == IntPtr.Zero) return false;
+            if (dev == null || pstInParam.emRecordType != EM_NET_RECORD_TYPE.NET_RECORD_TRAFFICREDLIST || pstInParam.pstOpreateInfo == IntPtr.Zero
+                || Marshal.ReadInt32(pstInParam.pstOpreateInfo) == 0) return false;
             lock (dev.TrafficList)
             {
                 NET_TRAFFIC_LIST_RECORD rec;
@@ -239,6 +240,7 @@ namespace DAHUASDK
     [StructLayout(LayoutKind.Sequential)]
     public struct NET_UPDATE_RECORD_INFO
     {
+        public uint dwSize;
         public IntPtr pRecordInfo;
     }
 
