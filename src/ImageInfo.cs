@@ -135,8 +135,12 @@ namespace DormeVo.Commons
                     }
                     finally
                     {
-                        stream.Dispose();
-                        stream.Close();
+                        // The image may still read the stream, so it is closed here only on failure.
+                        if (image == null)
+                        {
+                            stream.Dispose();
+                            stream.Close();
+                        }
                     }
                     if (image == null)
                     {
@@ -152,6 +156,7 @@ namespace DormeVo.Commons
                         image.Dispose();
                         image = null;
                     }
+                    stream.Dispose();
                 }
 
                 LogFile.WriteLogMessage("保存压缩图片成功，" + fileName);
@@ -206,8 +211,12 @@ namespace DormeVo.Commons
                     }
                     finally
                     {
-                        stream.Dispose();
-                        stream.Close();
+                        // The image may still read the stream, so it is closed here only on failure.
+                        if (image == null)
+                        {
+                            stream.Dispose();
+                            stream.Close();
+                        }
                     }
                     if (image == null)
                     {
@@ -217,7 +226,9 @@ namespace DormeVo.Commons
 
                     // The result is stretched to 1024x768 without keeping the aspect ratio; a null
                     // return from GetReducedImage ends in the catch block.
-                    image = GetReducedImage(1024, 768, image);
+                    using (stream)
+                    using (Image original = image)
+                        image = GetReducedImage(1024, 768, original);
                     //保存文件，图片名字加‘n’前缀
                     deformityImage.imageName = "n" + deformityImage.imageName;
                     image.Save(filePath + deformityImage.imageName, System.Drawing.Imaging.ImageFormat.Jpeg);
@@ -705,9 +716,10 @@ namespace DormeVo.Commons
             }
             finally
             {
-                if (clientSocket != null && clientSocket.Connected)
+                if (clientSocket != null)
                 {
-                    clientSocket.Shutdown(SocketShutdown.Both);
+                    if (clientSocket.Connected)
+                        clientSocket.Shutdown(SocketShutdown.Both);
                     clientSocket.Dispose();
                     clientSocket = null;
                 }
@@ -824,6 +836,7 @@ namespace DormeVo.Commons
                 // The whole image is stretched to fill Width x Height, so the aspect ratio is not
                 // kept.
                 graphicsObj.DrawImage(image, new Rectangle(0, 0, Width, Height));
+                graphicsObj.Dispose();
                 return destBitmap;
             }
             catch (System.Exception)
