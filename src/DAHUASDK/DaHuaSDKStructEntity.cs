@@ -203,12 +203,12 @@ namespace DAHUASDK
     //邮件
     public struct DH_MAIL_CFG{
 		
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 16, ArraySubType = UnmanagedType.ByValTStr)]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 16)]
         public Byte[] sMailIPAddr;  //邮件服务器IP 
         public UInt16 wMailPort;    //邮件服务器端口
         public UInt16 wReserved;    //保留
 
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 128, ArraySubType = UnmanagedType.ByValTStr)]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 128)]
         public Byte[] sSenderAddr;  //发送地址
         [MarshalAs(UnmanagedType.ByValArray, SizeConst = 16)]
         public Byte[] sUserName;   //发送邮件服务器的用户名
