@@ -364,9 +364,9 @@ namespace DormeVo.Commons
                     {
                         if (result2.pateno != "无车牌"&&result1.pateno=="无车牌")
                         {
-                            // When only the second camera read a plate, its stored result replaces
-                            // the no-plate first read.
-                            result = backupTriggerInfo.result;
+                            // When only the second camera read a plate, its result replaces the
+                            // no-plate first read.
+                            result = result2;
                         }
                     }
                 }

@@ -421,11 +421,11 @@ namespace DormeVo.Commons.VideoRecognition
                 {
                     foreach (CameraItem item in DaHuaCameraList.Values)
                     {
-                        // Cleanup is called inside the loop, once per camera. Afterwards the list
-                        // is set to null, so later calls rebuild it from scratch.
                         bool b = Dahua_SDK.CLIENT_Logout(item.loginid);    //断开连接
-                        Dahua_SDK.CLIENT_Cleanup();
                     }
+                    // Cleanup is called once, after every camera has logged out. Afterwards the
+                    // list is set to null, so later calls rebuild it from scratch.
+                    Dahua_SDK.CLIENT_Cleanup();
                     DaHuaCameraList = null;
                 }
             }
@@ -949,6 +949,7 @@ namespace DormeVo.Commons.VideoRecognition
                 Marshal.StructureToPtr(alarmControl, p, true);
                 int cbOutBuffer = Marshal.SizeOf(alarmControl);
                 bret = Dahua_SDK.CLIENT_IOControl(item.loginid, IOTYPE.DH_ALARMOUTPUT, p, cbOutBuffer);
+                Marshal.FreeHGlobal(p);
                 // The output stays on for 300 ms and is then switched off, which gives a single
                 // pulse. The return value reflects only the switch-off call.
                 Thread.Sleep(300);
@@ -957,6 +958,7 @@ namespace DormeVo.Commons.VideoRecognition
                 Marshal.StructureToPtr(alarmControl, p, true);
                 cbOutBuffer = Marshal.SizeOf(alarmControl);
                 bret = Dahua_SDK.CLIENT_IOControl(item.loginid, IOTYPE.DH_ALARMOUTPUT, p, cbOutBuffer);
+                Marshal.FreeHGlobal(p);
                 LogFile.WriteLogMessage("发送开闸命令返回" + bret + ",相机ip：" + CameraID + ",通道号:" + ChannelID + ",准备发送落闸命令");
             }
 
@@ -1047,6 +1049,7 @@ namespace DormeVo.Commons.VideoRecognition
                     IntPtr newPiont = (IntPtr)(point.ToInt64() + (i * sizeof(int)));
                     ary_state[i] = (ALARM_CONTROL)Marshal.PtrToStructure(newPiont, typeof(ALARM_CONTROL));
                 }
+                Marshal.FreeHGlobal(point);
             }
 
             return ary_state;
