@@ -421,11 +421,11 @@ namespace DormeVo.Commons.VideoRecognition
                 {
                     foreach (CameraItem item in DaHuaCameraList.Values)
                     {
-                        // Cleanup is called inside the loop, once per camera. Afterwards the list
-                        // is set to null, so later calls rebuild it from scratch.
                         bool b = Dahua_SDK.CLIENT_Logout(item.loginid);    //断开连接
-                        Dahua_SDK.CLIENT_Cleanup();
                     }
+                    // Cleanup is called once, after every camera has logged out. Afterwards the
+                    // list is set to null, so later calls rebuild it from scratch.
+                    Dahua_SDK.CLIENT_Cleanup();
                     DaHuaCameraList = null;
                 }
             }
@@ -949,6 +949,7 @@ namespace DormeVo.Commons.VideoRecognition
                 Marshal.StructureToPtr(alarmControl, p, true);
                 int cbOutBuffer = Marshal.SizeOf(alarmControl);
                 bret = Dahua_SDK.CLIENT_IOControl(item.loginid, IOTYPE.DH_ALARMOUTPUT, p, cbOutBuffer);
+                Marshal.FreeHGlobal(p);
                 // The output stays on for 300 ms and is then switched off, which gives a single
                 // pulse. The return value reflects only the switch-off call.
                 Thread.Sleep(300);
@@ -957,6 +958,7 @@ namespace DormeVo.Commons.VideoRecognition
                 Marshal.StructureToPtr(alarmControl, p, true);
                 cbOutBuffer = Marshal.SizeOf(alarmControl);
                 bret = Dahua_SDK.CLIENT_IOControl(item.loginid, IOTYPE.DH_ALARMOUTPUT, p, cbOutBuffer);
+                Marshal.FreeHGlobal(p);
                 LogFile.WriteLogMessage("发送开闸命令返回" + bret + ",相机ip：" + CameraID + ",通道号:" + ChannelID + ",准备发送落闸命令");
             }
 
@@ -1030,8 +1032,8 @@ namespace DormeVo.Commons.VideoRecognition
         }
         public ALARM_CONTROL[] QueryQueryIOControlState(string CameraID)
         {
-            // When the list is empty, four zeroed states are returned, and the gate methods read
-            // those as "not on".
+            // When the list is empty or the query fails, four zeroed states are returned, and the
+            // gate methods read those as "not on".
             ALARM_CONTROL[] ary_state = new ALARM_CONTROL[4];
             if (DaHuaCameraList != null && DaHuaCameraList.Count > 0)
             {
@@ -1042,11 +1044,12 @@ namespace DormeVo.Commons.VideoRecognition
                 // The native state array is sized for four ALARM_CONTROL entries, with a 1000 ms
                 // timeout.
                 bool _query_states = Dahua_SDK.CLIENT_QueryIOControlState(item.loginid, IOTYPE.DH_ALARMOUTPUT, point, length, out res, 1000);
-                for (int i = 0; i < 4; i++)
+                for (int i = 0; _query_states && i < 4; i++)
                 {
                     IntPtr newPiont = (IntPtr)(point.ToInt64() + (i * sizeof(int)));
                     ary_state[i] = (ALARM_CONTROL)Marshal.PtrToStructure(newPiont, typeof(ALARM_CONTROL));
                 }
+                Marshal.FreeHGlobal(point);
             }
 
             return ary_state;

@@ -356,6 +356,8 @@ namespace DormeVo.Commons.Tests
             Assert.Equal(0, dh.AlarmOut[0]);
             Assert.Equal(4, Rows("tc_opengaterecord"));
             Array.Clear(dh.AlarmOut, 0, 4);
+            dc.Disconnect("3");                                           // the state query fails: no output reads as on
+            Assert.All(dc.QueryQueryIOControlState("3"), s => Assert.Equal(0, s.state));
         }
 
         [Fact]
@@ -418,6 +420,8 @@ namespace DormeVo.Commons.Tests
             Assert.Equal(2, ce.WhiteListMode);
             Assert.True(cam.SetWhiteBlackMode(7, false));
             Assert.Equal(3, ce.WhiteListMode);
+            cam.Disconnect("7");                                           // offline: no list is read
+            Assert.False(CameraE.GetWhiteItem(7, out list));
 
             // Dahua, through LF.LF on the login of camera 3
             var dc = Dh();
