@@ -158,9 +158,8 @@ namespace DormeVo.Commons.CommonBusiness
                                 {
                                     SalesmanID = tc_discountrule.id;
                                     SalesmanName = tc_discountrule.name;
-                                    // .Value throws if deptid is null; the list caller catches it
-                                    // and drops this coupon.
-                                    dept_id = tc_discountrule.deptid.Value;
+                                    // A rule with no department set leaves dept_id at 0.
+                                    dept_id = tc_discountrule.deptid.HasValue ? tc_discountrule.deptid.Value : 0;
                                 }
                             }
                         }

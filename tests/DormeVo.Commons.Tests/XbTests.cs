@@ -392,7 +392,30 @@ namespace DormeVo.Commons.Tests
             Assert.Equal(new[] { 4m, 4m, 4m }, list.Select(m => m.JMMoneyLY));
             // no rule id: rebuilt as unsettled, which made a relief type for card K1
             Assert.Equal(I(TestDb.Scalar("SELECT JMTypeId FROM tc_Charge_JM WHERE card_id='K1'")), list[2].JMTypeID);
-            TestDb.Clear("tc_Charge_JM");
+
+            // a 停车券 (type 203) names its issuing rule in the code; a rule with no department is kept, department 0
+            TestDb.Clear("tc_discountrule");
+            TestDb.Exec("INSERT INTO tc_Charge_JM (JMTypeId, JMTypeName, JMKind, discount_key, discount_value) VALUES (20, '停车券', 203, 2, 60)");
+            TestDb.Exec("INSERT INTO tc_discountrule (id, name, deptid) VALUES (31, '券规则', NULL), (32, '部门券', 7)");
+            TestDb.Exec("DELETE FROM pb_sysparam WHERE ParamName='车场唯一标志'");
+            TestDb.Exec("INSERT INTO pb_sysparam (ParamName, IntParam, VarCharParam) VALUES ('车场唯一标志', 0, 'P001')");
+            var cache = typeof(ConfigInfo).GetField("_ParkUniqueID", BindingFlags.NonPublic | BindingFlags.Static);
+            cache.SetValue(null, null);
+            try
+            {
+                Func<string, DiscountClass> tcq = code => { var c = Coupon(code, "203", "2", "60"); c.discount_rule_id = "20"; c.discount_time = "60"; return c; };
+                list = OperateDiscountClass.BuildXBSaveReliefModelList(new List<DiscountClass> { tcq("P0010000001FXYZ"), tcq("P00100000020XYZ") }, 3);
+                Assert.Equal(new[] { "P0010000001FXYZ", "P00100000020XYZ" }, list.Select(m => m.JMNumber));
+                Assert.Equal(new[] { 31, 32 }, list.Select(m => m.SalesmanID));
+                Assert.Equal(new[] { "券规则", "部门券" }, list.Select(m => m.SalesmanName));
+                Assert.Equal(new[] { 0, 7 }, list.Select(m => m.DeptId));
+            }
+            finally
+            {
+                cache.SetValue(null, null);
+                TestDb.Exec("DELETE FROM pb_sysparam WHERE ParamName='车场唯一标志'");
+            }
+            TestDb.Clear("tc_Charge_JM", "tc_discountrule");
         }
 
         [Fact]
