@@ -49,9 +49,9 @@ namespace DormeVo.Commons
                     time_parameters = int.Parse(newsplit[1]);
                     ratestandard = newsplit[3];
                     time_withoutfree = int.Parse(newsplit[4]);
-                    // The rate is stored in units and sent in hundredths; the cast truncates, so a
-                    // binary rounding error such as 1.15*100 = 114.999 becomes 114.
-                    RateParameters = (int)(double.Parse(newsplit[5]) * 100);
+                    // The rate is stored in units and sent in hundredths, read as a decimal so
+                    // that 1.15 gives 115; the cast truncates anything below a hundredth.
+                    RateParameters = (int)(decimal.Parse(newsplit[5]) * 100);
                     // Parsed and re-stringified so a non-numeric field fails here; it is parsed
                     // again below to be written as hex.
                     RateParameters_AddLine = int.Parse(newsplit[6]).ToString();
@@ -113,16 +113,16 @@ namespace DormeVo.Commons
                     {
                         // These two values are overwritten by TransformTime on the next line; only
                         // its output is kept.
-                        seg1_start = Convert.ToInt32(segxx1[2], 16).ToString().PadLeft(2, '0') + "00";
-                        seg1_end = Convert.ToInt32(segxx1[3], 16).ToString().PadLeft(2, '0') + "00";
+                        seg1_start = segxx1[2].PadLeft(2, '0') + "00";
+                        seg1_end = segxx1[3].PadLeft(2, '0') + "00";
                         TransformTime(segxx1[2], segxx1[3], out seg1_start, out seg1_end);
                         seg1_start = seg1_start + seg1_end;
                     }
                     // Converts hours to minutes: 0.5 becomes 30, 1 becomes 60; fractions below one
-                    // minute are truncated.
-                    seg1_type = (int)(double.Parse(segxx1[5]) * 60);
-                    seg1_min = (int)(double.Parse(segxx1[6]) * 100);
-                    seg1_max = (int)(double.Parse(segxx1[7]) * 100);
+                    // minute are truncated. Amounts are read as decimals, so 1.15 gives 115.
+                    seg1_type = (int)(decimal.Parse(segxx1[5]) * 60);
+                    seg1_min = (int)(decimal.Parse(segxx1[6]) * 100);
+                    seg1_max = (int)(decimal.Parse(segxx1[7]) * 100);
                     seg1_count = Convert.ToInt32(segxx1[1]);
                     // Unused segments are sent with start and end both set to 2359, a range that
                     // matches no time.
@@ -145,15 +145,15 @@ namespace DormeVo.Commons
                     }
                     else
                     {
-                        seg1_start = Convert.ToInt32(segxx2[2], 16).ToString().PadLeft(2, '0') + "00";
-                        seg1_end = Convert.ToInt32(segxx2[3], 16).ToString().PadLeft(2, '0') + "00";
+                        seg1_start = segxx2[2].PadLeft(2, '0') + "00";
+                        seg1_end = segxx2[3].PadLeft(2, '0') + "00";
                         TransformTime(segxx2[2], segxx2[3], out seg1_start, out seg1_end);
                         seg1_start = seg1_start + seg1_end;
                     }
 
-                    seg1_type = (int)(double.Parse(segxx2[5]) * 60);
-                    seg1_min = (int)(double.Parse(segxx2[6]) * 100);
-                    seg1_max = (int)(double.Parse(segxx2[7]) * 100);
+                    seg1_type = (int)(decimal.Parse(segxx2[5]) * 60);
+                    seg1_min = (int)(decimal.Parse(segxx2[6]) * 100);
+                    seg1_max = (int)(decimal.Parse(segxx2[7]) * 100);
                     seg1_count = Convert.ToInt32(segxx2[1]);
 
                     //第二段
@@ -166,15 +166,15 @@ namespace DormeVo.Commons
                     }
                     else
                     {
-                        seg2_start = Convert.ToInt32(segxx22[2], 16).ToString().PadLeft(2, '0') + "00";
-                        seg2_end = Convert.ToInt32(segxx22[3], 16).ToString().PadLeft(2, '0') + "00";
+                        seg2_start = segxx22[2].PadLeft(2, '0') + "00";
+                        seg2_end = segxx22[3].PadLeft(2, '0') + "00";
                         TransformTime(segxx22[2], segxx22[3], out seg2_start, out seg2_end);
                         seg2_start = seg2_start + seg2_end;
                     }
 
-                    seg2_type = (int)(double.Parse(segxx22[5]) * 60);
-                    seg2_min = (int)(double.Parse(segxx22[6]) * 100);
-                    seg2_max = (int)(double.Parse(segxx22[7]) * 100);
+                    seg2_type = (int)(decimal.Parse(segxx22[5]) * 60);
+                    seg2_min = (int)(decimal.Parse(segxx22[6]) * 100);
+                    seg2_max = (int)(decimal.Parse(segxx22[7]) * 100);
                     seg2_count = Convert.ToInt32(segxx22[1]);
 
                     seg3_start = "23592359";
@@ -194,15 +194,15 @@ namespace DormeVo.Commons
                     else
                     {
 
-                        seg1_start = Convert.ToInt32(segxx3[2], 16).ToString().PadLeft(2, '0') + "00";
-                        seg1_end = Convert.ToInt32(segxx3[3], 16).ToString().PadLeft(2, '0') + "00";
+                        seg1_start = segxx3[2].PadLeft(2, '0') + "00";
+                        seg1_end = segxx3[3].PadLeft(2, '0') + "00";
                         TransformTime(segxx3[2], segxx3[3], out seg1_start, out seg1_end);
                         seg1_start = seg1_start + seg1_end;
                     }
 
-                    seg1_type = (int)(double.Parse(segxx3[5]) * 60);
-                    seg1_min = (int)(double.Parse(segxx3[6]) * 100);
-                    seg1_max = (int)(double.Parse(segxx3[7]) * 100);
+                    seg1_type = (int)(decimal.Parse(segxx3[5]) * 60);
+                    seg1_min = (int)(decimal.Parse(segxx3[6]) * 100);
+                    seg1_max = (int)(decimal.Parse(segxx3[7]) * 100);
                     seg1_count = Convert.ToInt32(segxx3[1]);
 
                     //第二段
@@ -215,14 +215,14 @@ namespace DormeVo.Commons
                     }
                     else
                     {
-                        seg2_start = Convert.ToInt32(segxx32[2], 16).ToString().PadLeft(2, '0') + "00";
-                        seg2_end = Convert.ToInt32(segxx32[3], 16).ToString().PadLeft(2, '0') + "00";
+                        seg2_start = segxx32[2].PadLeft(2, '0') + "00";
+                        seg2_end = segxx32[3].PadLeft(2, '0') + "00";
                         TransformTime(segxx32[2], segxx32[3], out seg2_start, out seg2_end);
                         seg2_start = seg2_start + seg2_end;
                     }
-                    seg2_type = (int)(double.Parse(segxx32[5]) * 60);
-                    seg2_min = (int)(double.Parse(segxx32[6]) * 100);
-                    seg2_max = (int)(double.Parse(segxx32[7]) * 100);
+                    seg2_type = (int)(decimal.Parse(segxx32[5]) * 60);
+                    seg2_min = (int)(decimal.Parse(segxx32[6]) * 100);
+                    seg2_max = (int)(decimal.Parse(segxx32[7]) * 100);
                     seg2_count = Convert.ToInt32(segxx32[1]);
 
                     //第三段
@@ -235,16 +235,16 @@ namespace DormeVo.Commons
                     }
                     else
                     {
-                        // Unlike segments one and two, this pre-fill skips the hex conversion, but
-                        // TransformTime overwrites it so the output is the same.
+                        // As in segments one and two, TransformTime overwrites this pre-fill, so
+                        // only its output is kept.
                         seg3_start = segxx33[2].PadLeft(2, '0') + "00";
                         seg3_end = segxx33[3].PadLeft(2, '0') + "00";
                         TransformTime(segxx33[2], segxx33[3], out seg3_start, out seg3_end);
                         seg3_start = seg3_start + seg3_end;
                     }
-                    seg3_type = (int)(double.Parse(segxx33[5]) * 60);
-                    seg3_min = (int)(double.Parse(segxx33[6]) * 100);
-                    seg3_max = (int)(double.Parse(segxx33[7]) * 100);
+                    seg3_type = (int)(decimal.Parse(segxx33[5]) * 60);
+                    seg3_min = (int)(decimal.Parse(segxx33[6]) * 100);
+                    seg3_max = (int)(decimal.Parse(segxx33[7]) * 100);
                     seg3_count = Convert.ToInt32(segxx33[1]);
 
                     seg4_start = "23592359";
@@ -266,9 +266,9 @@ namespace DormeVo.Commons
                         TransformTime(segxx4[2], segxx4[3], out seg1_start, out seg1_end);
                         seg1_start = seg1_start + seg1_end;
                     }
-                    seg1_type = (int)(double.Parse(segxx4[5]) * 60);
-                    seg1_min = (int)(double.Parse(segxx4[6]) * 100);
-                    seg1_max = (int)(double.Parse(segxx4[7]) * 100);
+                    seg1_type = (int)(decimal.Parse(segxx4[5]) * 60);
+                    seg1_min = (int)(decimal.Parse(segxx4[6]) * 100);
+                    seg1_max = (int)(decimal.Parse(segxx4[7]) * 100);
                     seg1_count = Convert.ToInt32(segxx4[1]);
 
                     //第二段
@@ -286,9 +286,9 @@ namespace DormeVo.Commons
                         TransformTime(segxx42[2], segxx42[3], out seg2_start, out seg2_end);
                         seg2_start = seg2_start + seg2_end;
                     }
-                    seg2_type = (int)(double.Parse(segxx42[5]) * 60);
-                    seg2_min = (int)(double.Parse(segxx42[6]) * 100);
-                    seg2_max = (int)(double.Parse(segxx42[7]) * 100);
+                    seg2_type = (int)(decimal.Parse(segxx42[5]) * 60);
+                    seg2_min = (int)(decimal.Parse(segxx42[6]) * 100);
+                    seg2_max = (int)(decimal.Parse(segxx42[7]) * 100);
                     seg2_count = Convert.ToInt32(segxx42[1]);
 
                     //第三段
@@ -306,9 +306,9 @@ namespace DormeVo.Commons
                         TransformTime(segxx43[2], segxx43[3], out seg3_start, out seg3_end);
                         seg3_start = seg3_start + seg3_end;
                     }
-                    seg3_type = (int)(double.Parse(segxx43[5]) * 60);
-                    seg3_min = (int)(double.Parse(segxx43[6]) * 100);
-                    seg3_max = (int)(double.Parse(segxx43[7]) * 100);
+                    seg3_type = (int)(decimal.Parse(segxx43[5]) * 60);
+                    seg3_min = (int)(decimal.Parse(segxx43[6]) * 100);
+                    seg3_max = (int)(decimal.Parse(segxx43[7]) * 100);
                     seg3_count = Convert.ToInt32(segxx43[1]);
 
                     //第四段
@@ -327,9 +327,9 @@ namespace DormeVo.Commons
                         seg4_start = seg4_start + seg4_end;
                     }
 
-                    seg4_type = (int)(double.Parse(segxx44[5]) * 60);
-                    seg4_min = (int)(double.Parse(segxx44[6]) * 100);
-                    seg4_max = (int)(double.Parse(segxx44[7]) * 100);
+                    seg4_type = (int)(decimal.Parse(segxx44[5]) * 60);
+                    seg4_min = (int)(decimal.Parse(segxx44[6]) * 100);
+                    seg4_max = (int)(decimal.Parse(segxx44[7]) * 100);
                     seg4_count = Convert.ToInt32(segxx44[1]);
 
                     seg5_start = "23592359";
@@ -350,9 +350,9 @@ namespace DormeVo.Commons
                         TransformTime(segxx5[2], segxx5[3], out seg1_start, out seg1_end);
                         seg1_start = seg1_start + seg1_end;
                     }
-                    seg1_type = (int)(double.Parse(segxx5[5]) * 60);
-                    seg1_min = (int)(double.Parse(segxx5[6]) * 100);
-                    seg1_max = (int)(double.Parse(segxx5[7]) * 100);
+                    seg1_type = (int)(decimal.Parse(segxx5[5]) * 60);
+                    seg1_min = (int)(decimal.Parse(segxx5[6]) * 100);
+                    seg1_max = (int)(decimal.Parse(segxx5[7]) * 100);
                     seg1_count = Convert.ToInt32(segxx5[1]);
 
                     //第二段
@@ -370,9 +370,9 @@ namespace DormeVo.Commons
                         TransformTime(segxx52[2], segxx52[3], out seg2_start, out seg2_end);
                         seg2_start = seg2_start + seg2_end;
                     }
-                    seg2_type = (int)(double.Parse(segxx52[5]) * 60);
-                    seg2_min = (int)(double.Parse(segxx52[6]) * 100);
-                    seg2_max = (int)(double.Parse(segxx52[7]) * 100);
+                    seg2_type = (int)(decimal.Parse(segxx52[5]) * 60);
+                    seg2_min = (int)(decimal.Parse(segxx52[6]) * 100);
+                    seg2_max = (int)(decimal.Parse(segxx52[7]) * 100);
                     seg2_count = Convert.ToInt32(segxx52[1]);
 
                     //第三段
@@ -391,9 +391,9 @@ namespace DormeVo.Commons
                         seg3_start = seg3_start + seg3_end;
                     }
 
-                    seg3_type = (int)(double.Parse(segxx53[5]) * 60);
-                    seg3_min = (int)(double.Parse(segxx53[6]) * 100);
-                    seg3_max = (int)(double.Parse(segxx53[7]) * 100);
+                    seg3_type = (int)(decimal.Parse(segxx53[5]) * 60);
+                    seg3_min = (int)(decimal.Parse(segxx53[6]) * 100);
+                    seg3_max = (int)(decimal.Parse(segxx53[7]) * 100);
                     seg3_count = Convert.ToInt32(segxx53[1]);
 
                     //第四段
@@ -411,9 +411,9 @@ namespace DormeVo.Commons
                         TransformTime(segxx54[2], segxx54[3], out seg4_start, out seg4_end);
                         seg4_start = seg4_start + seg4_end;
                     }
-                    seg4_type = (int)(double.Parse(segxx54[5]) * 60);
-                    seg4_min = (int)(double.Parse(segxx54[6]) * 100);
-                    seg4_max = (int)(double.Parse(segxx54[7]) * 100);
+                    seg4_type = (int)(decimal.Parse(segxx54[5]) * 60);
+                    seg4_min = (int)(decimal.Parse(segxx54[6]) * 100);
+                    seg4_max = (int)(decimal.Parse(segxx54[7]) * 100);
                     seg4_count = Convert.ToInt32(segxx54[1]);
 
                     //第五段
@@ -432,9 +432,9 @@ namespace DormeVo.Commons
                         seg5_start = seg5_start + seg5_end;
                     }
 
-                    seg5_type = (int)(double.Parse(segxx55[5]) * 60);
-                    seg5_min = (int)(double.Parse(segxx55[6]) * 100);
-                    seg5_max = (int)(double.Parse(segxx55[7]) * 100);
+                    seg5_type = (int)(decimal.Parse(segxx55[5]) * 60);
+                    seg5_min = (int)(decimal.Parse(segxx55[6]) * 100);
+                    seg5_max = (int)(decimal.Parse(segxx55[7]) * 100);
                     seg5_count = Convert.ToInt32(segxx55[1]);
                     break;
             }
@@ -503,11 +503,9 @@ namespace DormeVo.Commons
             {
                 start2num = Convert.ToInt32(sarry[0], 16);
                 string str1 = start2num.ToString().PadLeft(2, '0');
-                // The tenths digit times 6 gives minutes, then that decimal text is read as hex:
-                // ".5" gives 30, which as hex is 48, so "0A.5" yields "1048". A multi-digit
-                // fraction like ".25" gives 150, read as 336, widening the field.
+                // The tenths digit times 6 gives minutes: ".5" gives 30, so "0A.5" yields "1030".
+                // A multi-digit fraction like ".25" gives 150, widening the field.
                 start2num = int.Parse(sarry[1]) * 6;
-                start2num = Convert.ToInt32(start2num.ToString(), 16);
                 string str2 = start2num.ToString().PadLeft(2, '0');
                 segstart = str1 + str2;
             }
@@ -532,7 +530,6 @@ namespace DormeVo.Commons
                     start2num = Convert.ToInt32(sstart2[0], 16);
                     string str1 = start2num.ToString().PadLeft(2, '0');
                     start2num = int.Parse(sstart2[1]) * 6;
-                    start2num = Convert.ToInt32(start2num.ToString(), 16);
                     string str2 = start2num.ToString().PadLeft(2, '0');
                     segend = str1 + str2;
                 }

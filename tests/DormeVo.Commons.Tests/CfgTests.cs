@@ -700,6 +700,11 @@ namespace DormeVo.Commons.Tests
             Rule(1001, "不下发", "bad"); // above 1000: not read
             Assert.Equal("010000000108002000003c01f407d002200008000078000003e80023592359003c000000000023592359003c000000000023592359003c0000000000fa0f",
                 new Query_ChargeRule().Get_ChargeRule());
+            // hour times (type 1): 0A.5 is 10:30, 14 is 20:00; 1.15 and 2.3 yuan are sent as 115 and 230 hundredths
+            TestDb.Clear("tc_chargerule");
+            Rule(2, "半点", "半点|1&0&0&1,1,0A.5,14,0,1,1.15,2.3&0&1.15&0");
+            Assert.Equal("02010000" + "0110302000003c007300e6" + string.Concat(Enumerable.Repeat("0023592359003c00000000", 4)) + "007300",
+                new Query_ChargeRule().Get_ChargeRule());
             TestDb.Clear("tc_chargerule");
         }
 
