@@ -318,8 +318,8 @@ namespace DormeVo.Commons
                         if (i<re.Count-1 && re[i].endTime.AddSeconds(TimeSlot.adjustTime)>=re[i+1].startTime && re[i].ID == re[i+1].ID) // 如果前一个的结束时间和后一个的开头时间或者结束时间和后一个的开始时间加上调整时间大于等于后一个的开始Endtime时间，且他们的ID相等则他们是一个时间段
                         {
                             // The merged slot keeps the earlier slot's Priority and IsSpecial and
-                            // takes the later slot's end.
-                            re[i] = new TimeSlot(re[i].startTime, re[i + 1].endTime, re[i]); //前一个的开始作为时间段的开始，后一个的结束作为结束， ID为ts的ID
+                            // takes the later of the two ends.
+                            re[i] = new TimeSlot(re[i].startTime, re[i + 1].endTime > re[i].endTime ? re[i + 1].endTime : re[i].endTime, re[i]); //前一个的开始作为时间段的开始，两者中较晚的结束作为结束， ID为ts的ID
                             re.RemoveAt(i + 1);//去除后一个时间段
                         }
                         else

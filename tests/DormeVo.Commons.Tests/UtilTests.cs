@@ -276,6 +276,11 @@ namespace DormeVo.Commons.Tests
             Assert.Equal(2, sorted.Count);
             AssertSlot(sorted[0], "2024-01-01 08:00:00", "2024-01-01 10:00:00", 1, 2);
             Assert.Equal(D("2024-01-01 10:00:02"), sorted[1].startTime);
+            // a same-ID slot lying wholly inside the earlier one keeps the earlier end
+            var inner = TimeSlot.SortList(new List<TimeSlot> {
+                new TimeSlot(D("2024-01-01 08:00:00"), D("2024-01-01 12:00:00"), 1, 10, false),
+                new TimeSlot(D("2024-01-01 09:00:00"), D("2024-01-01 10:00:00"), 1, 10, false) });
+            AssertSlot(Assert.Single(inner), "2024-01-01 08:00:00", "2024-01-01 12:00:00", 1, 4);
             Assert.Equal(2, new TimeSlot(D("2024-01-01 08:00:00"), D("2024-01-01 09:01:00"), 1, 10, false).GetHours());
         }
 
