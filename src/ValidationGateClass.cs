@@ -3189,14 +3189,16 @@ namespace DormeVo.Commons
         public bool CompareCarCode(string CarCode, string ChannelCarCode)
         {
             // These placeholder plates, QR-code plates starting with "openid", and an empty
-            // recognised plate always pass. CarCode itself must not be null or empty, because it
-            // is read without a check.
+            // recognised plate always pass. CarCode itself must not be null, because it is read
+            // without a check.
             if (CarCode == "无车牌" || CarCode.StartsWith("openid") || CarCode == "未识别" || ChannelCarCode == "无车牌" || ChannelCarCode == "未识别" || ChannelCarCode == string.Empty)
                 return true;
             string ChannelCarCode_Suffix = string.Empty;
             //进行后五位比对
-            string CarCode_Suffix = CarCode.Substring(CarCode.Length - 5, 5);
-            ChannelCarCode_Suffix = ChannelCarCode.Substring(ChannelCarCode.Length - 5, 5);
+            // A plate shorter than five characters is padded on the left with spaces, so the
+            // suffixes still line up from the end.
+            string CarCode_Suffix = CarCode.Substring(Math.Max(CarCode.Length - 5, 0)).PadLeft(5);
+            ChannelCarCode_Suffix = ChannelCarCode.Substring(Math.Max(ChannelCarCode.Length - 5, 0)).PadLeft(5);
             string logMsg = string.Format("刷收费小票出场比较当前识别车牌，收费小票对应车牌号:{0},后5位:{1},识别车牌号:{2},后5位:{3}", CarCode, CarCode_Suffix, ChannelCarCode, ChannelCarCode_Suffix);
             Util.LogFile.WriteLogMessage(logMsg);
             int result = 0;

@@ -310,6 +310,9 @@ namespace DormeVo.Commons.Tests
             Assert.False(Vg.CompareCarCode("京A12345", "京A67890"));
             Assert.True(Vg.CompareCarCode("京A12345", "未识别"));
             Assert.True(Vg.CompareCarCode("无车牌", "京A67890"));
+            // a partial plate is compared from its end
+            Assert.True(Vg.CompareCarCode("京A12345", "2345"));
+            Assert.False(Vg.CompareCarCode("京A12345", "678"));
             Assert.False(Vg.ValidationOutCarByChargeCarCode("S1", 1));
         }
 
