@@ -387,7 +387,7 @@ namespace DormeVo.Commons
                         }
                     }
 
-                    if (!string.IsNullOrEmpty(strWhere)) sqlWhere += strWhere;
+                    if (!string.IsNullOrEmpty(strWhere)) sqlWhere = "(" + sqlWhere + ")" + strWhere;
 
                     list = tc_usercrdtm_in.GetModelList(top, sqlWhere, order);
                 }
@@ -449,7 +449,7 @@ namespace DormeVo.Commons
 
                     if (!string.IsNullOrEmpty(strWhere))
                     {
-                        sqlWhere += strWhere;
+                        sqlWhere = "(" + sqlWhere + ")" + strWhere;
                     }
 
 
@@ -607,7 +607,7 @@ namespace DormeVo.Commons
                 }
                 else if (carCode.StartsWith("openid"))
                 {
-                    return carCodeWhere;
+                    return "(" + carCodeWhere + ")";
                 }
                 else
                 {

@@ -236,6 +236,9 @@ namespace DormeVo.Commons.Tests
             Assert.Equal("粤B12345", t.Rows.Cast<DataRow>().Single()["CarCode"]);
             Assert.True(fuzzy);
             Assert.Equal(2, Ds("无车牌", out fuzzy).Rows.Count);
+            // the caller's AND condition holds for a QR-code car's whole plate condition
+            Assert.Equal(0, QueryCarCodeClass.Get_CarCodeDs(0, "openid_abc", " and ChargeRuleID=5", "Crdtm desc").Tables[0].Rows.Count);
+            Assert.Equal(1, QueryCarCodeClass.Get_CarCodeDs(0, "openid_abc", " and ChargeRuleID=1001", "Crdtm desc").Tables[0].Rows.Count);
             Assert.Equal("粤B12345", QueryCarCodeClass.Get_CarCodeList(0, "粤B12345", "", "Crdtm desc").Single().CarCode);
             Assert.Equal("粤B12345", QueryCarCodeClass.Get_QueryCarCodeList(0, "B123", "", "Crdtm desc", out fuzzy).Single().CarCode);
             Assert.Equal(1, QueryCarCodeClass.Get_CarCode_DataSetSplit("湘B12345").Tables[0].Rows.Count);
@@ -266,6 +269,11 @@ namespace DormeVo.Commons.Tests
             Assert.True(fuzzy);
             ConfigInfo.IsEnabledCarCodeMatch = true;
             Assert.Equal("粤B33333", Ds("粤B88833", out fuzzy).Rows.Cast<DataRow>().Single()["CarCode"]);
+            // the caller's AND condition holds for every decoded alternative
+            Assert.Equal(0, QueryCarCodeClass.Get_CarCodeDs(0, "粤B12845", " and ChargeRuleID=5", "Crdtm desc").Tables[0].Rows.Count);
+            Assert.Equal(1, QueryCarCodeClass.Get_CarCodeDs(0, "粤B12845", " and ChargeRuleID=1001", "Crdtm desc").Tables[0].Rows.Count);
+            Assert.Empty(QueryCarCodeClass.Get_QueryCarCodeList(0, "粤B12845", " and ChargeRuleID=5", "Crdtm desc", out fuzzy));
+            Assert.Single(QueryCarCodeClass.Get_QueryCarCodeList(0, "粤B12845", " and ChargeRuleID=1001", "Crdtm desc", out fuzzy));
         }
 
         [Fact]
