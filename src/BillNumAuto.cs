@@ -14,8 +14,8 @@ namespace DormeVo.Commons
 
         /// <summary>
         /// An empty table (null maximum) gives "0000000001". Otherwise the maximum must parse as an
-        /// int. Results shorter than 9 digits are zero-padded to 10 characters, so a maximum of 41
-        /// gives "0000000042". Results of 9 or more digits come back unpadded.
+        /// int. Results shorter than 10 digits are zero-padded to 10 characters, so a maximum of 41
+        /// gives "0000000042". Results of 10 digits come back unpadded.
         /// </summary>
         public static string GenerateBillNum(string tableName, string id)
         {
@@ -30,7 +30,7 @@ namespace DormeVo.Commons
             int val = int.Parse(dt.Rows[0][0].ToString());
             val++;
             str =  val.ToString();
-            if (str.Length < 9)
+            if (str.Length < 10)
             {
                 string per = "";
                 // Runs 10 - str.Length times, so the padded result is always 10 characters.
@@ -63,9 +63,9 @@ namespace DormeVo.Commons
                 long val = Convert.ToInt64(dt.Rows[0][0].ToString().Replace(Tags, ""));
                 val++;
                 str = val.ToString();
-                // Eight zeros are added in front whatever the length, and the block below then
-                // keeps only the last nine characters. An 8-digit value stays 8 digits.
-                if (str.Length < 8)
+                // Eight zeros are added in front of a value of up to 8 digits, and the block below
+                // then keeps only the last nine characters.
+                if (str.Length < 9)
                 {
                     string per = "";
                     for (int j = 0; j < 8; j++)

@@ -127,6 +127,7 @@ namespace DormeVo.Commons
                                     if (length >= 11)
                                     {
                                         Str3 = "";
+                                        Upp = CnUnit.Substring(k, 1);
                                         Zero++;
                                     }
                                     else

@@ -38,7 +38,7 @@ namespace DormeVo.Commons
         /// 处理过的 车牌或卡ID列表
         /// Key=车牌或卡Id
         /// </summary>
-        public static Dictionary<string, CarCodeOrSerialInfo> CarCodeOrSerialList;
+        public static Dictionary<string, CarCodeOrSerialInfo> CarCodeOrSerialList = new Dictionary<string, CarCodeOrSerialInfo>();
 
         /// <summary>
         ///添加车牌或卡Id到禁止车牌缓存中
@@ -55,8 +55,8 @@ namespace DormeVo.Commons
             // added to the list.
             if (string.IsNullOrEmpty(CarCode)) return true;
 
-            // Lazy creation is not locked, so two first callers can each create a dictionary and
-            // one set of entries is lost.
+            // The list is made when the class loads; this only remakes it after it was set to
+            // null.
             if (CarCodeOrSerialList == null) CarCodeOrSerialList = new Dictionary<string, CarCodeOrSerialInfo>();
             try
             {
@@ -218,8 +218,8 @@ namespace DormeVo.Commons
         /// </summary>
         public static void RemoveCarCodeList()
         {
-            // Throws NullReferenceException, which is caught and logged, if called before the
-            // first insert creates the dictionary.
+            // Throws NullReferenceException, which is caught and logged, if the list was set to
+            // null and no insert has remade it.
             try
             {
                 // Same lock object as insert, so cleanup and insert never interleave on this

@@ -122,7 +122,7 @@ namespace DormeVo.Commons
                                 matchCode = TriggerCarCode;
                             }
                         }
-                        else
+                        else if (TriggerCarCode != code && TriggerCarCode != code1 && TriggerCarCode != code2 && TriggerCarCode != code3 && TriggerCarCode != code4)
                         {
                             IsLongUser = false;
                             model = null;
@@ -255,8 +255,8 @@ namespace DormeVo.Commons
 
 
             sqlWhere = sqlWhere + " or CarCode like '%" + EscapeSql(TriggerCarCode.Substring(1, 3)) + "%' ";
-            sqlWhere = sqlWhere + " or CarCode like '__" + EscapeSql(TriggerCarCode.Substring(1, 2)) + "__" + EscapeSql(TriggerCarCode.Substring(4, 1)) + "'";
-            sqlWhere = sqlWhere + " or CarCode like '__" + EscapeSql(TriggerCarCode.Substring(1, 1)) + "_" + EscapeSql(TriggerCarCode.Substring(3, 2)) + "'";
+            sqlWhere = sqlWhere + " or CarCode like '___" + EscapeSql(TriggerCarCode.Substring(1, 2)) + "_" + EscapeSql(TriggerCarCode.Substring(4, 1)) + "'";
+            sqlWhere = sqlWhere + " or CarCode like '___" + EscapeSql(TriggerCarCode.Substring(1, 1)) + "_" + EscapeSql(TriggerCarCode.Substring(3, 2)) + "'";
 
             sqlWhere = sqlWhere + " or CarCode like '%" + EscapeSql(TriggerCarCode.Substring(2, 3)) + "%') ";
 

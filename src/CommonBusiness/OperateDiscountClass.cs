@@ -309,8 +309,9 @@ namespace DormeVo.Commons.CommonBusiness
                                 // the rule ID, so a later settled pass can use the existing-rule
                                 // branch.
                                 ditem.discount_rule_id = temp.JMTypeID.ToString();
-	                            // Converts back from hours to minutes, truncated: 1.5 gives 90.
-	                            ditem.discount_time =((int)(temp.JMTime*60)).ToString();
+	                            // Converts back from hours to whole minutes, rounded: 1.5 gives 90,
+	                            // and 20/60 hours gives 20.
+	                            ditem.discount_time =((int)Math.Round(temp.JMTime*60)).ToString();
                                 ditem.discount_type = temp.JMKind.ToString();
 	                            ditem.discount_value =item.discount_value;
 	                            ditem.mch_id =item.mch_id;

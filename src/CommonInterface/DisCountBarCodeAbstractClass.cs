@@ -269,9 +269,9 @@ namespace DormeVo.Commons.CommonInterface
             try
             {
                 // The reduction class is loaded by assembly and type name at run time. Any failure
-                // ends in the catch and returns null, so callers must check for null: the assembly
-                // is not found, the type is absent (CreateInstance then gives null), or the type
-                // does not derive from this class.
+                // ends in the catch, which logs it and returns null, so callers must check for null:
+                // the assembly is not found, the type is absent (CreateInstance then gives null), or
+                // the type does not derive from this class.
                 Assembly assembly = System.Reflection.Assembly.Load("RALNONO_SocketLib");
                 DisCountBarCodeAbstractClass disObj = (DisCountBarCodeAbstractClass)assembly.CreateInstance("RALNONO_SocketLib.Entity.ReliefOnline");
 
@@ -288,8 +288,9 @@ namespace DormeVo.Commons.CommonInterface
                 disObj.MallConsumerReliefModelList = MallConsumerReliefModelList;
                 return disObj;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Util.LogFile.WriteErrorLogMessage("获取线上减免类实例异常," + ex.ToString());
                 return null;
             }
         }
