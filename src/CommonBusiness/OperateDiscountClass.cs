@@ -158,9 +158,8 @@ namespace DormeVo.Commons.CommonBusiness
                                 {
                                     SalesmanID = tc_discountrule.id;
                                     SalesmanName = tc_discountrule.name;
-                                    // .Value throws if deptid is null; the list caller catches it
-                                    // and drops this coupon.
-                                    dept_id = tc_discountrule.deptid.Value;
+                                    // A rule with no department set leaves dept_id at 0.
+                                    dept_id = tc_discountrule.deptid.HasValue ? tc_discountrule.deptid.Value : 0;
                                 }
                             }
                         }
@@ -310,8 +309,9 @@ namespace DormeVo.Commons.CommonBusiness
                                 // the rule ID, so a later settled pass can use the existing-rule
                                 // branch.
                                 ditem.discount_rule_id = temp.JMTypeID.ToString();
-	                            // Converts back from hours to minutes, truncated: 1.5 gives 90.
-	                            ditem.discount_time =((int)(temp.JMTime*60)).ToString();
+	                            // Converts back from hours to whole minutes, rounded: 1.5 gives 90,
+	                            // and 20/60 hours gives 20.
+	                            ditem.discount_time =((int)Math.Round(temp.JMTime*60)).ToString();
                                 ditem.discount_type = temp.JMKind.ToString();
 	                            ditem.discount_value =item.discount_value;
 	                            ditem.mch_id =item.mch_id;
