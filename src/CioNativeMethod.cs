@@ -416,7 +416,7 @@ namespace DormeVo.Commons
             string serial = string.Empty;
             try
             {
-                int nRet = OnIniCom(0);
+                int nRet = OnIniCom(com);
                 if (nRet == 0)
                 {
                     StringBuilder CardSerial = new StringBuilder(20);
@@ -462,8 +462,8 @@ namespace DormeVo.Commons
                     for (int j = 0; j < 2; j++)
                     {
                         // A fresh buffer is used for each attempt, so text from a failed attempt
-                        // is never taken as a serial.
-                        StringBuilder CardSerial = new StringBuilder(20);
+                        // is never taken as a serial. It holds the 22-byte card ID of the notes.
+                        StringBuilder CardSerial = new StringBuilder(22);
                         int iResult = -1;
                         // Station 1 is the bus address the RALNONOReadCard notes give as the RS485
                         // default.

@@ -8,8 +8,10 @@
  * is its trailer, key A (chars 0-11), access bits (12-19), key B (20-31). A new card has data
  * blocks of '0's, trailers FFFFFFFFFFFF FF078069 FFFFFFFFFFFF, and block 0 of sector 0 (read only)
  * = serial, BCC, '0's. Access bits are not enforced: a sector opened with either key is read and
- * written. The test puts the card in the field with Stub_PutCard(serial) and takes it out with
- * Stub_RemoveCard(); putting back the same serial keeps its content, another serial is a new card.
+ * written. The test puts the card in the field with Stub_PutCard(serial, up to 22 hex characters,
+ * the length of the remote reader's card ID) and takes it out with Stub_RemoveCard(); putting back
+ * the same serial keeps its content, another serial is a new card. A port opened by OnIniCom stays
+ * open until CloseCom; a serial read on a port that is not open returns 1.
  *
  * TCS_MakeKey is this stand-in's own key derivation (XOR of the key parameter, the serial and the
  * sector), not the vendor's. DES3_Encryption is real 3DES-ECB through OpenSSL: hex key (its first
@@ -26,9 +28,9 @@
 #include <strings.h>
 #include <openssl/evp.h>
 
-static int opened;                  /* a port was opened by OnIniCom */
+static unsigned opened;             /* bit n: port n was opened by OnIniCom and not closed */
 static int present;                 /* a card is in the field */
-static char serial[17];
+static char serial[23];
 static char blocks[64][33];
 static int auth_sector = -1;        /* sector opened by the last authentication */
 static char init_key[13] = "FFFFFFFFFFFF";
@@ -53,7 +55,7 @@ static void blank_card(void)
 {
     for (int b = 0; b < 64; b++)
         strcpy(blocks[b], b % 4 == 3 ? "FFFFFFFFFFFFFF078069FFFFFFFFFFFF" : "00000000000000000000000000000000");
-    unsigned char uid[8] = {0}, bcc = 0;
+    unsigned char uid[11] = {0}, bcc = 0;
     unhex(serial, strlen(serial), uid);
     for (int i = 0; i < 4; i++) bcc ^= uid[i];
     snprintf(blocks[0], 33, "%-8.8s%02X0000000000000000000000", serial, bcc);
@@ -62,8 +64,8 @@ static void blank_card(void)
 int Stub_PutCard(const char *serialHex)
 {
     size_t n = serialHex ? strlen(serialHex) : 0;
-    unsigned char tmp[8];
-    if (n == 0 || n > 16 || n % 2 || unhex(serialHex, n, tmp)) return -1;
+    unsigned char tmp[11];
+    if (n == 0 || n > 22 || n % 2 || unhex(serialHex, n, tmp)) return -1;
     if (strcmp(serial, serialHex) != 0) {
         strcpy(serial, serialHex);
         blank_card();
@@ -79,15 +81,16 @@ void Stub_RemoveCard(void)
     auth_sector = -1;
 }
 
-int OnIniCom(int port) { opened = 1; return 0; }
-int CloseCom(int iPort) { opened = 0; return 0; }
+#define OPEN(p) ((p) >= 0 && (p) < 32 && (opened >> (p) & 1))
+int OnIniCom(int port) { if (port < 0 || port > 31) return 2; opened |= 1u << port; return 0; }
+int CloseCom(int iPort) { if (OPEN(iPort)) opened &= ~(1u << iPort); return 0; }
 int RS_SetSingAndBlink(int Sing, int Blink) { return opened ? 0 : 1; }
-int RS_Reboot(int port) { auth_sector = -1; return opened ? 0 : 1; }
+int RS_Reboot(int port) { auth_sector = -1; return OPEN(port) ? 0 : 1; }
 
 int RS_ReadSerial(int port, int station, char *CardSerial)
 {
     CardSerial[0] = 0;
-    if (!opened) return 1;
+    if (!OPEN(port)) return 1;
     if (!present) return 11;
     strcpy(CardSerial, serial);
     return 0;
@@ -96,14 +99,14 @@ int RS_ReadSerial(int port, int station, char *CardSerial)
 int RALNONOReadCard(int iPort, int iStation, const char *ptReaderType, char *ptCardID)
 {
     ptCardID[0] = 0;
-    if (!opened) return 1;
+    if (!OPEN(iPort)) return 1;
     if (strcmp(ptReaderType, "A") != 0) return strcmp(ptReaderType, "B") == 0 ? 16 : 2;
     if (!present) return 11;
     strcpy(ptCardID, serial);
     return 0;
 }
 
-int RC_CheckRFCode(int port, const char *CardId) { return !opened ? 1 : present ? 0 : 11; }
+int RC_CheckRFCode(int port, const char *CardId) { return !OPEN(port) ? 1 : present ? 0 : 11; }
 
 /* key: 12 hex characters; keyType 0 = key A, any other = key B */
 int RC_AuthKeyEx(int iPort, int sector, int keyType, int keyLoc, const unsigned char *key)
