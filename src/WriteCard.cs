@@ -310,9 +310,9 @@ namespace DormeVo.Commons
 
 
                     byte[] Name = System.Text.Encoding.Default.GetBytes(model_operator.OperatorName);//ASCII编码
-                    // The name is hex-encoded and padded with '0' to 20 chars. The block keeps its
-                    // 28-char layout only when the name's hex is at most 20 chars.
-                    string s_Name = Util.StringToByte.byteToHexStr(Name, Name.Length).PadRight(20, '0');//用“0”补全20位
+                    // The name's first 10 bytes are hex-encoded and padded with '0' to 20 chars,
+                    // so the block keeps its 28-char layout.
+                    string s_Name = Util.StringToByte.byteToHexStr(Name, Math.Min(Name.Length, 10)).PadRight(20, '0');//用“0”补全20位
 
                     // Operator and role ids are 4 hex chars each. Followed by the 20-char name,
                     // that gives 28 before the CRC.
@@ -544,10 +544,12 @@ namespace DormeVo.Commons
                     if (s_data != "")
                     {
                         // Only the first 10 chars change: the balance as zero-padded lowercase
-                        // hex. For example, 500 becomes "00000001f4". The rest of the block,
-                        // including the old 4-char CRC, is written back unchanged.
-                        string s_data_str = Balance.ToString("x").PadLeft(10, '0') + s_data.Substring(10, s_data.Length - 10);
-                        byte[] szDat = System.Text.Encoding.Default.GetBytes(s_data_str);//ASCII编码
+                        // hex. For example, 500 becomes "00000001f4". The rest of the block is
+                        // kept, and the 4-char CRC is recomputed over the new content.
+                        string s_data_str = Balance.ToString("x").PadLeft(10, '0') + s_data.Substring(10, s_data.Length - 14);
+                        byte[] bt = Util.StringToByte.strToToHexByte(s_data_str);
+                        string s_CRC = Util.StringToByte.GetCRC16(bt, bt.Length).ToString("x").PadLeft(4, '0');
+                        byte[] szDat = System.Text.Encoding.Default.GetBytes(s_data_str + s_CRC);//ASCII编码
                         iRet = CioNativeMethod.RC_WriteBlockEx(iReader_Com, 2, ref szDat[0]);
                     } 
                 }
@@ -578,7 +580,7 @@ namespace DormeVo.Commons
                     {
                         string s_Block1Info = string.Empty; string s_Block2Info = string.Empty;
                         // Only one of blocks 1 and 2 is read. IsInCharge decides which, and the
-                        // other string stays empty.
+                        // other string stays empty; a C card reads block 2 below either way.
                         if (IsInCharge)
                             s_Block2Info = Read_Block(2);
                         else
@@ -628,6 +630,8 @@ namespace DormeVo.Commons
                                 }
                                 break;
                             case "C":
+                                if (!IsInCharge)
+                                    s_Block2Info = Read_Block(2);
                                 // The old balance is read as hex from the first 10 chars of block 2.
                                 // If the charge would make it negative, the old balance is written
                                 // back unchanged instead of going below zero.
@@ -730,6 +734,7 @@ namespace DormeVo.Commons
                 if (CkCardRest == 0)
                 {
                     string szData = Read_Block(0);
+                    if (szData == "") { return; }
                     // Drops the first 8 chars and the 4-char CRC. The first 8 chars are replaced
                     // with zeros, and a new CRC is appended.
                     string szStr = szData.Substring(8, szData.Length - 8 - 4);
