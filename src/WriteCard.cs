@@ -81,7 +81,8 @@ namespace DormeVo.Commons
                         //写头区数据卡片类型及车场规则Id
                         iRet = Write_CardType("C", UserTypeId,DateTime.Now);
                         //写出场状态
-                        iRet = Write_LeaveState();
+                        if (iRet == 0)
+                            iRet = Write_LeaveState();
                         //清除2区内容
                         Clear_LongUserTwoBlock();
                         break;
@@ -89,7 +90,8 @@ namespace DormeVo.Commons
                         //写头区数据卡片类型及车场规则Id
                         iRet = Write_CardType("L", UserTypeId, DateTime.Now);
                         //写出场状态
-                        iRet = Write_LeaveState();
+                        if (iRet == 0)
+                            iRet = Write_LeaveState();
                         break;
                 }
             }
@@ -116,7 +118,8 @@ namespace DormeVo.Commons
                 //写头区数据卡片类型及车场规则Id
                 iRet = Write_CardType("L", RuleId,dt_InTime);
                 //写入场状态
-                iRet = Write_InState();
+                if (iRet == 0)
+                    iRet = Write_InState();
             }
             return iRet;
         }
@@ -136,7 +139,8 @@ namespace DormeVo.Commons
                 //写头区数据卡片类型及车场规则Id
                 iRet = Write_CardType("L", RuleId, dt_InTime);
                 //写入场状态
-                iRet = Write_InState();
+                if (iRet == 0)
+                    iRet = Write_InState();
             }
             return iRet;
         }
@@ -161,7 +165,8 @@ namespace DormeVo.Commons
                     // The start uses a 12-digit date and the end a 10-digit one, matching the
                     // field widths in block 2. An EndDate that cannot be parsed throws, which is
                     // caught, and the result stays -1.
-                    iRet = Write_SystemCardValidity(DateTime.Now.ToString("yyyyMMddHHmm"), DateTime.Parse(EndDate).ToString("yyMMddHHmm"));
+                    if (iRet == 0)
+                        iRet = Write_SystemCardValidity(DateTime.Now.ToString("yyyyMMddHHmm"), DateTime.Parse(EndDate).ToString("yyMMddHHmm"));
                 }
             }
             catch { }
@@ -180,8 +185,10 @@ namespace DormeVo.Commons
                 {
                     //写头区数据卡片类型及车场规则Id
                     iRet = Write_ManageCard("M", "00", "00");
-                    iRet = Write_ManegeCar(model_operator);//管理员卡类型
-                    iRet = Write_SystemCardValidity(DateTime.Now.ToString("yyyyMMddHHmm"), DateTime.Parse(EndDate).ToString("yyMMddHHmm"));
+                    if (iRet == 0)
+                        iRet = Write_ManegeCar(model_operator);//管理员卡类型
+                    if (iRet == 0)
+                        iRet = Write_SystemCardValidity(DateTime.Now.ToString("yyyyMMddHHmm"), DateTime.Parse(EndDate).ToString("yyMMddHHmm"));
                 }
             }
             catch { }
@@ -382,7 +389,7 @@ namespace DormeVo.Commons
 
                 //写入区进出时间不能等于0
                 string s_In = Read_Block(2);
-                if (s_In != "")
+                if (iRet == 0 && s_In != "")
                 {
                     // Block 2 gets its first byte set to "00" and a fresh CRC. The remaining
                     // content is kept.
