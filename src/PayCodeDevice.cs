@@ -175,10 +175,10 @@ namespace DormeVo.Commons
             string guid = "";
             try
             {
-                // The buffer is created with default capacity, and size starts at 0. The text is
-                // trimmed to the size the SDK reports.
-                StringBuilder guidBuffer = new StringBuilder();
-                int size = 0;
+                // size starts at the buffer's capacity, the room the SDK may write into. The text
+                // is trimmed to the size the SDK reports.
+                StringBuilder guidBuffer = new StringBuilder(64);
+                int size = guidBuffer.Capacity;
                 if (TWClientsSDK.IF_GetSerialNum(guidBuffer, ref size, KeyInfo) && size > 0)
                 {
                     guid = guidBuffer.ToString().Substring(0, size);

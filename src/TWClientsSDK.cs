@@ -20,8 +20,11 @@ namespace DormeVo.Commons
         public static extern Boolean IF_InitEnvironment(String ipInfo, TH_COMMON_SCAN_INFO_CALLBACK func);
         [DllImport(dllAddr)]
         public static extern Boolean IF_Destroy();
+        /// <summary>
+        /// The text belongs to the library: read it with Marshal.PtrToStringAnsi and free nothing.
+        /// </summary>
         [DllImport(dllAddr)]
-        public static extern String IF_GetLastErrorDesc();
+        public static extern IntPtr IF_GetLastErrorDesc();
         [DllImport(dllAddr)]
         public static extern Boolean IF_StartScan(String szParamContext, int iParamSize, int iFormatType, String ipInfo);
         [DllImport(dllAddr)]

@@ -4,11 +4,14 @@
  *
  * It keeps each device that IF_InitEnvironment is given (its ipInfo text and scan callback) and
  * answers for those devices only: a known device reports status 0 (communication normal), an
- * unknown one 1. It has no device serial number, so IF_GetSerialNum fails. A scan is delivered by
- * the test through Stub_Scan(ip, laneId, qrCode), which builds the <ScanInfo> text the device
- * sends and passes it, with option 1, to every kept callback, as the SDK does. It keeps, per device,
- * the last text IF_StartScan shows (amount and plate) and the last voice and screen text of
- * IF_SetMMI; the test reads them through Stub_Kept(ip, what).
+ * unknown one 1. A device has a serial number once the test gives it one through Stub_SetSerial(ip,
+ * serial); IF_GetSerialNum hands it out when the size it is given (the buffer's room) holds it and
+ * its terminator, else fails and sets size to the room needed. A scan is delivered by the test
+ * through Stub_Scan(ip, laneId, qrCode), which builds the <ScanInfo> text the device sends and
+ * passes it, with option 1, to every kept callback, as the SDK does. It keeps, per device, the last
+ * text IF_StartScan shows (amount and plate) and the last voice and screen text of IF_SetMMI; the
+ * test reads them through Stub_Kept(ip, what). The text IF_GetLastErrorDesc returns stays the
+ * library's.
  */
 #include <stdio.h>
 #include <stdlib.h>
@@ -18,7 +21,7 @@ typedef void (*scan_callback)(int option, char *code);
 
 #define MAX_DEVICES 64
 enum { KEPT_SCAN, KEPT_VOICE, KEPT_SHOW, KEPT_COUNT };
-static struct { char *ipInfo; scan_callback func; char *kept[KEPT_COUNT]; } devices[MAX_DEVICES];
+static struct { char *ipInfo; scan_callback func; char *kept[KEPT_COUNT]; char *serial; } devices[MAX_DEVICES];
 static int ndevices;
 static char last_error[128] = "";
 
@@ -48,6 +51,7 @@ int IF_Destroy(void)
     for (int i = 0; i < ndevices; i++) {
         free(devices[i].ipInfo);
         for (int k = 0; k < KEPT_COUNT; k++) { free(devices[i].kept[k]); devices[i].kept[k] = NULL; }
+        free(devices[i].serial); devices[i].serial = NULL;
     }
     ndevices = 0;
     return 1;
@@ -59,8 +63,8 @@ static void keep(int i, int what, const char *text)
     devices[i].kept[what] = strdup(text ? text : "");
 }
 
-/* the caller's marshaller frees the returned text */
-char *IF_GetLastErrorDesc(void) { return strdup(last_error); }
+/* the returned text stays the library's: the caller reads it and frees nothing */
+const char *IF_GetLastErrorDesc(void) { return last_error; }
 
 int IF_StartScan(const char *szParamContext, int iParamSize, int iFormatType, const char *ipInfo)
 {
@@ -89,9 +93,12 @@ int IF_GetComponentStatus(int *status, const char *ipInfo)
 
 int IF_GetSerialNum(char *czSerialNum, int *size, const char *ipInfo)
 {
-    *size = 0;
-    snprintf(last_error, sizeof last_error, "no serial number");
-    return 0;
+    int i = find(ipInfo), n = i >= 0 && devices[i].serial ? (int)strlen(devices[i].serial) : -1;
+    if (n < 0) { *size = 0; if (i >= 0) snprintf(last_error, sizeof last_error, "no serial number"); return 0; }
+    if (*size <= n) { *size = n + 1; snprintf(last_error, sizeof last_error, "buffer too small"); return 0; }
+    memcpy(czSerialNum, devices[i].serial, n + 1);
+    *size = n;
+    return 1;
 }
 
 /* what: 0 the IF_StartScan text, 1 the voice, 2 the screen text of the device at ip; "" when none is
@@ -104,6 +111,16 @@ char *Stub_Kept(const char *ip, int what)
         if (strstr(devices[i].ipInfo, key) && what >= 0 && what < KEPT_COUNT && devices[i].kept[what])
             return strdup(devices[i].kept[what]);
     return strdup("");
+}
+
+/* the serial number the device at ip reports from now on; -1 when no such device is kept */
+int Stub_SetSerial(const char *ip, const char *serial)
+{
+    char key[64];
+    snprintf(key, sizeof key, "<sIP>%s</sIP>", ip);
+    for (int i = 0; i < ndevices; i++)
+        if (strstr(devices[i].ipInfo, key)) { free(devices[i].serial); devices[i].serial = strdup(serial); return 0; }
+    return -1;
 }
 
 /* returns the number of callbacks the scan was passed to */
