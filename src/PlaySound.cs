@@ -79,9 +79,10 @@ namespace DormeVo.Commons
         {
             PlayVoiceFile("请付款.wav");
             int i = 0;
+            int start = Environment.TickCount;
             while (true)
             {
-                if (i>800)    //  如果时间到了，则跳出循环
+                if (Environment.TickCount - start > 800)    //  如果时间到了，则跳出循环
                 {
                     break;
                 }
@@ -89,10 +90,9 @@ namespace DormeVo.Commons
                 {
                     break;
                 }
-                // Thread.Sleep(1) can last longer than 1 ms, so the real wait is at least the loop
-                // count in milliseconds.
+                // Thread.Sleep(1) can last longer than 1 ms, so the wait is measured by the clock,
+                // not by the loop count.
                 System.Threading.Thread.Sleep(1);
-                i++;
             }
             if (IsStop)
             {
@@ -110,10 +110,10 @@ namespace DormeVo.Commons
                     return;
                 }
                 checkandplaySound(RMB[i]);
-                int j = 0;
+                start = Environment.TickCount;
                 while (true)
                 {
-                    if (j > 450)    //  如果时间到了，则跳出循环
+                    if (Environment.TickCount - start > 450)    //  如果时间到了，则跳出循环
                     {
                         break;
                     }
@@ -122,7 +122,6 @@ namespace DormeVo.Commons
                         break;
                     }
                     System.Threading.Thread.Sleep(1);
-                    j++;
                 }
                 if (IsStop)
                 {
