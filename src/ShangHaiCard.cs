@@ -845,10 +845,9 @@ namespace DormeVo.Commons
                 // GetDatacontent advances start by 16 for each full record.
                 for (int i = start; i < arraList.Length; i += 16)
                 {
-                    // Stops when fewer than 15 bytes remain after i. Because of the clamp in
-                    // GetDatacontent, a final record of exactly 15 bytes is still added, only
-                    // shorter.
-                    if ((i + 15> arraList.Length)) break;
+                    // Stops when fewer than 16 bytes remain from i, so only full records are
+                    // added.
+                    if ((i + 16> arraList.Length)) break;
                     readCard.records.Add(GetDatacontent(arraList, ref start, 16));
 
                 }

@@ -123,9 +123,9 @@ namespace DormeVo.Commons.CommonBusiness
                     }
                 }
 
-                // If Init was never called, localTimer is null. The exception ends Close here and
-                // is swallowed, so PayCodeDevice.Close is not reached.
-                localTimer.Dispose();
+                // If Init was never called, localTimer is null and there is no timer to dispose.
+                if (localTimer != null)
+                    localTimer.Dispose();
                 PayCodeDevice.Close();
             }
             catch
