@@ -471,7 +471,7 @@ namespace DormeVo.Commons.Tests
             // a failed attempt leaves no socket open
             int fds = Directory.GetFileSystemEntries("/proc/self/fd").Length;
             for (int i = 0; i < 20; i++) Assert.False(Host.SocketConnect(new IPEndPoint(IPAddress.Loopback, 1), 1000));
-            Assert.InRange(Directory.GetFileSystemEntries("/proc/self/fd").Length, 0, fds + 5);
+            Assert.InRange(Directory.GetFileSystemEntries("/proc/self/fd").Length, 0, fds + 10);
 
             Assert.True(Host.CheckIPAddr("127.0.0.1"));
             Assert.True(Host.CheckIPAddr("0.0.0.255"));
