@@ -394,7 +394,7 @@ namespace DormeVo.Commons.Tests
             Assert.Equal(I(TestDb.Scalar("SELECT JMTypeId FROM tc_Charge_JM WHERE card_id='K1'")), list[2].JMTypeID);
 
             // a 停车券 (type 203) names its issuing rule in the code; a rule with no department is kept, department 0
-            TestDb.Clear("tc_discountrule");
+            TestDb.Clear("tc_Charge_JM", "tc_discountrule");
             TestDb.Exec("INSERT INTO tc_Charge_JM (JMTypeId, JMTypeName, JMKind, discount_key, discount_value) VALUES (20, '停车券', 203, 2, 60)");
             TestDb.Exec("INSERT INTO tc_discountrule (id, name, deptid) VALUES (31, '券规则', NULL), (32, '部门券', 7)");
             TestDb.Exec("DELETE FROM pb_sysparam WHERE ParamName='车场唯一标志'");
