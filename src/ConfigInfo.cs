@@ -21,7 +21,7 @@ namespace DormeVo.Commons
         public const string TCQKey = "tcqreformer";
         #region 操作员Id常量
         /// <summary>
-        /// 水晶杉
+        /// 自助机
         /// </summary>
         public const int OperatorId_sfj = 999998;
         /// <summary>

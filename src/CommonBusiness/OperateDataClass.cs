@@ -65,19 +65,19 @@ namespace DormeVo.Commons.CommonBusiness
             {
                 switch (operatorID)
                 {
-                    case 999998:
+                    case ConfigInfo.OperatorId_sfj:
                         strName = "自助机";
                         break;
-                    case 999997:
+                    case ConfigInfo.OperatorId_Interface:
                         strName = "网络接口";
                         break;
-                    case 999994:
+                    case ConfigInfo.OperatorId_xb:
                         strName = "云泊后台";
                         break;
-                    case 999996:
+                    case ConfigInfo.OperatorId_JQRX:
                         strName = "机器人";
                         break;
-                    case 999995:
+                    case ConfigInfo.OperatorId_SAAS:
                         strName = "SAAS后台";
                         break;
                     default:
