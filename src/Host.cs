@@ -169,19 +169,19 @@ namespace DormeVo.Commons
                 // This takes the text between "server=" (matched in any case) and the next ';',
                 // or the end of the string. Without "server=", or with an empty value, the result
                 // is empty.
-                int Temp = str.ToLower().IndexOf("server=");
-                if (Temp != -1)
+                int serverStart = str.ToLower().IndexOf("server=");
+                if (serverStart != -1)
                 {
-                    Temp += 7;
+                    serverStart += 7;
                 }
-                int Temp2 = str.IndexOf(";", Math.Max(Temp, 0));
-                if (Temp2 == -1) Temp2 = str.Length;
+                int serverEnd = str.IndexOf(";", Math.Max(serverStart, 0));
+                if (serverEnd == -1) serverEnd = str.Length;
 
-                if (Temp == -1 || Temp2 == -1 || Temp >= Temp2)
+                if (serverStart == -1 || serverEnd == -1 || serverStart >= serverEnd)
                 {
                     return string.Empty;
                 }
-                ip = str.Substring(Temp, Temp2 - Temp);
+                ip = str.Substring(serverStart, serverEnd - serverStart);
 
                 // "." and "localhost" map to 127.0.0.1. Otherwise an instance name is cut off, so
                 // "host\instance" or "host/instance" yields "host".
@@ -216,7 +216,7 @@ namespace DormeVo.Commons
         /// <param name="ip">ip，超时时间500毫秒</param>
         public static bool PingIP(string ip)
         {
-            bool bFail = false;
+            bool reachable = false;
             Ping ping = new System.Net.NetworkInformation.Ping();
             
                 try
@@ -226,28 +226,28 @@ namespace DormeVo.Commons
                     PingReply pingR = ping.Send(ip, 500);
                     if (pingR.Status == IPStatus.TimedOut)
                     {
-                        bFail = false;
+                        reachable = false;
                     }
                     if (pingR.Status == IPStatus.Success)
                     {
-                        bFail = true;
+                        reachable = true;
                     }
                     else
                     {
-                        bFail = false;
+                        reachable = false;
                     }
                 }
                 catch
                 {
-                    bFail = false;
+                    reachable = false;
                 }
             
-            return bFail;
+            return reachable;
         }
 
         public static bool PingIP(string ip, int timeout)
         {
-            bool bFail = false;
+            bool reachable = false;
 
             Ping ping = new System.Net.NetworkInformation.Ping();
             
@@ -258,24 +258,24 @@ namespace DormeVo.Commons
                     PingReply pingR = ping.Send(ip, timeout);
                     if (pingR.Status == IPStatus.TimedOut)
                     {
-                        bFail = false;
+                        reachable = false;
 
                     }
                     if (pingR.Status == IPStatus.Success)
                     {
-                        bFail = true;
+                        reachable = true;
                     }
                     else
                     {
-                        bFail = false;
+                        reachable = false;
                     }
                 }
                 catch
                 {
-                    bFail = false;
+                    reachable = false;
                 }
             
-            return bFail;
+            return reachable;
         }
 
 
