@@ -637,9 +637,9 @@ namespace DormeVo.Commons
                                     TableDataCache.AllUsercrdtmList[Result.pateno + "&" + Result.EventDt].Insert(0, model);
                                 else
                                 {
-                                    List<tc_usercrdtm> CacleList = new List<tc_usercrdtm>();
-                                    CacleList.Add(model);
-                                    TableDataCache.AllUsercrdtmList[Result.pateno + "&" + Result.EventDt] = CacleList;
+                                    List<tc_usercrdtm> cacheList = new List<tc_usercrdtm>();
+                                    cacheList.Add(model);
+                                    TableDataCache.AllUsercrdtmList[Result.pateno + "&" + Result.EventDt] = cacheList;
                                 }
                             }
                         }
@@ -890,7 +890,7 @@ namespace DormeVo.Commons
                         if (model != null)
                         {
                             model.ImagePath = ImagePath;
-                            bool IsLegal = bll.Update(model);
+                            bll.Update(model);
                         }
                     }
                     result = true;
@@ -912,23 +912,23 @@ namespace DormeVo.Commons
 
         public static List<tc_usercrdtm> GetInOutList(string CarCode, DateTime EventDt, int InOrOut, int ChannelID, CameraResult Result)
         {
-            List<tc_usercrdtm> model = null;
+            List<tc_usercrdtm> records = null;
             try
             {
-                string c = string.Empty;
-                DateTime dt = DateTime.Now;
+                string keyCarCode = string.Empty;
+                DateTime keyTime = DateTime.Now;
                 // The camera plate and event time take priority over the parameters for the cache
                 // key. The Result parameter must not be null: if it is, the outer catch logs the
                 // error and null is returned.
                 if (Result.pateno != string.Empty)
                 {
-                    c = Result.pateno;
-                    dt = Result.EventDt;
+                    keyCarCode = Result.pateno;
+                    keyTime = Result.EventDt;
                 }
                 else
                 {
-                    c = CarCode;
-                    dt = EventDt;
+                    keyCarCode = CarCode;
+                    keyTime = EventDt;
 
                 }
                 LogFile.WriteLogMessage(CarCode + " 开始查询进出记录绑定进出记录列表");
@@ -939,20 +939,20 @@ namespace DormeVo.Commons
                     // dictionary happen as one step, between callers that lock the same object.
                     lock (KeyValue)
                     {
-                        if (TableDataCache.AllUsercrdtmList.ContainsKey(c + "&" + dt))
+                        if (TableDataCache.AllUsercrdtmList.ContainsKey(keyCarCode + "&" + keyTime))
                         {
                             // A cached list that holds only the single "缓存" row just saved is not
                             // a full history, so the database is still read.
-                            if (!(TableDataCache.AllUsercrdtmList[c + "&" + dt].Count == 1 && TableDataCache.AllUsercrdtmList[c + "&" + dt][0].CarLabel == "缓存"))
+                            if (!(TableDataCache.AllUsercrdtmList[keyCarCode + "&" + keyTime].Count == 1 && TableDataCache.AllUsercrdtmList[keyCarCode + "&" + keyTime][0].CarLabel == "缓存"))
                             {
-                                model = TableDataCache.AllUsercrdtmList[c + "&" + dt];
+                                records = TableDataCache.AllUsercrdtmList[keyCarCode + "&" + keyTime];
                                 LogFile.WriteLogMessage(CarCode + " 车牌识别，优先从缓存中取");
                             }
                         }
                     }
                 }
                 catch (Exception e) { }
-                if (model == null || model.Count == 0)
+                if (records == null || records.Count == 0)
                 {
                     DormeVo.BLL.tc_usercrdtm bll = new BLL.tc_usercrdtm();
                     int RecordCount = 0;
@@ -969,7 +969,7 @@ namespace DormeVo.Commons
                         RecordCount = 6;
                         strWhere = "CarCode='" + EscapeSql(CarCode) + "' and  '" + DateTime.Now.AddDays(-30) + "' <= Crdtm ";
                     }
-                    model = bll.GetModelList(RecordCount, strWhere, " crdtm desc");//可以包含在识别历史记录表query缓存里查
+                    records = bll.GetModelList(RecordCount, strWhere, " crdtm desc");//可以包含在识别历史记录表query缓存里查
                     if (Result.pateno != string.Empty)//放最新车牌
                     {
                         try
@@ -981,14 +981,14 @@ namespace DormeVo.Commons
                                 // it, the new movement is put at the front unless the same plate
                                 // and time is already in the list. The merged list then replaces
                                 // the cache entry.
-                                if (TableDataCache.AllUsercrdtmList.ContainsKey(c + "&" + dt) && TableDataCache.AllUsercrdtmList[c + "&" + dt].Count == 1 && TableDataCache.AllUsercrdtmList[c + "&" + dt][0].CarLabel == "缓存")
+                                if (TableDataCache.AllUsercrdtmList.ContainsKey(keyCarCode + "&" + keyTime) && TableDataCache.AllUsercrdtmList[keyCarCode + "&" + keyTime].Count == 1 && TableDataCache.AllUsercrdtmList[keyCarCode + "&" + keyTime][0].CarLabel == "缓存")
                                 {
-                                    tc_usercrdtm modelCacle = TableDataCache.AllUsercrdtmList[c + "&" + dt][0];
-                                    tc_usercrdtm fm = model.Find(mu => mu.CarCode == modelCacle.CarCode && mu.Crdtm == modelCacle.Crdtm);
+                                    tc_usercrdtm cachedRecord = TableDataCache.AllUsercrdtmList[keyCarCode + "&" + keyTime][0];
+                                    tc_usercrdtm fm = records.Find(mu => mu.CarCode == cachedRecord.CarCode && mu.Crdtm == cachedRecord.Crdtm);
                                     if (fm == null)
-                                        model.Insert(0, modelCacle);
+                                        records.Insert(0, cachedRecord);
                                 }
-                                TableDataCache.AllUsercrdtmList[c + "&" + dt] = model;
+                                TableDataCache.AllUsercrdtmList[keyCarCode + "&" + keyTime] = records;
                             }
                         }
                         catch (Exception e) { }
@@ -1000,7 +1000,7 @@ namespace DormeVo.Commons
             {
                 LogFile.WriteErrorLogMessage("绑定进出记录列表(查询)失败" + e.ToString());
             }
-            return model;
+            return records;
         }
     }
 }
