@@ -524,20 +524,20 @@ namespace DormeVo.Commons.CommonBusiness
                                                     {
                                                         if (!string.IsNullOrEmpty(mid))
                                                         {
-                                                            string str = "";
+                                                            string message = "";
                                                             pb_station station = BLLpb_station.GetModelByChannelIDAndStationType(channelId, "R");
-                                                            pb_station station2 = BLLpb_station.GetModelBySerialNumber(mid);
+                                                            pb_station midStation = BLLpb_station.GetModelBySerialNumber(mid);
                                                             if (station != null)
                                                             {
-                                                                if (station2 != null)
+                                                                if (midStation != null)
                                                                 {
                                                                     // The mid is unique across stations: when another
                                                                     // station already has it, that station is deleted
                                                                     // before this lane's robot takes the mid.
-                                                                    if (station.RecordID != station2.RecordID)
+                                                                    if (station.RecordID != midStation.RecordID)
                                                                     {
                                                                         //存在mid不同通道序列号一致的情况，服务器编码重复所致
-                                                                        BLLpb_station.Delete(station2.RecordID);
+                                                                        BLLpb_station.Delete(midStation.RecordID);
                                                                     }
                                                                 }
                                                                 station.SerialNumber = mid;
@@ -547,12 +547,12 @@ namespace DormeVo.Commons.CommonBusiness
 
                                                                 if (BLLpb_station.Update(station))
                                                                 {
-                                                                    str = "更新机器人成功：通道id：" + channelId + ";机器人mid：" + mid;
+                                                                    message = "更新机器人成功：通道id：" + channelId + ";机器人mid：" + mid;
 
                                                                 }
                                                                 else
                                                                 {
-                                                                    str = "更新机器人失败：通道id：" + channelId + ";机器人mid：" + mid;
+                                                                    message = "更新机器人失败：通道id：" + channelId + ";机器人mid：" + mid;
                                                                 }
 
                                                             }
@@ -560,9 +560,9 @@ namespace DormeVo.Commons.CommonBusiness
                                                             {
                                                                 //清除底层垃圾数据
 
-                                                                if (station2 != null)
+                                                                if (midStation != null)
                                                                 {
-                                                                    BLLpb_station.Delete(station2.RecordID);
+                                                                    BLLpb_station.Delete(midStation.RecordID);
                                                                 }
 
                                                                 station = new pb_station();
@@ -576,14 +576,14 @@ namespace DormeVo.Commons.CommonBusiness
                                                                 station.StationIp = "";
                                                                 if (BLLpb_station.Add(station))
                                                                 {
-                                                                    str = "添加机器人成功：通道id：" + channelId + ";机器人mid：" + mid;
+                                                                    message = "添加机器人成功：通道id：" + channelId + ";机器人mid：" + mid;
                                                                 }
                                                                 else
                                                                 {
-                                                                    str = "添加机器人失败：通道id：" + channelId + ";机器人mid：" + mid;
+                                                                    message = "添加机器人失败：通道id：" + channelId + ";机器人mid：" + mid;
                                                                 }
                                                             }
-                                                            Util.LogFile.WriteLogMessage(str);
+                                                            Util.LogFile.WriteLogMessage(message);
 
 
                                                         }
@@ -1004,7 +1004,7 @@ namespace DormeVo.Commons.CommonBusiness
                         if (model_channel != null)
                         {
                             int channelId = model_channel.ChannelID;
-                            int arealId = model_channel.ParkingLotID;
+                            int areaId = model_channel.ParkingLotID;
                             string mid = jObj["series_no"] != null ? jObj["series_no"].Value<string>() : "";
                             // A missing or empty port falls back to 9990; text that is not a
                             // number throws and the whole node is logged and skipped.
@@ -1014,33 +1014,33 @@ namespace DormeVo.Commons.CommonBusiness
                                 // Two lookups: the station that already owns this mid, and the
                                 // robot already bound to this lane. They can differ when the same
                                 // mid shows up under another lane.
-                                pb_station stationnew = BLLpb_station.GetModelBySerialNumber(mid);
-                                pb_station stationold = BLLpb_station.GetJQRXModelByChannelID(channelId);
-                                if (stationold != null)
+                                pb_station midStation = BLLpb_station.GetModelBySerialNumber(mid);
+                                pb_station laneStation = BLLpb_station.GetJQRXModelByChannelID(channelId);
+                                if (laneStation != null)
                                 {
-                                    if (stationnew != null)
+                                    if (midStation != null)
                                     {
                                         // When the mid is owned by another station, that station
                                         // is deleted first so that after the update this mid
                                         // belongs to one station only.
-                                        if (stationold.RecordID != stationnew.RecordID)
+                                        if (laneStation.RecordID != midStation.RecordID)
                                         {
                                             //存在mid不同通道序列号一致的情况，服务器编码重复所致
-                                            BLLpb_station.Delete(stationnew.RecordID);
+                                            BLLpb_station.Delete(midStation.RecordID);
                                         }
                                     }
-                                    string smidold = stationold.SerialNumber;
+                                    string oldMid = laneStation.SerialNumber;
                                     // Writes only when something differs, so sending the same tree
                                     // again leaves the table and the log unchanged; message then
                                     // stays empty and an empty line is logged.
-                                    if (smidold != mid || stationold.Port != port || stationold.ChannelID != channelId || stationold.ParkingLotID != arealId)
+                                    if (oldMid != mid || laneStation.Port != port || laneStation.ChannelID != channelId || laneStation.ParkingLotID != areaId)
                                     {
-                                        stationold.SerialNumber = mid;
-                                        stationold.Port = port;
-                                        stationold.ParkingLotID = arealId;
-                                        stationold.ChannelID = channelId;
-                                        bool isOK = BLLpb_station.Update(stationold);
-                                        message = string.Format("更新机器人状态：{0},通道id：{1},老mid：{2},新mid：{3}", isOK ? "成功" : "失败", channelId, smidold, mid);
+                                        laneStation.SerialNumber = mid;
+                                        laneStation.Port = port;
+                                        laneStation.ParkingLotID = areaId;
+                                        laneStation.ChannelID = channelId;
+                                        bool isOK = BLLpb_station.Update(laneStation);
+                                        message = string.Format("更新机器人状态：{0},通道id：{1},老mid：{2},新mid：{3}", isOK ? "成功" : "失败", channelId, oldMid, mid);
                                     }
                                 }
                                 else
@@ -1049,23 +1049,23 @@ namespace DormeVo.Commons.CommonBusiness
                                     // With no robot on this lane, any station already holding this
                                     // mid is removed before a new one is added, so the mid moves
                                     // to this lane instead of being duplicated.
-                                    if (stationnew != null)
+                                    if (midStation != null)
                                     {
-                                        BLLpb_station.Delete(stationnew.RecordID);
+                                        BLLpb_station.Delete(midStation.RecordID);
                                     }
                                     #endregion
-                                    stationold = new pb_station();
-                                    stationold.SerialNumber = mid;
-                                    stationold.Port = port;
-                                    stationold.ParkingLotID = arealId;
-                                    stationold.ChannelID = channelId;
-                                    stationold.StationType = "R";
+                                    laneStation = new pb_station();
+                                    laneStation.SerialNumber = mid;
+                                    laneStation.Port = port;
+                                    laneStation.ParkingLotID = areaId;
+                                    laneStation.ChannelID = channelId;
+                                    laneStation.StationType = "R";
                                     // The station number is the current maximum plus one, read
                                     // just before Add; it is also used in the display name.
-                                    stationold.StationNo = BLLpb_station.GetMaxStationNoPlusOne().ToString();
-                                    stationold.StationName = "机器人" + stationold.StationNo;
-                                    stationold.StationIp = "";
-                                    bool isOK = BLLpb_station.Add(stationold);
+                                    laneStation.StationNo = BLLpb_station.GetMaxStationNoPlusOne().ToString();
+                                    laneStation.StationName = "机器人" + laneStation.StationNo;
+                                    laneStation.StationIp = "";
+                                    bool isOK = BLLpb_station.Add(laneStation);
                                     message = string.Format("添加机器人状态：{0},通道id：{1},mid：{2}", isOK ? "成功" : "失败", channelId, mid);
 
                                 }
@@ -1114,8 +1114,8 @@ namespace DormeVo.Commons.CommonBusiness
                 // Takes the second "_"-separated part. Example: "12_abc" gives "abc". Input with
                 // no "_", or null, gives an empty string. A car park ID that contains "_" gives
                 // the wrong part.
-                string[] _saas_uid = saas_uid.Split('_');
-                guid = _saas_uid[1];
+                string[] parts = saas_uid.Split('_');
+                guid = parts[1];
             }
             catch
             {
