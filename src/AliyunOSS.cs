@@ -15,7 +15,7 @@ namespace DormeVo.Commons
             try
             {
                 Thread threadToKill = null;
-                Action dothing = () =>
+                Action upload = () =>
                 {
                     threadToKill = Thread.CurrentThread;//获取当前线程
                     try
@@ -23,8 +23,7 @@ namespace DormeVo.Commons
 
                         objStream = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                         ObjectMetadata objectMeta = new ObjectMetadata();
-                        string ossKey = key;
-                        var result = ossClient.PutObject(ConfigInfo.publicParam.aliyun_bucketName, ossKey, objStream, objectMeta);
+                        var result = ossClient.PutObject(ConfigInfo.publicParam.aliyun_bucketName, key, objStream, objectMeta);
                         if (result != null && !string.IsNullOrEmpty(result.ETag))
                         {
                             isOk = true;
@@ -39,10 +38,10 @@ namespace DormeVo.Commons
 
                     }
                 };//定义一个匿名方法
-                var result1 = dothing.BeginInvoke(null, null);//异步执行这个方法
-                if (result1.AsyncWaitHandle.WaitOne(30000))//等待30000ms
+                var asyncResult = upload.BeginInvoke(null, null);//异步执行这个方法
+                if (asyncResult.AsyncWaitHandle.WaitOne(30000))//等待30000ms
                 {
-                    dothing.EndInvoke(result1);
+                    upload.EndInvoke(asyncResult);
                 }
                 else//超时采取的行动
                 {

@@ -14,7 +14,7 @@ namespace DormeVo.Commons
         /// </summary>
         public static void SetSettingsByName(this List<pb_sysparam> sysParamList, string ParamName, int intParam,string VarCharParam="",bool allowEmptyVarChar=false)
         {
-            bool rst = false;
+            bool found = false;
             int recordId = 0;
             foreach (pb_sysparam item in sysParamList)
             {
@@ -27,11 +27,11 @@ namespace DormeVo.Commons
                     item.IntParam = intParam;
                     if(allowEmptyVarChar || !String.IsNullOrEmpty(VarCharParam))
                         item.VarCharParam = VarCharParam;
-                    rst = true;
+                    found = true;
                     break;
                 }
             }
-            if (!rst)
+            if (!found)
             {
                 var item = new pb_sysparam();
                 item.RecordId = recordId + 1;

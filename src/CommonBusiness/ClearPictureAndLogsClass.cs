@@ -59,10 +59,10 @@ namespace DormeVo.Commons.CommonBusiness
 
                 });
 
-            int c = 26 - System.DateTime.Now.Hour;
+            int hoursToFirstRun = 26 - System.DateTime.Now.Hour;
 
             timerClear = new Timer(timerDelegate);
-            timerClear.Change(TimeSpan.FromHours(c), TimeSpan.FromDays(1));
+            timerClear.Change(TimeSpan.FromHours(hoursToFirstRun), TimeSpan.FromDays(1));
 
         }
     }
