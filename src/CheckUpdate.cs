@@ -77,26 +77,26 @@ namespace DormeVo.Commons
             {
                 if (AutoUpdateHt.Count > 0 || !System.IO.File.Exists(Application.StartupPath + "\\AutoUpdate.exe"))
                  ChangeUpdaterExe(AutoUpdateHt);
-                bool flag = false;
-                Process[] p = Process.GetProcesses();
-                foreach (Process pro in p)
+                bool updaterRunning = false;
+                Process[] processes = Process.GetProcesses();
+                foreach (Process pro in processes)
                 {
                     if (pro.ProcessName == "AutoUpdate")
                     {
-                        flag = true;
+                        updaterRunning = true;
                         break;
                     }
                 }
-                if (!flag)
+                if (!updaterRunning)
                 {
                     AppShell(Application.StartupPath + "\\AutoUpdate.exe");  
                 }
                 else
                 {
-                    IntPtr it1 = FindWindow(null, "自动更新");
-                    if (!it1.Equals(IntPtr.Zero))
+                    IntPtr hWnd = FindWindow(null, "自动更新");
+                    if (!hWnd.Equals(IntPtr.Zero))
                     {
-                        SetForegroundWindow(it1);
+                        SetForegroundWindow(hWnd);
                     }
                 }
             }
@@ -203,28 +203,25 @@ namespace DormeVo.Commons
                 return -1;
             }
 
-            XmlFiles xmlLocalFiles = new XmlFiles(serverXmlFile);
-            XmlFiles xmlSourceFiles = new XmlFiles(localXmlFile);
+            XmlFiles xmlServerFiles = new XmlFiles(serverXmlFile);
+            XmlFiles xmlLocalFiles = new XmlFiles(localXmlFile);
 
-            XmlNodeList xnlServer = xmlLocalFiles.GetNodeList("AutoUpdater/Files");
-            XmlNodeList xnlLocal = xmlSourceFiles.GetNodeList("AutoUpdater/Files");
+            XmlNodeList xnlServer = xmlServerFiles.GetNodeList("AutoUpdater/Files");
+            XmlNodeList xnlLocal = xmlLocalFiles.GetNodeList("AutoUpdater/Files");
 
 
             string serverVersion = string.Empty;
             string localVersion = string.Empty;
 
-            serverVersion = xmlLocalFiles.GetNodeValue("//Versoin");
-            localVersion = xmlSourceFiles.GetNodeValue("//Versoin");
+            serverVersion = xmlServerFiles.GetNodeValue("//Versoin");
+            localVersion = xmlLocalFiles.GetNodeValue("//Versoin");
 
-            string[] strddd;
             int availableUpdate = 0;
 
             if (int.Parse(serverVersion) > int.Parse(localVersion))  //主版本号大于主目录下的UpdateList.xml时;
             {
                 for (int i = 0; i < xnlServer.Count; i++)
                 {
-                    strddd = new string[3];
-
                     string serverName = xnlServer.Item(i).Attributes["Name"].Value.Trim();
                     string serverVer = xnlServer.Item(i).Attributes["Ver"].Value.Trim();
 
@@ -238,8 +235,6 @@ namespace DormeVo.Commons
             }
             for (int i = 0; i < xnlServer.Count; i++)
             {
-                strddd = new string[3];
-
                 string serverName = xnlServer.Item(i).Attributes["Name"].Value.Trim();
                 string serverVer = xnlServer.Item(i).Attributes["Ver"].Value.Trim();
 
