@@ -149,7 +149,7 @@ namespace DormeVo.Commons
         /// <returns></returns>
         public bool BackUp_Tem()
         {
-            bool BuckFlg = false;
+            bool BackFlg = false;
             int temId = 0;
             try
             {
@@ -198,23 +198,23 @@ namespace DormeVo.Commons
                             // result false.
                             if (bll_rollback.Add(back_tm))
                             {
-                                BuckFlg = true;
+                                BackFlg = true;
                             }
                         }
                     }
                 }
                 else if (ds_Tem.Tables[0].Rows.Count == 0)
                 {
-                    BuckFlg = true;
+                    BackFlg = true;
                 }
 
             }
             catch (Exception ex)
             {
                 LogFile.WriteErrorLogMessage("备份临停规则数据出错：" + ex.ToString());
-                BuckFlg = false;
+                BackFlg = false;
             }
-            return BuckFlg;
+            return BackFlg;
         }
     }
 }
