@@ -1112,7 +1112,6 @@ namespace DormeVo.Commons
             try
             {
                 DormeVo.BLL.pb_dictype bll = new DormeVo.BLL.pb_dictype();
-                DormeVo.Model.pb_dictype model = new DormeVo.Model.pb_dictype();
                 List<DormeVo.Model.pb_dictype> result = bll.GetModelListByItemTypeName("版本号");
                 if (result != null && result.Count > 0)
                 {
@@ -1140,7 +1139,6 @@ namespace DormeVo.Commons
             try
             {
                 DormeVo.BLL.pb_dictype bll = new DormeVo.BLL.pb_dictype();
-                DormeVo.Model.pb_dictype model = new DormeVo.Model.pb_dictype();
                 List<DormeVo.Model.pb_dictype> result = bll.GetModelListByItemTypeName("优财参数");
                 if (result != null && result.Count > 0)
                 {

@@ -169,10 +169,8 @@ namespace DormeVo.Commons
             //如果没有查询到用户信息则返回false
             if (model_tc_userinfo == null) return false;
             //判断查询到的车牌是否是禁用的车牌
-            DateTime userBgnDt = model_tc_userinfo.Bgndt;
             DateTime userEndDt = model_tc_userinfo.Enddt;
             //判断当前日期是否到期
-            bool bresult = false;
             TimeSpan ts;
             ts = userEndDt - System.DateTime.Now;
 
@@ -192,10 +190,8 @@ namespace DormeVo.Commons
             //如果没有查询到用户信息则返回false
             if (model_tc_userinfo == null) return false;
             //判断查询到的车牌是否是禁用的车牌
-            DateTime userBgnDt = model_tc_userinfo.Bgndt;
             DateTime userEndDt = model_tc_userinfo.Enddt;
             //判断当前日期是否到期
-            bool bresult = false;
             TimeSpan ts;
             ts = userEndDt - System.DateTime.Now;
 
@@ -216,10 +212,8 @@ namespace DormeVo.Commons
             //如果没有查询到用户信息则返回false
             if (model_view_deptuser == null) return false;
             //判断查询到的车牌是否是禁用的车牌
-            DateTime userBgnDt = model_view_deptuser.BeginDate;
             DateTime userEndDt = model_view_deptuser.EndDate;
             //判断当前日期是否到期
-            bool bresult = false;
             TimeSpan ts;
             ts = userEndDt - System.DateTime.Now;
             //防止数据库时间比系统时间大
@@ -453,9 +447,9 @@ namespace DormeVo.Commons
             else
             {
                 DormeVo.BLL.pb_operator bll_pb_operator = Ioc.GetService<DormeVo.BLL.pb_operator>();
-                DormeVo.Model.pb_operator modle_pb_operator = bll_pb_operator.GetModel(int.Parse(operatorId));
-                if (modle_pb_operator != null)
-                    operatorName = modle_pb_operator.OperatorName;
+                DormeVo.Model.pb_operator model_pb_operator = bll_pb_operator.GetModel(int.Parse(operatorId));
+                if (model_pb_operator != null)
+                    operatorName = model_pb_operator.OperatorName;
             }
             return operatorName;
         }
