@@ -1022,8 +1022,8 @@ namespace DormeVo.Commons
             {
                 Configuration config = ConfigurationManager.OpenExeConfiguration(Application.ExecutablePath);
                 ConfigurationSectionGroup csg = config.SectionGroups["system.serviceModel"];
-                ServiceModelSectionGroup sectionGrpModle = csg as ServiceModelSectionGroup;
-                ClientSection client = sectionGrpModle.Client;
+                ServiceModelSectionGroup serviceModelGroup = csg as ServiceModelSectionGroup;
+                ClientSection client = serviceModelGroup.Client;
                 foreach (ChannelEndpointElement element in client.Endpoints)
                 {
                     // Only an endpoint whose address contains "8888" after its first character

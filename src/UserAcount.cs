@@ -89,11 +89,11 @@ namespace DormeVo.Commons
             try
             {
                 string currDate = toDay.ToString("yyyy-MM-dd");
-                string[] printString = currDate.Split('-');
+                string[] dateParts = currDate.Split('-');
 
-                day = int.Parse(printString[2]);
-                int year = int.Parse(printString[0]);
-                int month = int.Parse(printString[1]);
+                day = int.Parse(dateParts[2]);
+                int year = int.Parse(dateParts[0]);
+                int month = int.Parse(dateParts[1]);
 
                 // Only divisibility by 4 is checked, so 2100 counts as 29. Examples: 2024-01-30
                 // gives true, 2023-01-29 gives true, and 2023-01-28 or any non-January date gives
