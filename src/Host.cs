@@ -500,7 +500,6 @@ namespace DormeVo.Commons
 
 
             int ReliefHour = 0;
-            int ReliefMinute = 0;
             // The current time is truncated to the minute; it, not outTime, decides between the
             // full window and the partial count.
             DateTime time = DateTime.Parse(DateTime.Now.ToShortDateString() + " " + DateTime.Now.ToShortTimeString());
@@ -515,7 +514,6 @@ namespace DormeVo.Commons
 
                     if ((time - inTime > endTime - stratTime))
                     {
-                        ReliefMinute = (int)(endTime - stratTime).TotalMinutes;
                         ReliefHour = (int)(endTime - stratTime).TotalHours;
 
 
@@ -524,7 +522,6 @@ namespace DormeVo.Commons
                     {
 
                         ReliefHour = (int)(outTime - stratTime).TotalHours + 1;
-                        ReliefMinute = (int)(outTime - stratTime).TotalMinutes;
                     }
                 }
             }
@@ -536,11 +533,9 @@ namespace DormeVo.Commons
         public static int GetTimeRangesReliefHour(DateTime inTime, DateTime stratTime, DateTime endTime, DateTime outTime, int couponReliefHour)
         {
             int ReliefHour = 0;
-            int ReliefMinute = 0;
             // This is the whole hours of the window, truncated.
             int MyHour = (int)(endTime - stratTime).TotalHours;
             int MyOutHour = (int)(outTime - inTime).TotalHours;
-            int MyMinute = (int)(endTime - stratTime).TotalMinutes;
             // MyOutHour becomes the parked hours inside the window. The branches run in order, so
             // an entry before the start uses outTime - stratTime even when the exit is after
             // endTime; the check below then caps it at MyHour.
@@ -569,8 +564,6 @@ namespace DormeVo.Commons
             {
                 ReliefHour = MyHour;
             }
-
-            ReliefMinute = MyMinute;
 
             if (ReliefHour > couponReliefHour)
             {
