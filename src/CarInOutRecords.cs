@@ -852,9 +852,8 @@ namespace DormeVo.Commons
                 }
 
                 parkModel.StopCw = recordCount;
-                int countCw = recordCount;
-                int difC = parkModel.CountCw - countCw;
-                parkModel.PrepCw = PreCount = difC < 0 ? 0 : difC;
+                int spareCw = parkModel.CountCw - recordCount;
+                parkModel.PrepCw = PreCount = spareCw < 0 ? 0 : spareCw;
                 result = bll.Update(parkModel);
 
                 LogFile.WriteLogMessage(parkModel.ParkingLotName + ",更新区域余位更新后余位数，CountCw：" + parkModel.CountCw
@@ -883,8 +882,8 @@ namespace DormeVo.Commons
                 // area with ParentId 0) is the entry image of the inside record updated.
                 if (bllUse.OutTimeInOneMintuesByCarCode(CarCode, ImagePath, ConfigInfo.RepeatRecordTime, IsIn, parkingLotID))
                 {
-                    DormeVo.Model.tc_parkinglotinfo modelParkLot1 = TableDataCache.AllParkinglotinfoList.Find(delegate (DormeVo.Model.tc_parkinglotinfo b) { return b.ParentId == 0; });
-                    if (modelParkLot1 != null && modelParkLot1.RecordId == parkingLotID)//更换最新车牌
+                    DormeVo.Model.tc_parkinglotinfo mainParkLot = TableDataCache.AllParkinglotinfoList.Find(delegate (DormeVo.Model.tc_parkinglotinfo b) { return b.ParentId == 0; });
+                    if (mainParkLot != null && mainParkLot.RecordId == parkingLotID)//更换最新车牌
                     {
                         DormeVo.Model.tc_usercrdtm_in model = bll.GetModelByCarCode(CarCode);
                         if (model != null)
