@@ -154,9 +154,9 @@ namespace DormeVo.Commons
                     // The part after the last ';' is treated as DES-encrypted text. If decrypting
                     // throws, the whole setting is used as plain text.
                     str = ConfigurationManager.AppSettings["ConnectionString"];
-                    int k = str.LastIndexOf(";");
-                    string t_prefix = str.Substring(0, k + 1);
-                    string t_endfix = str.Substring(k + 1);
+                    int lastSemicolon = str.LastIndexOf(";");
+                    string t_prefix = str.Substring(0, lastSemicolon + 1);
+                    string t_endfix = str.Substring(lastSemicolon + 1);
                     string t_decrytment = Util.DESEncrypt.Decrypt(t_endfix);
                     str = t_prefix + t_decrytment;
                 }
