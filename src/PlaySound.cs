@@ -31,26 +31,26 @@ namespace DormeVo.Commons
         /// <param name="VideoFileName"></param>
         public static void playInSound(string VideoFileName,int timer)
         {
-                string str1 = Application.StartupPath +@"\VideoFile\"+ VideoFileName;    //媒体文件的路径和名称
+                string filePath = Application.StartupPath +@"\VideoFile\"+ VideoFileName;    //媒体文件的路径和名称
                 System.Text.StringBuilder shortPath = new System.Text.StringBuilder(80);
                 // MCI command strings are split on spaces, so the path is passed in its short
                 // form. The buffer holds 80 characters.
-                int Shoutret = SoundPlayerAsync.GetShortPathName(str1, shortPath, shortPath.Capacity);  //获得指定长路径短路径
-                str1 = shortPath.ToString();
+                SoundPlayerAsync.GetShortPathName(filePath, shortPath, shortPath.Capacity);  //获得指定长路径短路径
+                filePath = shortPath.ToString();
                 // Closes any earlier device so the alias "song" can be opened again.
                 SoundPlayerAsync.mciSendString("close all", null, 0, 0);
-                SoundPlayerAsync.mciSendString("open " + str1 + " alias song", null, 0, 0);
+                SoundPlayerAsync.mciSendString("open " + filePath + " alias song", null, 0, 0);
                 SoundPlayerAsync.mciSendString("play song", null, 0, 0);   //播放
         }
 
         public static void PlayVoiceFile(string VideoFileName)
         {
-            string str1 = Application.StartupPath + @"\VideoFile\" + VideoFileName;
+            string filePath = Application.StartupPath + @"\VideoFile\" + VideoFileName;
              // A missing file is skipped silently. The whole file is loaded into memory before it
              // plays.
-             if (File.Exists(str1))
+             if (File.Exists(filePath))
              {
-                 byte[] buffer = File.ReadAllBytes(str1);
+                 byte[] buffer = File.ReadAllBytes(filePath);
                  MemoryStream mstr = new MemoryStream(buffer);
                  SoundPlayerAsync.PlaySound(mstr);
              }
@@ -58,10 +58,10 @@ namespace DormeVo.Commons
 
         public static void PlayVoiceFile(object VideoFileName)
         {
-            string str1 = Application.StartupPath + @"\VideoFile\" + VideoFileName.ToString();
-            if (File.Exists(str1))
+            string filePath = Application.StartupPath + @"\VideoFile\" + VideoFileName.ToString();
+            if (File.Exists(filePath))
             {
-                byte[] buffer = File.ReadAllBytes(str1);
+                byte[] buffer = File.ReadAllBytes(filePath);
                 MemoryStream mstr = new MemoryStream(buffer);
                 SoundPlayerAsync.PlaySound(mstr);
             }
@@ -138,7 +138,7 @@ namespace DormeVo.Commons
         {
             PlayVoiceFile("请付款.wav");
             System.Threading.Thread.Sleep(1500);
-            string RMB = getRMB(Convert.ToDecimal(moneyAmount));
+            string RMB = getRMB(moneyAmount);
             if (RMB == string.Empty)
                 RMB = "零元";
             for (int i = 0; i < RMB.Length; i++)
@@ -159,10 +159,10 @@ namespace DormeVo.Commons
         /// </summary>
         public static void SayPayAmount(int _readinterval)
         {
-            string str1 = Application.StartupPath + @"\VideoFile\" +"revamount.wav";
+            string filePath = Application.StartupPath + @"\VideoFile\" +"revamount.wav";
              // There is no existence check here, so a missing revamount.wav makes
              // File.ReadAllBytes throw.
-             byte[] buffer = File.ReadAllBytes(str1);
+             byte[] buffer = File.ReadAllBytes(filePath);
              MemoryStream mstr = new MemoryStream(buffer);
              SoundPlayerAsync.PlaySound(mstr);
              if(_readinterval==0)
@@ -244,8 +244,7 @@ namespace DormeVo.Commons
             string strRMB = Regex.Replace(strAmount, @"((?<=-|^)[^1-9]*)|((?'z'0)[0A-E]*((?=[1-9])|(?'-z'(?=[F-L\.]|$))))|((?'b'[F-L])(?'z'0)[0A-L]*((?=[1-9])|(?'-z'(?=[\.]|$))))", "${b}${z}");
             // Maps each character by its offset from '-'. For example, 12.5 formats to
             // "…1C2.5B0A", the regex leaves "1C2.5B", and this step gives 壹拾贰元伍角.
-            string strRMB1 = Regex.Replace(strRMB, ".", m => "负元空零壹贰叁肆伍陆柒捌玖空空空空空空空分角拾佰仟萬億兆京垓秭穰"[m.Value[0] - '-'].ToString());
-            return strRMB1;
+            return Regex.Replace(strRMB, ".", m => "负元空零壹贰叁肆伍陆柒捌玖空空空空空空空分角拾佰仟萬億兆京垓秭穰"[m.Value[0] - '-'].ToString());
         }
 
         /// <summary>
