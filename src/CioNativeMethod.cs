@@ -464,10 +464,9 @@ namespace DormeVo.Commons
                         // A fresh buffer is used for each attempt, so text from a failed attempt
                         // is never taken as a serial. It holds the 22-byte card ID of the notes.
                         StringBuilder CardSerial = new StringBuilder(22);
-                        int iResult = -1;
                         // Station 1 is the bus address the RALNONOReadCard notes give as the RS485
                         // default.
-                        iResult = RALNONOReadCard(iRemoteReader_Com, 1, Remote_CardType, CardSerial);
+                        int iResult = RALNONOReadCard(iRemoteReader_Com, 1, Remote_CardType, CardSerial);
                         // Success here is return code 0. The local readers above test for
                         // non-empty text instead.
                         if (iResult == 0)
