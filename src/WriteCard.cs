@@ -224,28 +224,28 @@ namespace DormeVo.Commons
                     string s_In_Date = s_data.Substring(10, 14);  //入场时间
                     string s_IsOut = s_data.Substring(24, 2);   //过夜时间
                     string s_IsCtl = s_data.Substring(26, 2);  //离场时间  1字节16进制数表示 例20 表示20分钟
-                    string tmp1 = s_data.Substring(28, 4);
+                    string CRC = s_data.Substring(28, 4);
 
                     // Default layout for other types. It keeps everything between the type byte
                     // and the CRC. On a 32-char block, Substring(2, 26) drops the old type (2
                     // chars) and the old CRC (4 chars).
-                    string cardType = s_CardType + s_data.Substring(2, s_data.Length - 6);
+                    string blockData = s_CardType + s_data.Substring(2, s_data.Length - 6);
                     if (CardType == "L" || CardType == "C")
                     {
                         // Long and temporary cards get block 0 rebuilt in full. It is the type
                         // byte, the 4-char and 4-char fields kept from the card, the entry time as
                         // 14 digits, a 2-char rule id and the 2 chars at offset 26. With a 2-char
                         // rule id that is 28 chars, and the CRC brings it to 32.
-                        cardType = s_CardType + OverdueNum + s_NoChargeTime + dt_InTime.ToString("yyyyMMddHHmmss") + RuleId.PadLeft(2, '0') + s_IsCtl;
+                        blockData = s_CardType + OverdueNum + s_NoChargeTime + dt_InTime.ToString("yyyyMMddHHmmss") + RuleId.PadLeft(2, '0') + s_IsCtl;
                     }
-                    byte[] bt = Util.StringToByte.strToToHexByte(cardType);
+                    byte[] bt = Util.StringToByte.strToToHexByte(blockData);
                     // The CRC16 is computed over the hex-decoded bytes, not the ASCII text, and
                     // appended as 4 lowercase hex chars. Any field change must come before this
                     // step, or the card's checksum no longer matches.
                     string cardCRC = Util.StringToByte.GetCRC16(bt, bt.Length).ToString("x").PadLeft(4, '0');
-                    // The card stores the hex text itself as ASCII, so 32 characters fill the
-                    // 16-byte-per-char buffer the reader expects.
-                    byte[] szDat = System.Text.Encoding.Default.GetBytes(cardType + cardCRC);//ASCII编码
+                    // The card stores the hex text itself as ASCII: the reader takes the block as
+                    // its 32 characters.
+                    byte[] szDat = System.Text.Encoding.Default.GetBytes(blockData + cardCRC);//ASCII编码
                     iRet = CioNativeMethod.RC_WriteBlockEx(iReader_Com, 0, ref szDat[0]);
                 }
             }
@@ -276,7 +276,7 @@ namespace DormeVo.Commons
                     string Macauthority = s_data.Substring(2, 2); //脱机权限
                     string CheckCard = s_data.Substring(4, 2);  //重复检测标志
                     string Coparkcode = s_data.Substring(6, 22);   //同组车场
-                    string tmp = s_data.Substring(28, 4);  //CRC
+                    string CRC = s_data.Substring(28, 4);  //CRC
 
 
 
@@ -286,10 +286,10 @@ namespace DormeVo.Commons
                     // Employee block 0 layout: type (2), offline right (2), repeat-check flag (2)
                     // and the 22-char group field kept from the card. That is 28 chars before the
                     // CRC.
-                    string cardType = s_CardType + Online + CheckRepeat  + Coparkcode;
-                    byte[] bt = Util.StringToByte.strToToHexByte(cardType);
+                    string blockData = s_CardType + Online + CheckRepeat  + Coparkcode;
+                    byte[] bt = Util.StringToByte.strToToHexByte(blockData);
                     string cardCRC = Util.StringToByte.GetCRC16(bt, bt.Length).ToString("x").PadLeft(4, '0');
-                    byte[] szDat = System.Text.Encoding.Default.GetBytes(cardType + cardCRC);//ASCII编码
+                    byte[] szDat = System.Text.Encoding.Default.GetBytes(blockData + cardCRC);//ASCII编码
                     iRet = CioNativeMethod.RC_WriteBlockEx(iReader_Com, 0, ref szDat[0]);
                 }
             }
@@ -509,14 +509,14 @@ namespace DormeVo.Commons
                     string start_data = s_data.Substring(0, 12); //开始有效期
                     string end_data = s_data.Substring(12, 10);  //结束有效期
                     string sys_data = s_data.Substring(22, 6);   //系统设置
-                    string tmp1 = s_data.Substring(28, 4);
+                    string CRC = s_data.Substring(28, 4);
 
                     // Validity block: start as yyyyMMddHHmm (12), end as yyMMddHHmm (10) and 6
                     // kept system chars. That totals 28 before the CRC.
-                    string cardType = StartDate + EndDate + sys_data;
-                    byte[] bt = Util.StringToByte.strToToHexByte(cardType);
+                    string blockData = StartDate + EndDate + sys_data;
+                    byte[] bt = Util.StringToByte.strToToHexByte(blockData);
                     string cardCRC = Util.StringToByte.GetCRC16(bt, bt.Length).ToString("x").PadLeft(4, '0');
-                    byte[] szDat = System.Text.Encoding.Default.GetBytes(cardType + cardCRC);//ASCII编码
+                    byte[] szDat = System.Text.Encoding.Default.GetBytes(blockData + cardCRC);//ASCII编码
                     iRet = CioNativeMethod.RC_WriteBlockEx(iReader_Com, 2, ref szDat[0]);
                 }
             }
@@ -615,9 +615,8 @@ namespace DormeVo.Commons
                                         string szOutBlock2Data = "01" + s_Block2Info.Substring(2, 4) + s_Block2Info.Substring(6, 4) + ChargeTime.ToString("yyyyMMddHHmmss") +
                                                                  Convert.ToInt32(ConfigInfo.LeaveTime).ToString("x").PadLeft(2, '0') + s_Block2Info.Substring(26, 2);
                                         byte[] szDataByte = Util.StringToByte.strToToHexByte(szOutBlock2Data);
-                                        string szSerial = Util.StringToByte.GetCRC16(szDataByte, szDataByte.Length).ToString("x").PadLeft(4, '0');
-                                        byte[] bt_CardSerialByte = System.Text.Encoding.Default.GetBytes(szOutBlock2Data + szSerial);
-                                        byte[] szDatChk2 = System.Text.Encoding.Default.GetBytes(szOutBlock2Data + szSerial);//ASCII编码
+                                        string szCRC = Util.StringToByte.GetCRC16(szDataByte, szDataByte.Length).ToString("x").PadLeft(4, '0');
+                                        byte[] szDatChk2 = System.Text.Encoding.Default.GetBytes(szOutBlock2Data + szCRC);//ASCII编码
                                         iRet = CioNativeMethod.RC_WriteBlockEx(iReader_Com, 2, ref szDatChk2[0]);
                                     }
                                     else
@@ -630,7 +629,6 @@ namespace DormeVo.Commons
                                         string s_out_data = byOut + s_Block1Info.Substring(2, 4) + s_Block1Info.Substring(6, 4) + ChargeTime.ToString("yyyyMMddHHmmss") + s_Block1Info.Substring(24, 4);
                                         byte[] bt_out = Util.StringToByte.strToToHexByte(s_out_data);
                                         string s_out_CRC = Util.StringToByte.GetCRC16(bt_out, bt_out.Length).ToString("x").PadLeft(4, '0');
-                                        byte[] bt_CardSerialOut = System.Text.Encoding.Default.GetBytes(s_out_data + s_out_CRC);
                                         byte[] szDatOut = System.Text.Encoding.Default.GetBytes(s_out_data + s_out_CRC);//ASCII编码
                                         iRet = CioNativeMethod.RC_WriteBlockEx(iReader_Com, 1, ref szDatOut[0]);
                                     }
@@ -655,7 +653,6 @@ namespace DormeVo.Commons
                                 string s_ChargeInfo = s_BlockBalance + s_BlockChargeTime + s_ChargeAmount + szTemp;
                                 byte[] bt_CardChargeInfo = Util.StringToByte.strToToHexByte(s_ChargeInfo);
                                 string s_ChargeInfo_CRC = Util.StringToByte.GetCRC16(bt_CardChargeInfo, bt_CardChargeInfo.Length).ToString("x").PadLeft(4, '0');
-                                byte[] bt_CardInfo = System.Text.Encoding.Default.GetBytes(s_ChargeInfo + s_ChargeInfo_CRC);
                                 byte[] szDat2 = System.Text.Encoding.Default.GetBytes(s_ChargeInfo + s_ChargeInfo_CRC);//ASCII编码
                                 iRet = CioNativeMethod.RC_WriteBlockEx(iReader_Com, 2, ref szDat2[0]);
                                 break;
@@ -686,9 +683,8 @@ namespace DormeVo.Commons
                         string szOutBlock2Data = "01" + s_Block2Info.Substring(2, 4) + s_Block2Info.Substring(6, 4) + DateTime.Parse(ChargeTime).ToString("yyyyMMddHHmmss") +
                                                  Convert.ToInt32(ConfigInfo.LeaveTime).ToString("x").PadLeft(2, '0') + s_Block2Info.Substring(26, 2);
                         byte[] szDataByte = Util.StringToByte.strToToHexByte(szOutBlock2Data);
-                        string szSerial = Util.StringToByte.GetCRC16(szDataByte, szDataByte.Length).ToString("x").PadLeft(4, '0');
-                        byte[] bt_CardSerialByte = System.Text.Encoding.Default.GetBytes(szOutBlock2Data + szSerial);
-                        byte[] szDatChk2 = System.Text.Encoding.Default.GetBytes(szOutBlock2Data + szSerial);//ASCII编码
+                        string szCRC = Util.StringToByte.GetCRC16(szDataByte, szDataByte.Length).ToString("x").PadLeft(4, '0');
+                        byte[] szDatChk2 = System.Text.Encoding.Default.GetBytes(szOutBlock2Data + szCRC);//ASCII编码
                         iRet = CioNativeMethod.RC_WriteBlockEx(iReader_Com, 2, ref szDatChk2[0]);
                     }
                 }
@@ -712,9 +708,8 @@ namespace DormeVo.Commons
                         string szOutBlock2Data = "01" + s_Block2Info.Substring(2, 4) + s_Block2Info.Substring(6, 4) + DateTime.Parse(ChargeTime).ToString("yyyyMMddHHmmss") +
                                                  Convert.ToInt32(ConfigInfo.LeaveTime).ToString("x").PadLeft(2, '0') + s_Block2Info.Substring(26, 2);
                         byte[] szDataByte = Util.StringToByte.strToToHexByte(szOutBlock2Data);
-                        string szSerial = Util.StringToByte.GetCRC16(szDataByte, szDataByte.Length).ToString("x").PadLeft(4, '0');
-                        byte[] bt_CardSerialByte = System.Text.Encoding.Default.GetBytes(szOutBlock2Data + szSerial);
-                        byte[] szDatChk2 = System.Text.Encoding.Default.GetBytes(szOutBlock2Data + szSerial);//ASCII编码
+                        string szCRC = Util.StringToByte.GetCRC16(szDataByte, szDataByte.Length).ToString("x").PadLeft(4, '0');
+                        byte[] szDatChk2 = System.Text.Encoding.Default.GetBytes(szOutBlock2Data + szCRC);//ASCII编码
                         iRet = CioNativeMethod.RC_WriteBlockEx(iReader_Com, 2, ref szDatChk2[0]);
                     }
                 }
@@ -748,9 +743,8 @@ namespace DormeVo.Commons
                     string szData1 = "00000000" + szStr;
                     byte[] bt_Data1 = Util.StringToByte.strToToHexByte(szData1);
                     string szCRC1 = Util.StringToByte.GetCRC16(bt_Data1, bt_Data1.Length).ToString("x").PadLeft(4, '0');
-                    byte[] szDat1 = System.Text.Encoding.Default.GetBytes(szData1 + szCRC1);//ASCII编码
                     byte[] szDatChk1 = System.Text.Encoding.Default.GetBytes(szData1 + szCRC1);//ASCII编码
-                    int iResult1 = CioNativeMethod.RC_WriteBlockEx(iReader_Com, 0, ref szDatChk1[0]);
+                    CioNativeMethod.RC_WriteBlockEx(iReader_Com, 0, ref szDatChk1[0]);
                 }
             }
         }
@@ -785,7 +779,7 @@ namespace DormeVo.Commons
             int iRet = -1;
             // The key is derived from the CardNo passed in rather than from the serial just read.
             // The sector opens only if that number matches the card's key.
-            string CardSerial = CioNativeMethod.ReadSerial(iReader_Com, iCardType);
+            CioNativeMethod.ReadSerial(iReader_Com, iCardType);
             if (CardNo != "")
             {
                 string keyB = Make_KeyB(keyParam, Sector, CardNo);
@@ -801,8 +795,7 @@ namespace DormeVo.Commons
             string keyB = Make_KeyB(KeyParam, Sector, CardNo);
             byte[] bt = System.Text.Encoding.Default.GetBytes(keyB);
             // Always authenticates sector 0, using the key derived for the Sector given.
-            int result = CioNativeMethod.RC_AuthKeyEx(0, 0, KeyType, 1, ref bt[0]);
-            return result;
+            return CioNativeMethod.RC_AuthKeyEx(0, 0, KeyType, 1, ref bt[0]);
         }
 
         /// <summary>
@@ -822,7 +815,7 @@ namespace DormeVo.Commons
                 // The derived key is 12 bytes, decoded as text. An exception returns an empty
                 // string, and callers then fail authentication.
                 byte[] dest = new byte[12];
-                int iResult = CioNativeMethod.TCS_MakeKey(ref bCardNo[0], Sector, ref bKeyParam[0], ref dest[0]);
+                CioNativeMethod.TCS_MakeKey(ref bCardNo[0], Sector, ref bKeyParam[0], ref dest[0]);
                 strKeyB = System.Text.Encoding.Default.GetString(dest);
             }
             catch
@@ -843,8 +836,7 @@ namespace DormeVo.Commons
                 // A block is read as 32 ASCII chars, the hex text of 16 card bytes. A non-zero
                 // reader result returns an empty string.
                 byte[] pucReadBuffer = new byte[32];
-                int Ret = 1;
-                Ret = CioNativeMethod.RC_ReadBlockEx(0, Block, ref pucReadBuffer[0]);
+                int Ret = CioNativeMethod.RC_ReadBlockEx(0, Block, ref pucReadBuffer[0]);
                 if (Ret == 0)
                 {
                     Block_Context = System.Text.Encoding.Default.GetString(pucReadBuffer);
