@@ -625,11 +625,11 @@ namespace DormeVo.Commons
             {
                 // Tokens arrive least significant byte first and are joined in reverse. Example:
                 // "10 27 00 00" becomes "00002710" = 10000, shown as 100.
-                var temp = Balance.Split(splitchar);
+                var hexBytes = Balance.Split(splitchar);
                 Balance = string.Empty;
-                for (int i = temp.Length - 1; i >= 0; i--)
+                for (int i = hexBytes.Length - 1; i >= 0; i--)
                 {
-                    Balance += temp[i];
+                    Balance += hexBytes[i];
                 }
                 // Dividing by 100.00 turns the minor unit into a decimal amount. int.Parse throws
                 // on an empty or non-hex input and overflows for values above 7FFFFFFF, so a
@@ -735,46 +735,46 @@ namespace DormeVo.Commons
             /// <returns></returns>
             public static CardOperation ToCardOperation(string[] arraList, int start = 13)
             {
-                CardOperation readCard = new CardOperation();
-                readCard.CommandCode = GetDatacontent(arraList, ref start, 1);
-                readCard.AnswerCode = GetDatacontent(arraList, ref start, 1);
+                CardOperation cardOperation = new CardOperation();
+                cardOperation.CommandCode = GetDatacontent(arraList, ref start, 1);
+                cardOperation.AnswerCode = GetDatacontent(arraList, ref start, 1);
                 // Skips one byte between the answer code and the transaction block without storing
                 // it.
                 start++;
                 // Each field is hex bytes decoded one byte per char to get ASCII text. Trailing
                 // NULs are trimmed and the result is left-padded with '0' to the field width.
                 // Example: bytes "31 32 00" give "12", then "00000000012" for width 11.
-                readCard.CardInfo.CorpId = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 11))).Trim('\0').PadLeft(11, '0');
-                readCard.CardInfo.LocalTxnSeq = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 8))).Trim('\0').PadLeft(8, '0');
-                readCard.CardInfo.TxnAttr = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 2))).Trim('\0').PadLeft(2, '0');
-                readCard.CardInfo.StationId = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 6))).Trim('\0').PadLeft(6, '0');
-                readCard.CardInfo.PosOprId = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 16))).Trim('\0').PadLeft(16, '0');
-                readCard.CardInfo.PosCarrId = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 6))).Trim('\0').PadLeft(6, '0');
-                readCard.CardInfo.TxnType = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 2))).Trim('\0').PadLeft(2, '0');
-                readCard.CardInfo.PosSeq = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 12))).Trim('\0').PadLeft(12, '0');
-                readCard.CardInfo.CityCode = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 4))).Trim('\0').PadLeft(4, '0');
-                readCard.CardInfo.CardFaceNum = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 12))).Trim('\0').PadLeft(12, '0');
-                readCard.CardInfo.CardKind = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 2))).Trim('\0').PadLeft(2, '0');
-                readCard.CardInfo.BalBef = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 8))).Trim('\0').PadLeft(8, '0');
-                readCard.CardInfo.TxnAmt = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 8))).Trim('\0').PadLeft(8, '0');
-                readCard.CardInfo.TxnDate = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 8))).Trim('\0').PadLeft(8, '0');
-                readCard.CardInfo.TxnTime = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 6))).Trim('\0').PadLeft(6, '0');
-                readCard.CardInfo.TxnCounter = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 6))).Trim('\0').PadLeft(6, '0');
-                readCard.CardInfo.PosId = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 8))).Trim('\0').PadLeft(8, '0');
-                readCard.CardInfo.TAC = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 8))).Trim('\0').PadLeft(8, '0');
-                readCard.CardInfo.CardVerNo = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 2))).Trim('\0').PadLeft(2, '0');
-                readCard.CupCardInfo.DtlRecNum = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 4))).Trim('\0').PadLeft(4, '0');
-                readCard.CupCardInfo.DtlRecType = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 4))).Trim('\0').PadLeft(4, '0');
+                cardOperation.CardInfo.CorpId = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 11))).Trim('\0').PadLeft(11, '0');
+                cardOperation.CardInfo.LocalTxnSeq = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 8))).Trim('\0').PadLeft(8, '0');
+                cardOperation.CardInfo.TxnAttr = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 2))).Trim('\0').PadLeft(2, '0');
+                cardOperation.CardInfo.StationId = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 6))).Trim('\0').PadLeft(6, '0');
+                cardOperation.CardInfo.PosOprId = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 16))).Trim('\0').PadLeft(16, '0');
+                cardOperation.CardInfo.PosCarrId = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 6))).Trim('\0').PadLeft(6, '0');
+                cardOperation.CardInfo.TxnType = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 2))).Trim('\0').PadLeft(2, '0');
+                cardOperation.CardInfo.PosSeq = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 12))).Trim('\0').PadLeft(12, '0');
+                cardOperation.CardInfo.CityCode = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 4))).Trim('\0').PadLeft(4, '0');
+                cardOperation.CardInfo.CardFaceNum = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 12))).Trim('\0').PadLeft(12, '0');
+                cardOperation.CardInfo.CardKind = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 2))).Trim('\0').PadLeft(2, '0');
+                cardOperation.CardInfo.BalBef = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 8))).Trim('\0').PadLeft(8, '0');
+                cardOperation.CardInfo.TxnAmt = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 8))).Trim('\0').PadLeft(8, '0');
+                cardOperation.CardInfo.TxnDate = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 8))).Trim('\0').PadLeft(8, '0');
+                cardOperation.CardInfo.TxnTime = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 6))).Trim('\0').PadLeft(6, '0');
+                cardOperation.CardInfo.TxnCounter = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 6))).Trim('\0').PadLeft(6, '0');
+                cardOperation.CardInfo.PosId = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 8))).Trim('\0').PadLeft(8, '0');
+                cardOperation.CardInfo.TAC = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 8))).Trim('\0').PadLeft(8, '0');
+                cardOperation.CardInfo.CardVerNo = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 2))).Trim('\0').PadLeft(2, '0');
+                cardOperation.CupCardInfo.DtlRecNum = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 4))).Trim('\0').PadLeft(4, '0');
+                cardOperation.CupCardInfo.DtlRecType = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 4))).Trim('\0').PadLeft(4, '0');
                 // Width 1 with PadLeft(1) only guarantees a single '0' when the byte decodes to
                 // nothing.
-                readCard.CupCardInfo.CardType = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 1))).Trim('\0').PadLeft(1, '0');
-                readCard.CupCardInfo.CPUCardId = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 20))).Trim('\0').PadLeft(20, '0');
-                readCard.CupCardInfo.TxnType = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 2))).Trim('\0').PadLeft(2, '0');
-                readCard.CupCardInfo.TacFlag = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 1))).Trim('\0').PadLeft(1, '0');
-                readCard.CupCardInfo.TermId = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 12))).Trim('\0').PadLeft(12, '0');
-                readCard.CupCardInfo.TermSeqId = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 8))).Trim('\0').PadLeft(8, '0');
-                readCard.CupCardInfo.RtnSign = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 1))).Trim('\0').PadLeft(1, '0');
-                return readCard;
+                cardOperation.CupCardInfo.CardType = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 1))).Trim('\0').PadLeft(1, '0');
+                cardOperation.CupCardInfo.CPUCardId = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 20))).Trim('\0').PadLeft(20, '0');
+                cardOperation.CupCardInfo.TxnType = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 2))).Trim('\0').PadLeft(2, '0');
+                cardOperation.CupCardInfo.TacFlag = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 1))).Trim('\0').PadLeft(1, '0');
+                cardOperation.CupCardInfo.TermId = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 12))).Trim('\0').PadLeft(12, '0');
+                cardOperation.CupCardInfo.TermSeqId = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 8))).Trim('\0').PadLeft(8, '0');
+                cardOperation.CupCardInfo.RtnSign = byteTostring(HexToByte(GetDatacontent(arraList, ref start, 1))).Trim('\0').PadLeft(1, '0');
+                return cardOperation;
             }
             /// <summary>
             /// byte转string
@@ -836,11 +836,11 @@ namespace DormeVo.Commons
             /// <returns></returns>
             public static TransactionRecords ToTransactionRecords(string[] arraList, int start = 13)
             {
-                TransactionRecords readCard = new TransactionRecords();
-                readCard.CommandCode = GetDatacontent(arraList, ref start, 1);
-                readCard.AnswerCode = GetDatacontent(arraList, ref start, 1);
+                TransactionRecords transactionRecords = new TransactionRecords();
+                transactionRecords.CommandCode = GetDatacontent(arraList, ref start, 1);
+                transactionRecords.AnswerCode = GetDatacontent(arraList, ref start, 1);
 
-                readCard.records = new List<string>();
+                transactionRecords.records = new List<string>();
                 // Reads 16-byte records until the frame runs out. start and i move together, since
                 // GetDatacontent advances start by 16 for each full record.
                 for (int i = start; i < arraList.Length; i += 16)
@@ -848,10 +848,10 @@ namespace DormeVo.Commons
                     // Stops when fewer than 16 bytes remain from i, so only full records are
                     // added.
                     if ((i + 16> arraList.Length)) break;
-                    readCard.records.Add(GetDatacontent(arraList, ref start, 16));
+                    transactionRecords.records.Add(GetDatacontent(arraList, ref start, 16));
 
                 }
-                return readCard;
+                return transactionRecords;
             }
             /// <summary>
             /// 获取卡锁死
