@@ -268,7 +268,7 @@ namespace DormeVo.Commons
         /// <param name="key"></param>
         /// <param name="len"></param>
         /// <returns></returns>
-        private static string GetCmd(string key, int len, string Fde = "")
+        private static string GetCmd(string key, int len, string prefix = "")
         {
             string results = string.Empty;
 
@@ -279,7 +279,7 @@ namespace DormeVo.Commons
                 key = key.Substring(0, 2 * len);
             }
 
-            key = Fde + key.PadLeft(2 * len - Fde.Length, '0');
+            key = prefix + key.PadLeft(2 * len - prefix.Length, '0');
 
             for (int i = 0; i < len; i++)
             {
@@ -332,7 +332,7 @@ namespace DormeVo.Commons
                     break;
             }
 
-            String[] commandTmp = txt.Split(' ');
+            String[] commandHex = txt.Split(' ');
 
             //设置记录自增
             if (Records > 65535)
@@ -342,7 +342,7 @@ namespace DormeVo.Commons
             // Bytes 3–4 carry the record counter, high byte first: 300 gives 012C, sent as 01 2C.
             // The counter is shared by all commands, wraps to 0 after 65535 and advances only
             // after a completed write.
-            ReplaceCommandText(ref commandTmp, 3, 2, Records.ToString("X").PadLeft(4, '0'), false, false);
+            ReplaceCommandText(ref commandHex, 3, 2, Records.ToString("X").PadLeft(4, '0'), false, false);
 
             //根据指令替换对应的00内容
             switch (cmd)
@@ -351,25 +351,25 @@ namespace DormeVo.Commons
                 // on every send keeps the clock current.
                 case ShangHaiCardCmd.init:
                     // 时间
-                    ReplaceCommandText(ref commandTmp, 30, 7, DateTime.Now.ToString("yyyyMMddHHmmss"), false, false);
+                    ReplaceCommandText(ref commandHex, 30, 7, DateTime.Now.ToString("yyyyMMddHHmmss"), false, false);
                     break;
                 // The deduct frame takes the time at 14–20 and the LocalTxnSeq as 8 hex digits at
                 // 21–24. The amount in fen goes at 25–28, least significant byte first: 1000 is
                 // 03E8 and is written E8 03, and the other two bytes keep the template's 00.
                 case ShangHaiCardCmd.Operation:
                     // 时间
-                    ReplaceCommandText(ref commandTmp, 14, 7, DateTime.Now.ToString("yyyyMMddHHmmss"), false, false);
+                    ReplaceCommandText(ref commandHex, 14, 7, DateTime.Now.ToString("yyyyMMddHHmmss"), false, false);
                     //查询最新的LocalTxnSeq
-                    ReplaceCommandText(ref commandTmp, 21, 4, new DormeVo.BLL.tc_shm1cardrecords().SearchLocalTxnSeq(StationNo).ToString("X").PadLeft(8, '0'), false, false);
+                    ReplaceCommandText(ref commandHex, 21, 4, new DormeVo.BLL.tc_shm1cardrecords().SearchLocalTxnSeq(StationNo).ToString("X").PadLeft(8, '0'), false, false);
                     //金额
-                    ReplaceCommandText(ref commandTmp, 25, 4, OperationMoney, true, true); //小端模式-翻转
+                    ReplaceCommandText(ref commandHex, 25, 4, OperationMoney, true, true); //小端模式-翻转
 
                     SNO++;
                     break;
             }
 
             //需要补齐两个字节
-            byte[] CommandByte = StringToByte.strToToHexByte(String.Join(" ", commandTmp));
+            byte[] CommandByte = StringToByte.strToToHexByte(String.Join(" ", commandHex));
 
             // The checksum covers every byte after the AA A5 header, up to but not including the
             // two checksum bytes and the closing CD; the 18-byte read frame is checked over bytes
@@ -382,10 +382,10 @@ namespace DormeVo.Commons
             }
 
             //校验位
-            ReplaceCommandText(ref commandTmp, commandTmp.Length - 3, 2, StringToByte.GetCRC16(CommandCheckCRC, CommandCheckCRC.Length).ToString("x").PadLeft(4, '0'), false, false);
+            ReplaceCommandText(ref commandHex, commandHex.Length - 3, 2, StringToByte.GetCRC16(CommandCheckCRC, CommandCheckCRC.Length).ToString("x").PadLeft(4, '0'), false, false);
 
             //需要补齐两个字节
-            CommandByte = StringToByte.strToToHexByte(String.Join(" ", commandTmp));
+            CommandByte = StringToByte.strToToHexByte(String.Join(" ", commandHex));
             sPort.Write(CommandByte, 0, CommandByte.Length);
 
             Records++;
