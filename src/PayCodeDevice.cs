@@ -115,8 +115,8 @@ namespace DormeVo.Commons
                 // Money and carCode are inserted into the XML without escaping, so a plate
                 // containing '<' or '&' produces invalid XML. The length passed to the SDK is
                 // counted in UTF-16 characters.
-                string str = "<?xml version=\"1.0\"?><MMI> <Data>  <Money>" + Money + "</Money>  <License>" + carCode + "</License> <VColor>" + color + "</VColor> </Data></MMI>";
-                result = IsScaned = TWClientsSDK.IF_StartScan(str, str.Length, 1, KeyInfo);
+                string paramContext = "<?xml version=\"1.0\"?><MMI> <Data>  <Money>" + Money + "</Money>  <License>" + carCode + "</License> <VColor>" + color + "</VColor> </Data></MMI>";
+                result = IsScaned = TWClientsSDK.IF_StartScan(paramContext, paramContext.Length, 1, KeyInfo);
             }
             catch (Exception ex)
             {
@@ -172,23 +172,23 @@ namespace DormeVo.Commons
         /// <returns></returns>
         public string GetSerialNumber()
         {
-            string guid = "";
+            string serial = "";
             try
             {
                 // size starts at the buffer's capacity, the room the SDK may write into. The text
                 // is trimmed to the size the SDK reports.
-                StringBuilder guidBuffer = new StringBuilder(64);
-                int size = guidBuffer.Capacity;
-                if (TWClientsSDK.IF_GetSerialNum(guidBuffer, ref size, KeyInfo) && size > 0)
+                StringBuilder serialBuffer = new StringBuilder(64);
+                int size = serialBuffer.Capacity;
+                if (TWClientsSDK.IF_GetSerialNum(serialBuffer, ref size, KeyInfo) && size > 0)
                 {
-                    guid = guidBuffer.ToString().Substring(0, size);
+                    serial = serialBuffer.ToString().Substring(0, size);
                 }
             }
             catch (Exception ex)
             {
                 LogFile.WriteErrorLogMessage("支付宝扫码设备,获取序列号,异常" + ex.ToString());
             }
-            return guid;
+            return serial;
         }
         /// <summary>
         /// 获取状态

@@ -86,13 +86,13 @@ namespace DormeVo.Commons.CommonBusiness
                             // are skipped without a log entry.
                             if ("Z".Equals(model.StationType))
                             {
-                                PayCodeDevice temp = new PayCodeDevice(model.ChannelID.ToString(), model.StationIp,
+                                PayCodeDevice device = new PayCodeDevice(model.ChannelID.ToString(), model.StationIp,
                                     model.SubnetMask, model.DefaultGateway, model.Port, model.StationNo);
                                 // The handler is subscribed before the device's Init, so callbacks
                                 // raised during that Init are already forwarded.
-                                temp.PayCodeCallbackEvent += OnPayCodeDeviceCallback;
-                                temp.Init();
-                                this[model.ChannelID.ToString()] = temp;
+                                device.PayCodeCallbackEvent += OnPayCodeDeviceCallback;
+                                device.Init();
+                                this[model.ChannelID.ToString()] = device;
                             }
                         }
                     }
