@@ -84,7 +84,7 @@ namespace DormeVo.Commons.CommonBusiness
                         {
                             // Only stations of type "Z" become payment-code devices. Other types
                             // are skipped without a log entry.
-                            if ("Z".Equals(model.StationType))
+                            if (ConfigInfo.StationType_PayCodeDevice.Equals(model.StationType))
                             {
                                 PayCodeDevice device = new PayCodeDevice(model.ChannelID.ToString(), model.StationIp,
                                     model.SubnetMask, model.DefaultGateway, model.Port, model.StationNo);
