@@ -425,15 +425,15 @@ namespace DormeVo.Commons
                 {
                     // Reverse mode takes the last pair first, giving least-significant-byte-first
                     // order.
-                    int tmpIndex=handleText.Length>2?handleText.Length-2:0;
-                    arrList[start] =handleText.Substring(tmpIndex);
-                    handleText = handleText.Substring(0,tmpIndex);
+                    int splitAt=handleText.Length>2?handleText.Length-2:0;
+                    arrList[start] =handleText.Substring(splitAt);
+                    handleText = handleText.Substring(0,splitAt);
                 }
                 else
                 {
-                    int tmpIndex=handleText.Length>2?2:handleText.Length;
-                    arrList[start] = handleText.Substring(0,tmpIndex);
-                    handleText = handleText.Substring(tmpIndex);
+                    int splitAt=handleText.Length>2?2:handleText.Length;
+                    arrList[start] = handleText.Substring(0,splitAt);
+                    handleText = handleText.Substring(splitAt);
                 }
                 start++;
             }

@@ -732,8 +732,8 @@ namespace DormeVo.Commons
                 byte[] bt = System.Text.Encoding.Default.GetBytes("FFFFFFFFFFFF");
                 // Authenticates sector 7 with a fixed key, not the derived one, before touching
                 // block 0.
-                int CkCardRest = CioNativeMethod.RC_AuthKeyEx(0, 7, 1, 1, ref bt[0]);
-                if (CkCardRest == 0)
+                int authResult = CioNativeMethod.RC_AuthKeyEx(0, 7, 1, 1, ref bt[0]);
+                if (authResult == 0)
                 {
                     string szData = Read_Block(0);
                     if (szData == "") { return; }
