@@ -192,12 +192,12 @@ namespace DormeVo.Commons
                 // later byte of the init frame.
                 string OperationCode = Get_ConfigValue("OperationCode").PadLeft(12, '0');
                 byte[] OperationCodeBytes = System.Text.Encoding.ASCII.GetBytes(OperationCode);
-                string OperationCodeOK = "";
+                string OperationCodeHex = "";
                 for (int i = 0; i < OperationCodeBytes.Length; i++)
                 {
-                    OperationCodeOK += OperationCodeBytes[i].ToString("X2") + " ";
+                    OperationCodeHex += OperationCodeBytes[i].ToString("X2") + " ";
                 }
-                OperationCodeOK = OperationCodeOK.TrimEnd(' ');
+                OperationCodeHex = OperationCodeHex.TrimEnd(' ');
 
                 // Config digits are copied straight into hex pairs, so ParkCode 12 is sent as byte
                 // 0x12. The layout is ParkCode at byte 14, ParkUserCode at 15–16, EquipmentCode at
@@ -207,7 +207,7 @@ namespace DormeVo.Commons
                     GetCmd(Get_ConfigValue("ParkCode"), 1),
                     GetCmd(Get_ConfigValue("ParkUserCode"), 2),
                     GetCmd(Get_ConfigValue("EquipmentCode"), 1),
-                    OperationCodeOK,
+                    OperationCodeHex,
                     GetCmd(DateTime.Now.ToString("yyyyMMddHHmmss"), 7)
                 );
             }
@@ -492,11 +492,11 @@ namespace DormeVo.Commons
                         break;
                     //写入资金
                     case "08":
-                        ShangHaiCard.CardOperation ReadCardOperationObj = ShangHaiCard.ToObject.ToCardOperation(ReadByteArray, start);
+                        ShangHaiCard.CardOperation cardOperation = ShangHaiCard.ToObject.ToCardOperation(ReadByteArray, start);
 
                         if (ShangHaiCardProcessOperationEvent != null)
                         {
-                            ShangHaiCardProcessOperationEvent(ReadCardOperationObj);
+                            ShangHaiCardProcessOperationEvent(cardOperation);
                         }
                         break;
                     //初始化
