@@ -246,20 +246,17 @@ namespace DormeVo.Commons
         /// <summary>
         /// 获取配置文件内容
         /// </summary>
-        /// <param name="AppKey">点位</param>
+        /// <param name="AppKey">appSettings 键名</param>
         /// <returns>内容</returns>
         private static string Get_ConfigValue(string AppKey)
         {
-            string ConfigVal = string.Empty;
-
             string xmlFile = Application.ExecutablePath + ".config";
             XmlDocument xmlDoc = new XmlDocument();
             xmlDoc.Load(xmlFile);
             // A missing key makes SelectSingleNode return null, so this line throws and callers
             // fall back to defaults. The file is read on every call, so values reflect it at the
             // moment an instance is built.
-            ConfigVal = xmlDoc.SelectSingleNode("//appSettings//add[@key='" + AppKey + "']").Attributes["value"].Value;
-            return ConfigVal;
+            return xmlDoc.SelectSingleNode("//appSettings//add[@key='" + AppKey + "']").Attributes["value"].Value;
         }
 
         /// <summary>
