@@ -24,21 +24,20 @@ namespace DormeVo.Commons
             CioNativeMethod.DES3_Encryption(CioNativeMethod.Get_DES3Key(), BarCode16, outenstr, 1);
             BarCode16 = outenstr.ToString();
             StationNo = Convert.ToInt32(BarCode16.Substring(0, 2), 16).ToString();
-            string str3 = BarCode16.Substring(2, 2);
-            int num = Convert.ToInt32(str3, 16);
-            string str4 = BarCode16.Substring(4, 8);
-            string str5 = Convert.ToString(Convert.ToInt64(str4, 0x10), 2).PadLeft(0x20, '0');
-            string str6 = Convert.ToInt32(str5.Substring(0, 4), 2).ToString();
-            string str7 = Convert.ToInt32(str5.Substring(4, 5), 2).ToString();
-            string str8 = Convert.ToInt32(str5.Substring(9, 5), 2).ToString();
-            string str9 = Convert.ToInt32(str5.Substring(14, 6), 2).ToString();
-            string str10 = Convert.ToInt32(str5.Substring(20, 6), 2).ToString();
-            ChargeRuleId  = Convert.ToInt32(str5.Substring(0x1a, 2), 2) + 1;
-            string s = DateTime.Now.Year.ToString().Substring(0, 2) + num + str6.PadLeft(2, '0') + str7.PadLeft(2, '0') + str8.PadLeft(2, '0') + str9.PadLeft(2, '0') + str10.PadLeft(2, '0');
+            int shortYear = Convert.ToInt32(BarCode16.Substring(2, 2), 16);
+            string timeHex = BarCode16.Substring(4, 8);
+            string timeBits = Convert.ToString(Convert.ToInt64(timeHex, 16), 2).PadLeft(32, '0');
+            string month = Convert.ToInt32(timeBits.Substring(0, 4), 2).ToString();
+            string day = Convert.ToInt32(timeBits.Substring(4, 5), 2).ToString();
+            string hour = Convert.ToInt32(timeBits.Substring(9, 5), 2).ToString();
+            string minute = Convert.ToInt32(timeBits.Substring(14, 6), 2).ToString();
+            string second = Convert.ToInt32(timeBits.Substring(20, 6), 2).ToString();
+            ChargeRuleId  = Convert.ToInt32(timeBits.Substring(26, 2), 2) + 1;
+            string timeText = DateTime.Now.Year.ToString().Substring(0, 2) + shortYear + month.PadLeft(2, '0') + day.PadLeft(2, '0') + hour.PadLeft(2, '0') + minute.PadLeft(2, '0') + second.PadLeft(2, '0');
             DateTime dt = DateTime.Now;
             try
             {
-                dt = DateTime.ParseExact(s, "yyyyMMddHHmmss", System.Globalization.CultureInfo.CurrentCulture);
+                dt = DateTime.ParseExact(timeText, "yyyyMMddHHmmss", System.Globalization.CultureInfo.CurrentCulture);
 
             }
             catch { };
@@ -60,7 +59,6 @@ namespace DormeVo.Commons
             {
                 if (serial.Length == 20)//20位的是不含二维码前缀的条码
                 {
-                    System.Text.StringBuilder outenstr = new System.Text.StringBuilder(20);
                     retserial = Convert.ToUInt64(serial).ToString("x").PadLeft( 16,'0').ToUpper();
                 }
                 if (serial.Length == 63 && serial.IndexOf(' ') == 0 || serial.Length==64 || (!string.IsNullOrEmpty(ConfigInfo.BoxQRCodeAddress) && 
