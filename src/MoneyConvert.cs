@@ -9,8 +9,7 @@ namespace DormeVo.Commons
         /// overflow text "溢出" has no 亿 and passes through unchanged.
         /// </summary>
         public static string Get_ChargeVioce(decimal num) {
-            string result = "0";
-            result = GetUpper(num);
+            string result = GetUpper(num);
 
             if (result.IndexOf('亿') > 0) {
                 result = "0";
@@ -27,15 +26,14 @@ namespace DormeVo.Commons
             string Upper = "0123456789";
             //单位字符
             string CnUnit = "WKHT亿KHTWKHTYJF";
-            string Unit = "";
-            string str = "";
-            string str1 = "";
-            string c1 = "";
+            string digit = "";
+            string result = "";
+            string fenDigits = "";
             int length;
             int k;
-            string Str3 = "";
-            string Upp = "";
-            int Zero = 0;
+            string digitText = "";
+            string unitText = "";
+            int zeroCount = 0;
             // The sign is dropped. Math.Round uses banker's rounding by default, so 0.125 becomes
             // 0.12.
             num = Math.Round(Math.Abs(num), 2);
@@ -43,8 +41,8 @@ namespace DormeVo.Commons
 
             // Amounts beyond the Int64 range throw OverflowException here, before the length check
             // runs.
-            str1 = Convert.ToString((Int64)(num * 100));
-            length = str1.Length;
+            fenDigits = Convert.ToString((Int64)(num * 100));
+            length = fenDigits.Length;
             if (length > 15)
             {               
                 return "溢出";
@@ -57,84 +55,83 @@ namespace DormeVo.Commons
                 
                 for (k = 0; k < length; k++)
                 {
-                    Unit = str1.Substring(k, 1);
-                    int b = 0;
-                    b = Convert.ToInt32(Unit);
+                    digit = fenDigits.Substring(k, 1);
+                    int digitValue = Convert.ToInt32(digit);
 
                     // These positions are section units (yuan, wan, 亿), and zeros there follow
                     // separate rules.
                     if (k != length - 3 && k != length - 7 && k != length - 11 && k != length - 15)
                     {
-                        if (Unit == "0")
+                        if (digit == "0")
                         {
-                            Str3 = "";
-                            Upp = "";
-                            Zero++;
+                            digitText = "";
+                            unitText = "";
+                            zeroCount++;
                         }
                         else
                         {
-                            if (Unit != "0" && Zero != 0)
+                            if (digit != "0" && zeroCount != 0)
                             {
                                 // A nonzero digit after zeros gets a "0" prefix when there are
                                 // more than four digits. For example, 100.05 gives "1HY05F".
                                 if (length - 2 > 2)
                                 {
-                                    Str3 = "0" + Upper.Substring(b, 1);
+                                    digitText = "0" + Upper.Substring(digitValue, 1);
                                 }
                                 else
                                 {
-                                    Str3 = Upper.Substring(b, 1);
+                                    digitText = Upper.Substring(digitValue, 1);
                                 }
                                 
-                                Upp = CnUnit.Substring(k, 1);
-                                Zero = 0;
+                                unitText = CnUnit.Substring(k, 1);
+                                zeroCount = 0;
                             }
                             else
                             {
-                                Str3 = Upper.Substring(b, 1);
-                                Upp = CnUnit.Substring(k, 1);
-                                Zero = 0;
+                                digitText = Upper.Substring(digitValue, 1);
+                                unitText = CnUnit.Substring(k, 1);
+                                zeroCount = 0;
                             }
                         }
                     }
                     else
                     {
-                        if (Unit != "0" && Zero != 0)
+                        if (digit != "0" && zeroCount != 0)
                         {
-                            Str3 = "0" + Upper.Substring(b, 1);
-                            Upp = CnUnit.Substring(k, 1);
-                            Zero = 0;
+                            digitText = "0" + Upper.Substring(digitValue, 1);
+                            unitText = CnUnit.Substring(k, 1);
+                            zeroCount = 0;
                         }
                         else
                         {
-                            if (Unit != "0" && Zero == 0)
+                            if (digit != "0" && zeroCount == 0)
                             {
-                                Str3 = Upper.Substring(b, 1);
-                                Upp = CnUnit.Substring(k, 1);
-                                Zero = 0;
+                                digitText = Upper.Substring(digitValue, 1);
+                                unitText = CnUnit.Substring(k, 1);
+                                zeroCount = 0;
                             }
                             else
                             {
-                                if (Unit == "0" && Zero >= 3)
+                                if (digit == "0" && zeroCount >= 3)
                                 {
-                                    Str3 = "";
-                                    Upp = "";
-                                    Zero++;
+                                    digitText = "";
+                                    unitText = "";
+                                    zeroCount++;
                                 }
                                 else
                                 {
-                                    Str3 = "";
+                                    digitText = "";
                                     if (length >= 11)
                                     {
-                                        Str3 = "";
-                                        Upp = CnUnit.Substring(k, 1);
-                                        Zero++;
+                                        digitText = "";
+                                        unitText = CnUnit.Substring(k, 1);
+                                        zeroCount++;
                                     }
                                     else
                                     {
-                                        Str3 = "";
-                                        Upp = CnUnit.Substring(k, 1);
-                                        Zero++;
+                                        digitText = "";
+                                        unitText = CnUnit.Substring(k, 1);
+                                        zeroCount++;
                                     }
                                 }
   
@@ -144,20 +141,20 @@ namespace DormeVo.Commons
                     // The yuan and 亿 units are always written, even when the digit there is zero.
                     if (k == length - 11 || k == length - 3)
                     {
-                        Upp = CnUnit.Substring(k, 1);
+                        unitText = CnUnit.Substring(k, 1);
                     }
-                    str = str + Str3 + Upp; 
+                    result = result + digitText + unitText; 
                 }
 
-                // Zero, or anything under half a fen, leaves str empty, so "0Y" is returned
+                // Zero, or anything under half a fen, leaves result empty, so "0Y" is returned
                 // instead.
                 if (num == 0)
                 {
-                    str = "0Y";
+                    result = "0Y";
                 }
             }
 
-            return str;
+            return result;
 
         }
     }
