@@ -21,26 +21,26 @@ namespace DormeVo.Commons
         {
             DormeVo.BLL.Tool_BillNumAuto bll = new DormeVo.BLL.Tool_BillNumAuto();
             DataTable dt = bll.GetMaxId(tableName, id).Tables[0];
-            string str;
+            string result;
             if (dt.Rows[0].IsNull(0))
             {
-                str = "0000000001";
-                return str;
+                result = "0000000001";
+                return result;
             }
             int val = int.Parse(dt.Rows[0][0].ToString());
             val++;
-            str =  val.ToString();
-            if (str.Length < 10)
+            result =  val.ToString();
+            if (result.Length < 10)
             {
-                string per = "";
-                // Runs 10 - str.Length times, so the padded result is always 10 characters.
-                for (int j = str.Length-1; j < 9; j++)
+                string zeros = "";
+                // Runs 10 - result.Length times, so the padded result is always 10 characters.
+                for (int j = result.Length-1; j < 9; j++)
                 {
-                    per = per + "0";
+                    zeros = zeros + "0";
                 }
-                return per + str;
+                return zeros + result;
             }
-            return str;
+            return result;
         }
         /// <summary>
         /// The result is Tags followed by nine digits when the incremented value has at most 9
@@ -50,11 +50,11 @@ namespace DormeVo.Commons
         {
             DormeVo.BLL.Tool_BillNumAuto bll = new DormeVo.BLL.Tool_BillNumAuto();
             DataTable dt = bll.ZMBillNum(tableName, id).Tables[0];
-            string str;
+            string result;
             if (dt.Rows[0].IsNull(0))
             {
-                str = Tags + "000000001";
-                return str;
+                result = Tags + "000000001";
+                return result;
             }
             else
             {
@@ -62,62 +62,62 @@ namespace DormeVo.Commons
                 // be digits, or Convert.ToInt64 throws.
                 long val = Convert.ToInt64(dt.Rows[0][0].ToString().Replace(Tags, ""));
                 val++;
-                str = val.ToString();
+                result = val.ToString();
                 // Eight zeros are added in front of a value of up to 8 digits, and the block below
                 // then keeps only the last nine characters.
-                if (str.Length < 9)
+                if (result.Length < 9)
                 {
-                    string per = "";
+                    string zeros = "";
                     for (int j = 0; j < 8; j++)
                     {
-                        per = per + "0";
+                        zeros = zeros + "0";
                     }
-                    str= per + str;
+                    result= zeros + result;
                 }
                 #region
                 // Each branch keeps the last nine characters, for lengths 10 to 19.
-                if (str.Length == 10)
+                if (result.Length == 10)
                 {
-                    str = str.Substring(1, 9);
+                    result = result.Substring(1, 9);
                 }
-                if (str.Length == 11)
+                if (result.Length == 11)
                 {
-                    str = str.Substring(2, 9);
+                    result = result.Substring(2, 9);
                 }
-                if (str.Length == 12)
+                if (result.Length == 12)
                 {
-                    str = str.Substring(3, 9);
+                    result = result.Substring(3, 9);
                 }
-                if (str.Length == 13)
+                if (result.Length == 13)
                 {
-                    str = str.Substring(4, 9);
+                    result = result.Substring(4, 9);
                 }
-                if (str.Length == 14)
+                if (result.Length == 14)
                 {
-                    str = str.Substring(5, 9);
+                    result = result.Substring(5, 9);
                 }
-                if (str.Length == 15)
+                if (result.Length == 15)
                 {
-                    str = str.Substring(6, 9);
+                    result = result.Substring(6, 9);
                 }
-                if (str.Length == 16)
+                if (result.Length == 16)
                 {
-                    str = str.Substring(7, 9);
+                    result = result.Substring(7, 9);
                 }
-                if (str.Length == 17)
+                if (result.Length == 17)
                 {
-                    str = str.Substring(8, 9);
+                    result = result.Substring(8, 9);
                 }
-                if (str.Length == 18)
+                if (result.Length == 18)
                 {
-                    str = str.Substring(9, 9);
+                    result = result.Substring(9, 9);
                 }
-                if (str.Length == 19)
+                if (result.Length == 19)
                 {
-                    str = str.Substring(10, 9);
+                    result = result.Substring(10, 9);
                 }
                 #endregion
-                return Tags+str;
+                return Tags+result;
             }
         }
 
@@ -129,11 +129,11 @@ namespace DormeVo.Commons
         {
             DormeVo.BLL.Tool_BillNumAuto bll = new DormeVo.BLL.Tool_BillNumAuto();
             DataTable dt = bll.GetMaxId(tableName, id).Tables[0];
-            int str;
+            int result;
             if (dt.Rows[0].IsNull(0))
             {
-                str = 10;
-                return str.ToString();
+                result = 10;
+                return result.ToString();
             }
             else
             {
@@ -143,8 +143,8 @@ namespace DormeVo.Commons
                     val = 9;
                 }
                 val++;
-                str = val;
-                return str.ToString();
+                result = val;
+                return result.ToString();
             }
         }
 
@@ -156,26 +156,26 @@ namespace DormeVo.Commons
         /// </summary>
         public static string Get_PrepaidChargeRuleID(string tableName, string id,string ChargeNo)
          {
-            int str = 0;
+            int result = 0;
             DormeVo.BLL.Tool_BillNumAuto bll = new DormeVo.BLL.Tool_BillNumAuto();
-            DataSet Set = bll.GetIntCollocId(tableName, id, ChargeNo);
+            DataSet ds = bll.GetIntCollocId(tableName, id, ChargeNo);
 
-            if (Set == null || Set.Tables.Count == 0 || Set.Tables[0].Rows.Count == 0)
+            if (ds == null || ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0)
                 return "5";
-            else if (Set.Tables[0].Rows[0].IsNull(0))
+            else if (ds.Tables[0].Rows[0].IsNull(0))
              {
-                str = 5;
-                 return str.ToString();
+                result = 5;
+                 return result.ToString();
              }
              else
              {
-                 string[] str1 = new string[] { "5", "6", "7", "8" };
-                 for (int i = 0; i < str1.Length; i++)
+                 string[] ruleIds = new string[] { "5", "6", "7", "8" };
+                 for (int i = 0; i < ruleIds.Length; i++)
                  {
-                     DataRow[] drc = Set.Tables[0].Select("ChargeRuleID=" + str1[i]);
+                     DataRow[] drc = ds.Tables[0].Select("ChargeRuleID=" + ruleIds[i]);
                      if (drc.Length == 0)
                      {
-                         return str1[i].ToString();
+                         return ruleIds[i];
                      }
                  }
                  return "9";
@@ -189,27 +189,27 @@ namespace DormeVo.Commons
         public static string GetIntColloctNum(string tableName, string id, string ChargeNo)
         {
                 DormeVo.BLL.Tool_BillNumAuto bll = new DormeVo.BLL.Tool_BillNumAuto();
-                DataSet Set = bll.GetIntCollocId(tableName, id, ChargeNo);
-                // Set only decides the null case; the rows are read from a second GetIntCollocId
+                DataSet ds = bll.GetIntCollocId(tableName, id, ChargeNo);
+                // ds only decides the null case; the rows are read from a second GetIntCollocId
                 // call.
-                if (Set != null)
+                if (ds != null)
                 {
                     DataTable dt = bll.GetIntCollocId(tableName, id, ChargeNo).Tables[0];
-                    int str;
+                    int result;
                     if (dt.Rows.Count == 0)
                     {
-                        str = 1;
-                        return str.ToString();
+                        result = 1;
+                        return result.ToString();
                     }
                     else
                     {
-                        string[] str1 = new string[] { "1", "2", "3", "4" };
-                        for (int i = 0; i < str1.Length; i++)
+                        string[] ruleIds = new string[] { "1", "2", "3", "4" };
+                        for (int i = 0; i < ruleIds.Length; i++)
                         {
-                            DataRow[] drc = dt.Select("ChargeRuleID=" + str1[i]);
+                            DataRow[] drc = dt.Select("ChargeRuleID=" + ruleIds[i]);
                             if (drc.Length == 0)
                             {
-                                return str1[i].ToString();
+                                return ruleIds[i];
                             }
                         }
                         return "5";
@@ -218,8 +218,8 @@ namespace DormeVo.Commons
                 else
                 {
 
-                    int str = 1;
-                    return str.ToString();
+                    int result = 1;
+                    return result.ToString();
                 }
 
              
