@@ -25,20 +25,19 @@ namespace DormeVo.Commons
             {
                 for (int i = 0; i < ds.Tables[0].Rows.Count; i++)
                 {
-                    int epbyte0 =int.Parse(ds.Tables[0].Rows[i]["ChargeRuleID"].ToString());
-                    string str = ds.Tables[0].Rows[i]["AllFilesName"].ToString();
-                    string  newstr = str;
-                    string[] newsplit;
+                    int ruleId =int.Parse(ds.Tables[0].Rows[i]["ChargeRuleID"].ToString());
+                    string allFilesName = ds.Tables[0].Rows[i]["AllFilesName"].ToString();
+                    string[] fields;
                     int ChargeType, ModeType, time_parameters;    //收费类型
                     string ratestandard; int time_withoutfree, RateParameters; string RateParameters_AddLine;
                     string newRateParameters_AddLine;
                     // AllFilesName must contain at least one '|' and its second part must hold at
                     // least seven '&'-separated fields, or an IndexOutOfRangeException stops the
                     // whole build.
-                    string str0 = newstr.Split('|')[1];
-                    newsplit = str0.Split('&');
+                    string ruleParams = allFilesName.Split('|')[1];
+                    fields = ruleParams.Split('&');
 
-                    ChargeType = int.Parse(newsplit[0]);
+                    ChargeType = int.Parse(fields[0]);
                     ModeType = ChargeType;
                     // Strips the 128, 64, 32 and 16 flag bits to leave the fee mode; a remainder
                     // of 4 or more has 3 taken off, so 4 becomes 1. Example: 0x93 (147) gives
@@ -46,20 +45,20 @@ namespace DormeVo.Commons
                     if (!(ModeType < 128)) ModeType -= 128; if (!(ModeType < 64)) ModeType -= 64;
                     if (!(ModeType < 32)) ModeType -= 32; if (!(ModeType < 16)) ModeType -= 16; if (!(ModeType < 4)) ModeType -= 3;
 
-                    time_parameters = int.Parse(newsplit[1]);
-                    ratestandard = newsplit[3];
-                    time_withoutfree = int.Parse(newsplit[4]);
+                    time_parameters = int.Parse(fields[1]);
+                    ratestandard = fields[3];
+                    time_withoutfree = int.Parse(fields[4]);
                     // The rate is stored in units and sent in hundredths, read as a decimal so
                     // that 1.15 gives 115; the cast truncates anything below a hundredth.
-                    RateParameters = (int)(decimal.Parse(newsplit[5]) * 100);
+                    RateParameters = (int)(decimal.Parse(fields[5]) * 100);
                     // Parsed and re-stringified so a non-numeric field fails here; it is parsed
                     // again below to be written as hex.
-                    RateParameters_AddLine = int.Parse(newsplit[6]).ToString();
+                    RateParameters_AddLine = int.Parse(fields[6]).ToString();
                     newRateParameters_AddLine = Get_ChargeRule(ModeType, ratestandard);
                     // Record layout: ID(2) type(2) time parameter(2) add-line(2), five segment
                     // blocks, rate(4), non-free time(2). Values that need more digits than the pad
                     // width are not cut, so they lengthen the record.
-                    newchargerule = newchargerule + epbyte0.ToString("x").PadLeft(2, '0') + ChargeType.ToString("x").PadLeft(2, '0') + time_parameters.ToString("x").PadLeft(2, '0') + int.Parse(RateParameters_AddLine).ToString("x").PadLeft(2, '0') + newRateParameters_AddLine + RateParameters.ToString("x").PadLeft(4, '0') + time_withoutfree.ToString("x").PadLeft(2, '0');
+                    newchargerule = newchargerule + ruleId.ToString("x").PadLeft(2, '0') + ChargeType.ToString("x").PadLeft(2, '0') + time_parameters.ToString("x").PadLeft(2, '0') + int.Parse(RateParameters_AddLine).ToString("x").PadLeft(2, '0') + newRateParameters_AddLine + RateParameters.ToString("x").PadLeft(4, '0') + time_withoutfree.ToString("x").PadLeft(2, '0');
                 }
 
             }
@@ -71,12 +70,10 @@ namespace DormeVo.Commons
         /// count, [2] start, [3] end, [5] unit, [6] min, [7] max. Mode 0 takes times as "HH:MM";
         /// other modes go through TransformTime.
         /// </summary>
-        private string Get_ChargeRule(int ChargeType, string time_parameters)
+        private string Get_ChargeRule(int modeType, string rateStandard)
         {
             string strvalue = string.Empty;
-            string timeset = time_parameters;
-
-            string[] timeset2 = timeset.Split('/');
+            string[] segments = rateStandard.Split('/');
             string seg1_start = string.Empty,
                 seg1_end = string.Empty,
                 seg2_start = string.Empty,
@@ -97,11 +94,11 @@ namespace DormeVo.Commons
                 seg5_type = 60, seg5_min = 0, seg5_max = 0, seg5_count = 0;
             // Any count other than 1 to 5, including more than five segments, leaves every segment
             // with empty times and the defaults, giving shorter blocks.
-            switch (timeset2.Length)
+            switch (segments.Length)
             {
                 case 1:
-                    string[] segxx1 = timeset2[0].Split(',');
-                    if (ChargeType == 0)
+                    string[] segxx1 = segments[0].Split(',');
+                    if (modeType == 0)
                     {
                         // After the colon is removed the string needs at least four characters, so
                         // "8:00" (three) throws; PadLeft cannot help after Substring.
@@ -136,8 +133,8 @@ namespace DormeVo.Commons
                     break;
                 case 2:
                     //第一段
-                    string[] segxx2 = timeset2[0].Split(',');
-                    if (ChargeType == 0)
+                    string[] segxx2 = segments[0].Split(',');
+                    if (modeType == 0)
                     {
                         seg1_start = segxx2[2].Replace(":", "").Substring(0, 2).PadLeft(2, '0') + segxx2[2].Replace(":", "").Substring(2, 2).PadLeft(2, '0');
                         seg1_end = segxx2[3].Replace(":", "").Substring(0, 2).PadLeft(2, '0') + segxx2[3].Replace(":", "").Substring(2, 2).PadLeft(2, '0');
@@ -157,8 +154,8 @@ namespace DormeVo.Commons
                     seg1_count = Convert.ToInt32(segxx2[1]);
 
                     //第二段
-                    string[] segxx22 = timeset2[1].Split(',');
-                    if (ChargeType == 0)
+                    string[] segxx22 = segments[1].Split(',');
+                    if (modeType == 0)
                     {
                         seg2_start = segxx22[2].Replace(":", "").Substring(0, 2).PadLeft(2, '0') + segxx22[2].Replace(":", "").Substring(2, 2).PadLeft(2, '0');
                         seg2_end = segxx22[3].Replace(":", "").Substring(0, 2).PadLeft(2, '0') + segxx22[3].Replace(":", "").Substring(2, 2).PadLeft(2, '0');
@@ -184,8 +181,8 @@ namespace DormeVo.Commons
                     seg5_start = "23592359";
                     break;
                 case 3:
-                    string[] segxx3 = timeset2[0].Split(',');
-                    if (ChargeType == 0)
+                    string[] segxx3 = segments[0].Split(',');
+                    if (modeType == 0)
                     {
                         seg1_start = segxx3[2].Replace(":", "").Substring(0, 2).PadLeft(2, '0') + segxx3[2].Replace(":", "").Substring(2, 2).PadLeft(2, '0');
                         seg1_end = segxx3[3].Replace(":", "").Substring(0, 2).PadLeft(2, '0') + segxx3[3].Replace(":", "").Substring(2, 2).PadLeft(2, '0');
@@ -206,8 +203,8 @@ namespace DormeVo.Commons
                     seg1_count = Convert.ToInt32(segxx3[1]);
 
                     //第二段
-                    string[] segxx32 = timeset2[1].Split(',');
-                    if (ChargeType == 0)
+                    string[] segxx32 = segments[1].Split(',');
+                    if (modeType == 0)
                     {
                         seg2_start = segxx32[2].Replace(":", "").Substring(0, 2).PadLeft(2, '0') + segxx32[2].Replace(":", "").Substring(2, 2).PadLeft(2, '0');
                         seg2_end = segxx32[3].Replace(":", "").Substring(0, 2).PadLeft(2, '0') + segxx32[3].Replace(":", "").Substring(2, 2).PadLeft(2, '0');
@@ -226,8 +223,8 @@ namespace DormeVo.Commons
                     seg2_count = Convert.ToInt32(segxx32[1]);
 
                     //第三段
-                    string[] segxx33 = timeset2[2].Split(',');
-                    if (ChargeType == 0)
+                    string[] segxx33 = segments[2].Split(',');
+                    if (modeType == 0)
                     {
                         seg3_start = segxx33[2].Replace(":", "").Substring(0, 2).PadLeft(2, '0') + segxx33[2].Replace(":", "").Substring(2, 2).PadLeft(2, '0');
                         seg3_end = segxx33[3].Replace(":", "").Substring(0, 2).PadLeft(2, '0') + segxx33[3].Replace(":", "").Substring(2, 2).PadLeft(2, '0');
@@ -252,8 +249,8 @@ namespace DormeVo.Commons
                     seg5_start = "23592359";
                     break;
                 case 4:
-                    string[] segxx4 = timeset2[0].Split(',');
-                    if (ChargeType == 0)
+                    string[] segxx4 = segments[0].Split(',');
+                    if (modeType == 0)
                     {
                         seg1_start = segxx4[2].Replace(":", "").Substring(0, 2).PadLeft(2, '0') + segxx4[2].Replace(":", "").Substring(2, 2).PadLeft(2, '0');
                         seg1_end = segxx4[3].Replace(":", "").Substring(0, 2).PadLeft(2, '0') + segxx4[3].Replace(":", "").Substring(2, 2).PadLeft(2, '0');
@@ -272,8 +269,8 @@ namespace DormeVo.Commons
                     seg1_count = Convert.ToInt32(segxx4[1]);
 
                     //第二段
-                    string[] segxx42 = timeset2[1].Split(',');
-                    if (ChargeType == 0)
+                    string[] segxx42 = segments[1].Split(',');
+                    if (modeType == 0)
                     {
                         seg2_start = segxx42[2].Replace(":", "").Substring(0, 2).PadLeft(2, '0') + segxx42[2].Replace(":", "").Substring(2, 2).PadLeft(2, '0');
                         seg2_end = segxx42[3].Replace(":", "").Substring(0, 2).PadLeft(2, '0') + segxx42[3].Replace(":", "").Substring(2, 2).PadLeft(2, '0');
@@ -292,8 +289,8 @@ namespace DormeVo.Commons
                     seg2_count = Convert.ToInt32(segxx42[1]);
 
                     //第三段
-                    string[] segxx43 = timeset2[2].Split(',');
-                    if (ChargeType == 0)
+                    string[] segxx43 = segments[2].Split(',');
+                    if (modeType == 0)
                     {
                         seg3_start = segxx43[2].Replace(":", "").Substring(0, 2).PadLeft(2, '0') + segxx43[2].Replace(":", "").Substring(2, 2).PadLeft(2, '0');
                         seg3_end = segxx43[3].Replace(":", "").Substring(0, 2).PadLeft(2, '0') + segxx43[3].Replace(":", "").Substring(2, 2).PadLeft(2, '0');
@@ -312,8 +309,8 @@ namespace DormeVo.Commons
                     seg3_count = Convert.ToInt32(segxx43[1]);
 
                     //第四段
-                    string[] segxx44 = timeset2[3].Split(',');
-                    if (ChargeType == 0)
+                    string[] segxx44 = segments[3].Split(',');
+                    if (modeType == 0)
                     {
                         seg4_start = segxx44[2].Replace(":", "").Substring(0, 2).PadLeft(2, '0') + segxx44[2].Replace(":", "").Substring(2, 2).PadLeft(2, '0');
                         seg4_end = segxx44[3].Replace(":", "").Substring(0, 2).PadLeft(2, '0') + segxx44[3].Replace(":", "").Substring(2, 2).PadLeft(2, '0');
@@ -336,8 +333,8 @@ namespace DormeVo.Commons
                     break;
                 case 5:
                     //第一段
-                    string[] segxx5 = timeset2[0].Split(',');
-                    if (ChargeType == 0)
+                    string[] segxx5 = segments[0].Split(',');
+                    if (modeType == 0)
                     {
                         seg1_start = segxx5[2].Replace(":", "").Substring(0, 2).PadLeft(2, '0') + segxx5[2].Replace(":", "").Substring(2, 2).PadLeft(2, '0');
                         seg1_end = segxx5[3].Replace(":", "").Substring(0, 2).PadLeft(2, '0') + segxx5[3].Replace(":", "").Substring(2, 2).PadLeft(2, '0');
@@ -356,8 +353,8 @@ namespace DormeVo.Commons
                     seg1_count = Convert.ToInt32(segxx5[1]);
 
                     //第二段
-                    string[] segxx52 = timeset2[1].Split(',');
-                    if (ChargeType == 0)
+                    string[] segxx52 = segments[1].Split(',');
+                    if (modeType == 0)
                     {
                         seg2_start = segxx52[2].Replace(":", "").Substring(0, 2).PadLeft(2, '0') + segxx52[2].Replace(":", "").Substring(2, 2).PadLeft(2, '0');
                         seg2_end = segxx52[3].Replace(":", "").Substring(0, 2).PadLeft(2, '0') + segxx52[3].Replace(":", "").Substring(2, 2).PadLeft(2, '0');
@@ -376,8 +373,8 @@ namespace DormeVo.Commons
                     seg2_count = Convert.ToInt32(segxx52[1]);
 
                     //第三段
-                    string[] segxx53 = timeset2[2].Split(',');
-                    if (ChargeType == 0)
+                    string[] segxx53 = segments[2].Split(',');
+                    if (modeType == 0)
                     {
                         seg3_start = segxx53[2].Replace(":", "").Substring(0, 2).PadLeft(2, '0') + segxx53[2].Replace(":", "").Substring(2, 2).PadLeft(2, '0');
                         seg3_end = segxx53[3].Replace(":", "").Substring(0, 2).PadLeft(2, '0') + segxx53[3].Replace(":", "").Substring(2, 2).PadLeft(2, '0');
@@ -397,8 +394,8 @@ namespace DormeVo.Commons
                     seg3_count = Convert.ToInt32(segxx53[1]);
 
                     //第四段
-                    string[] segxx54 = timeset2[3].Split(',');
-                    if (ChargeType == 0)
+                    string[] segxx54 = segments[3].Split(',');
+                    if (modeType == 0)
                     {
                         seg4_start = segxx54[2].Replace(":", "").Substring(0, 2).PadLeft(2, '0') + segxx54[2].Replace(":", "").Substring(2, 2).PadLeft(2, '0');
                         seg4_end = segxx54[3].Replace(":", "").Substring(0, 2).PadLeft(2, '0') + segxx54[3].Replace(":", "").Substring(2, 2).PadLeft(2, '0');
@@ -417,8 +414,8 @@ namespace DormeVo.Commons
                     seg4_count = Convert.ToInt32(segxx54[1]);
 
                     //第五段
-                    string[] segxx55 = timeset2[4].Split(',');
-                    if (ChargeType == 0)
+                    string[] segxx55 = segments[4].Split(',');
+                    if (modeType == 0)
                     {
                         seg5_start = segxx55[2].Replace(":", "").Substring(0, 2).PadLeft(2, '0') + segxx55[2].Replace(":", "").Substring(2, 2).PadLeft(2, '0');
                         seg5_end = segxx55[3].Replace(":", "").Substring(0, 2).PadLeft(2, '0') + segxx55[3].Replace(":", "").Substring(2, 2).PadLeft(2, '0');
@@ -490,24 +487,23 @@ namespace DormeVo.Commons
         {
             segstart = "0000";
             segend = "0000";
-            string start2 = start;
-            string[] sarry = start2.Split('.');
-            int start2num;
+            string[] startParts = start.Split('.');
+            int value;
             // With no '.', "0A" becomes hour 10 and segstart "1000".
-            if (sarry.Length == 1)
+            if (startParts.Length == 1)
             {
-                start2num = Convert.ToInt32(start, 16);
-                segstart = start2num.ToString().PadLeft(2, '0') + "00";
+                value = Convert.ToInt32(start, 16);
+                segstart = value.ToString().PadLeft(2, '0') + "00";
             }
             else
             {
-                start2num = Convert.ToInt32(sarry[0], 16);
-                string str1 = start2num.ToString().PadLeft(2, '0');
+                value = Convert.ToInt32(startParts[0], 16);
+                string hourText = value.ToString().PadLeft(2, '0');
                 // The tenths digit times 6 gives minutes: ".5" gives 30, so "0A.5" yields "1030".
                 // A multi-digit fraction like ".25" gives 150, widening the field.
-                start2num = int.Parse(sarry[1]) * 6;
-                string str2 = start2num.ToString().PadLeft(2, '0');
-                segstart = str1 + str2;
+                value = int.Parse(startParts[1]) * 6;
+                string minuteText = value.ToString().PadLeft(2, '0');
+                segstart = hourText + minuteText;
             }
             // "99" is the end-of-day marker and is sent as FFFF instead of a time; only the end
             // value has this marker.
@@ -517,21 +513,20 @@ namespace DormeVo.Commons
             }
             else
             {
-                string end2 = end;
-                string[] sstart2 = end2.Split('.');
+                string[] endParts = end.Split('.');
 
-                if (sstart2.Length == 1)
+                if (endParts.Length == 1)
                 {
-                    start2num = Convert.ToInt32(sstart2[0], 16);
-                    segend = start2num.ToString().PadLeft(2, '0') + "00";
+                    value = Convert.ToInt32(endParts[0], 16);
+                    segend = value.ToString().PadLeft(2, '0') + "00";
                 }
                 else
                 {
-                    start2num = Convert.ToInt32(sstart2[0], 16);
-                    string str1 = start2num.ToString().PadLeft(2, '0');
-                    start2num = int.Parse(sstart2[1]) * 6;
-                    string str2 = start2num.ToString().PadLeft(2, '0');
-                    segend = str1 + str2;
+                    value = Convert.ToInt32(endParts[0], 16);
+                    string hourText = value.ToString().PadLeft(2, '0');
+                    value = int.Parse(endParts[1]) * 6;
+                    string minuteText = value.ToString().PadLeft(2, '0');
+                    segend = hourText + minuteText;
                 }
 
             }
