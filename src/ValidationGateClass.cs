@@ -1803,10 +1803,10 @@ namespace DormeVo.Commons
                 {
                     // TagPosition is matched against these exact Chinese labels. A tag stored with
                     // any other label is never used.
-                    List<tc_publicsecurity> Lisrpublicsecurity = TableDataCache.AllPublicsecurity.FindAll(b => b.TagPosition == "车牌头部");
-                    if (Lisrpublicsecurity != null && Lisrpublicsecurity.Count > 0)
+                    List<tc_publicsecurity> publicSecurityList = TableDataCache.AllPublicsecurity.FindAll(b => b.TagPosition == "车牌头部");
+                    if (publicSecurityList != null && publicSecurityList.Count > 0)
                     {
-                        foreach (var item in Lisrpublicsecurity)
+                        foreach (var item in publicSecurityList)
                         {
                             tc_publicsecurity model_publicsecurity = (tc_publicsecurity)item;
                             // An empty TagContent matches every plate with StartsWith, Contains
@@ -1819,10 +1819,10 @@ namespace DormeVo.Commons
                             }
                         }
                     }
-                    Lisrpublicsecurity = TableDataCache.AllPublicsecurity.FindAll(b => b.TagPosition == "车牌包含");
-                    if (Lisrpublicsecurity != null && Lisrpublicsecurity.Count > 0)
+                    publicSecurityList = TableDataCache.AllPublicsecurity.FindAll(b => b.TagPosition == "车牌包含");
+                    if (publicSecurityList != null && publicSecurityList.Count > 0)
                     {
-                        foreach (var item in Lisrpublicsecurity)
+                        foreach (var item in publicSecurityList)
                         {
                             tc_publicsecurity model_publicsecurity = (tc_publicsecurity)item;
                             if (carCode.Contains(model_publicsecurity.TagContent))
@@ -1832,10 +1832,10 @@ namespace DormeVo.Commons
                             }
                         }
                     }
-                    Lisrpublicsecurity = TableDataCache.AllPublicsecurity.FindAll(b => b.TagPosition == "车牌尾部");
-                    if (Lisrpublicsecurity != null && Lisrpublicsecurity.Count > 0)
+                    publicSecurityList = TableDataCache.AllPublicsecurity.FindAll(b => b.TagPosition == "车牌尾部");
+                    if (publicSecurityList != null && publicSecurityList.Count > 0)
                     {
-                        foreach (var item in Lisrpublicsecurity)
+                        foreach (var item in publicSecurityList)
                         {
                             tc_publicsecurity model_publicsecurity = (tc_publicsecurity)item;
                             if (carCode.EndsWith(model_publicsecurity.TagContent))
@@ -1872,10 +1872,10 @@ namespace DormeVo.Commons
                 //判断特殊车辆
                 if (TableDataCache.AllPublicsecurity != null && TableDataCache.AllPublicsecurity.Count > 0)
                 {
-                    List<tc_publicsecurity> Lisrpublicsecurity = TableDataCache.AllPublicsecurity.FindAll(b => b.TagPosition == "车牌头部");
-                    if (Lisrpublicsecurity != null && Lisrpublicsecurity.Count > 0)
+                    List<tc_publicsecurity> publicSecurityList = TableDataCache.AllPublicsecurity.FindAll(b => b.TagPosition == "车牌头部");
+                    if (publicSecurityList != null && publicSecurityList.Count > 0)
                     {
-                        foreach (var item in Lisrpublicsecurity)
+                        foreach (var item in publicSecurityList)
                         {
                             tc_publicsecurity model_publicsecurity = (tc_publicsecurity)item;
                             if (carCode.ToString().StartsWith(model_publicsecurity.TagContent))
@@ -1888,10 +1888,10 @@ namespace DormeVo.Commons
                             }
                         }
                     }
-                    Lisrpublicsecurity = TableDataCache.AllPublicsecurity.FindAll(b => b.TagPosition == "车牌包含");
-                    if (Lisrpublicsecurity != null && Lisrpublicsecurity.Count > 0)
+                    publicSecurityList = TableDataCache.AllPublicsecurity.FindAll(b => b.TagPosition == "车牌包含");
+                    if (publicSecurityList != null && publicSecurityList.Count > 0)
                     {
-                        foreach (var item in Lisrpublicsecurity)
+                        foreach (var item in publicSecurityList)
                         {
                             tc_publicsecurity model_publicsecurity = (tc_publicsecurity)item;
                             if (carCode.Contains(model_publicsecurity.TagContent))
@@ -1901,10 +1901,10 @@ namespace DormeVo.Commons
                             }
                         }
                     }
-                    Lisrpublicsecurity = TableDataCache.AllPublicsecurity.FindAll(b => b.TagPosition == "车牌尾部");
-                    if (Lisrpublicsecurity != null && Lisrpublicsecurity.Count > 0)
+                    publicSecurityList = TableDataCache.AllPublicsecurity.FindAll(b => b.TagPosition == "车牌尾部");
+                    if (publicSecurityList != null && publicSecurityList.Count > 0)
                     {
-                        foreach (var item in Lisrpublicsecurity)
+                        foreach (var item in publicSecurityList)
                         {
                             tc_publicsecurity model_publicsecurity = (tc_publicsecurity)item;
                             if (carCode.EndsWith(model_publicsecurity.TagContent))
@@ -1965,8 +1965,8 @@ namespace DormeVo.Commons
                     // The second character picks the result: any listed uppercase letter gives
                     // JWXC, anything else gives JYCFS. Either way the method returns, so later
                     // rules are never reached.
-                    string firststr = str[1].ToString();
-                    switch (firststr)
+                    string secondChar = str[1].ToString();
+                    switch (secondChar)
                     {
                         case "Q":
                             val = (int)EnumCarCode_WhiteType.JWXC;
@@ -2058,8 +2058,8 @@ namespace DormeVo.Commons
                 #region 机构车牌
                 if (str[0].ToString() == "K")
                 {
-                    string firststr = str[1].ToString();
-                    switch (firststr)
+                    string secondChar = str[1].ToString();
+                    switch (secondChar)
                     {
                         case "Q":
                             val = (int)EnumCarCode_WhiteType.JWXC;
@@ -2148,8 +2148,8 @@ namespace DormeVo.Commons
                 //以“H”开头的车牌
                 if (str[0].ToString() == "H")
                 {
-                    string firststr = str[1].ToString();
-                    switch (firststr)
+                    string secondChar = str[1].ToString();
+                    switch (secondChar)
                     {
                         case "Q":
                             val = (int)EnumCarCode_WhiteType.JWXC;
@@ -2238,8 +2238,8 @@ namespace DormeVo.Commons
                 //以“B”开头的车牌
                 if (str[0].ToString() == "B")
                 {
-                    string firststr = str[1].ToString();
-                    switch (firststr)
+                    string secondChar = str[1].ToString();
+                    switch (secondChar)
                     {
                         case "Q":
                             val = (int)EnumCarCode_WhiteType.JWXC;
@@ -2328,8 +2328,8 @@ namespace DormeVo.Commons
                 //以“N”开头的车牌
                 if (str[0].ToString() == "N")
                 {
-                    string firststr = str[1].ToString();
-                    switch (firststr)
+                    string secondChar = str[1].ToString();
+                    switch (secondChar)
                     {
                         case "Q":
                             val = (int)EnumCarCode_WhiteType.JWXC;
@@ -2418,8 +2418,8 @@ namespace DormeVo.Commons
                 //以“G”开头的车牌
                 if (str[0].ToString() == "G")
                 {
-                    string firststr = str[1].ToString();
-                    switch (firststr)
+                    string secondChar = str[1].ToString();
+                    switch (secondChar)
                     {
                         case "Q":
                             val = (int)EnumCarCode_WhiteType.JWXC;
@@ -2508,8 +2508,8 @@ namespace DormeVo.Commons
                 //以“S”开头的车牌
                 if (str[0].ToString() == "S")
                 {
-                    string firststr = str[1].ToString();
-                    switch (firststr)
+                    string secondChar = str[1].ToString();
+                    switch (secondChar)
                     {
                         case "Q":
                             val = (int)EnumCarCode_WhiteType.JWXC;
@@ -2598,8 +2598,8 @@ namespace DormeVo.Commons
                 //以“C”开头的车牌
                 if (str[0].ToString() == "C")
                 {
-                    string firststr = str[1].ToString();
-                    switch (firststr)
+                    string secondChar = str[1].ToString();
+                    switch (secondChar)
                     {
                         case "Q":
                             val = (int)EnumCarCode_WhiteType.JWXC;
@@ -2688,8 +2688,8 @@ namespace DormeVo.Commons
                 //以“L”开头的车牌
                 if (str[0].ToString() == "L")
                 {
-                    string firststr = str[1].ToString();
-                    switch (firststr)
+                    string secondChar = str[1].ToString();
+                    switch (secondChar)
                     {
                         case "Q":
                             val = (int)EnumCarCode_WhiteType.JWXC;
@@ -2778,8 +2778,8 @@ namespace DormeVo.Commons
                 //以“J”开头的车牌
                 if (str[0].ToString() == "J")
                 {
-                    string firststr = str[1].ToString();
-                    switch (firststr)
+                    string secondChar = str[1].ToString();
+                    switch (secondChar)
                     {
                         case "Q":
                             val = (int)EnumCarCode_WhiteType.JWXC;
@@ -2868,8 +2868,8 @@ namespace DormeVo.Commons
                 //以“Z”开头的车牌
                 if (str[0].ToString() == "Z")
                 {
-                    string firststr = str[1].ToString();
-                    switch (firststr)
+                    string secondChar = str[1].ToString();
+                    switch (secondChar)
                     {
                         case "Q":
                             val = (int)EnumCarCode_WhiteType.JWXC;
@@ -2958,8 +2958,8 @@ namespace DormeVo.Commons
                 //以“E”开头的车牌
                 if (str[0].ToString() == "E")
                 {
-                    string firststr = str[1].ToString();
-                    switch (firststr)
+                    string secondChar = str[1].ToString();
+                    switch (secondChar)
                     {
                         case "Q":
                             val = (int)EnumCarCode_WhiteType.JWXC;
@@ -3050,8 +3050,8 @@ namespace DormeVo.Commons
                 {
                     // Plates starting with W accept only A as the second letter. The earlier "WJ"
                     // check has already returned JWXC for plates starting with WJ.
-                    string firststr = str[1].ToString();
-                    switch (firststr)
+                    string secondChar = str[1].ToString();
+                    switch (secondChar)
                     {
                         case "A":
                             val = (int)EnumCarCode_WhiteType.JWXC;
@@ -3066,8 +3066,8 @@ namespace DormeVo.Commons
                 if (str[0].ToString() == "Y")
                 {
                     // Plates starting with Y also accept only A as the second letter.
-                    string firststr = str[1].ToString();
-                    switch (firststr)
+                    string secondChar = str[1].ToString();
+                    switch (secondChar)
                     {
                         case "A":
                             val = (int)EnumCarCode_WhiteType.JWXC;
@@ -3134,10 +3134,10 @@ namespace DormeVo.Commons
                 #region 内场车辆管制(标识车辆类型为管制车辆)
                 // FindAll never returns null, so the "??" fallback never runs. A null
                 // ALLControlVehicle throws, and the catch below logs it and returns false.
-                List<tc_publicsecurity> Lisrpublicsecurity = TableDataCache.ALLControlVehicle.FindAll(b => b.TagPosition == "车牌头部") ?? new List<tc_publicsecurity>();
+                List<tc_publicsecurity> publicSecurityList = TableDataCache.ALLControlVehicle.FindAll(b => b.TagPosition == "车牌头部") ?? new List<tc_publicsecurity>();
                 // Matching is case-sensitive and uses culture-aware StartsWith. An empty
                 // TagContent matches every plate.
-                tc_publicsecurity Model_publicsecurity = Lisrpublicsecurity.ToArray().ToList().Find(i => carCode.StartsWith(i.TagContent) && (i.ControlType == 0 || i.ControlType == 1 + inOrOut));
+                tc_publicsecurity Model_publicsecurity = publicSecurityList.ToArray().ToList().Find(i => carCode.StartsWith(i.TagContent) && (i.ControlType == 0 || i.ControlType == 1 + inOrOut));
                 if (Model_publicsecurity != null)
                 {
                     isOk = true;
@@ -3145,15 +3145,15 @@ namespace DormeVo.Commons
                 }
                 // "Contains" rules run after head rules. Only whether some rule matches matters,
                 // not which one.
-                Lisrpublicsecurity = TableDataCache.ALLControlVehicle.FindAll(b => b.TagPosition == "车牌包含") ?? new List<tc_publicsecurity>();
-                Model_publicsecurity = Lisrpublicsecurity.ToArray().ToList().Find(i => carCode.Contains(i.TagContent) && (i.ControlType == 0 || i.ControlType == 1 + inOrOut));
+                publicSecurityList = TableDataCache.ALLControlVehicle.FindAll(b => b.TagPosition == "车牌包含") ?? new List<tc_publicsecurity>();
+                Model_publicsecurity = publicSecurityList.ToArray().ToList().Find(i => carCode.Contains(i.TagContent) && (i.ControlType == 0 || i.ControlType == 1 + inOrOut));
                 if (Model_publicsecurity != null)
                 {
                     isOk = true;
                     return true;
                 }
-                Lisrpublicsecurity = TableDataCache.ALLControlVehicle.FindAll(b => b.TagPosition == "车牌尾部") ?? new List<tc_publicsecurity>();
-                Model_publicsecurity = Lisrpublicsecurity.ToArray().ToList().Find(i => carCode.EndsWith(i.TagContent) && (i.ControlType == 0 || i.ControlType == 1 + inOrOut));
+                publicSecurityList = TableDataCache.ALLControlVehicle.FindAll(b => b.TagPosition == "车牌尾部") ?? new List<tc_publicsecurity>();
+                Model_publicsecurity = publicSecurityList.ToArray().ToList().Find(i => carCode.EndsWith(i.TagContent) && (i.ControlType == 0 || i.ControlType == 1 + inOrOut));
                 if (Model_publicsecurity != null)
                 {
                     isOk = true;
@@ -3358,7 +3358,7 @@ namespace DormeVo.Commons
                 if (CarCount > ParkingLotCount)
                 {
                     //先查询一位多车切换表中是否存在一位多车数据,一位多车不管还有效不
-                    List<tc_longusertocasualuser> usercrdtmin_list = bll_LongToTemp.GetModelList(strWhere);
+                    List<tc_longusertocasualuser> switchOverList = bll_LongToTemp.GetModelList(strWhere);
                     // The in-lot rows come back oldest first by Crdtm, so the earliest-entered
                     // long-term car is the first candidate below.
                     strWhere += " order by Crdtm ";
@@ -3371,12 +3371,12 @@ namespace DormeVo.Commons
 
                         //把已减存在一位多车表中的车辆去掉,不用判断过期时间
                         int TempCarCount = 0;
-                        if (usercrdtmin_list != null && usercrdtmin_list.Count > 0)
+                        if (switchOverList != null && switchOverList.Count > 0)
                         {
-                            usercrdtmin_list.RemoveAll(b => b.CarCode == CarCode);
+                            switchOverList.RemoveAll(b => b.CarCode == CarCode);
                             // Every existing switch-over record counts, whether or not its car is
                             // still in the lot.
-                            TempCarCount = usercrdtmin_list.Count;
+                            TempCarCount = switchOverList.Count;
                         }
                         //统计场内的临停车辆
                         for (int i = 0; i < usercrdtmin_All_list.Count; i++)
@@ -3491,10 +3491,10 @@ namespace DormeVo.Commons
                 // with no same-day grace, unlike EachIssue_IsValidity.
                 if (EndDT > DateTime.Now && BeginDT <= DateTime.Now)
                 {
-                    TimeSpan e = EndDT - DateTime.Now;
+                    TimeSpan remaining = EndDT - DateTime.Now;
                     // Days truncates the span. For example, 2 days 23 hours left gives 2, and
                     // under 24 hours left gives 0 while still valid.
-                    day = e.Days;
+                    day = remaining.Days;
                     Util.LogFile.WriteLogMessage("有效期天数：" + day);
                 }
                 else
@@ -3552,8 +3552,8 @@ namespace DormeVo.Commons
                 }
                 if (EndDT > DateTime.Now && BeginDT <= DateTime.Now)
                 {
-                    TimeSpan e = EndDT - DateTime.Now;
-                    day = e.Days;
+                    TimeSpan remaining = EndDT - DateTime.Now;
+                    day = remaining.Days;
                     Util.LogFile.WriteLogMessage("有效期天数：" + day);
                 }
                 else
@@ -3730,7 +3730,7 @@ namespace DormeVo.Commons
         {
             // Builds text of the form "Name:old改为new" for each changed public property, joined by
             // commas. Audit fields (create and update date and person) are skipped.
-            string str = string.Empty;
+            string differences = string.Empty;
             try
             {
                 string oldValue = string.Empty;
@@ -3750,7 +3750,7 @@ namespace DormeVo.Commons
 
                          if (oldValue != newValue)
                          {
-                             str += t.Name + ":" + oldValue + "改为" + newValue + ",";
+                             differences += t.Name + ":" + oldValue + "改为" + newValue + ",";
                          }
                      }
                  });
@@ -3761,7 +3761,7 @@ namespace DormeVo.Commons
             }
 
             // An exception partway through still returns the differences found up to that point.
-            return str.TrimEnd(',');
+            return differences.TrimEnd(',');
         }
 
         /// <summary>
