@@ -71,7 +71,7 @@ namespace DormeVo.Commons
             // blacklisted plate that also matches a special-plate tag is never reported as
             // blacklisted.
             carType = IsPublic_Security(carCode.ToCharArray());
-            if (carType == 13 || carType == 12)
+            if (carType == (int)EnumCarCode_WhiteType.JYCFS || carType == (int)EnumCarCode_WhiteType.JWXC)
             {
                 string remark = string.Empty;
                 // The blacklist is checked before the whitelist, so a plate listed in both is
@@ -1808,11 +1808,11 @@ namespace DormeVo.Commons
                     {
                         foreach (var item in publicSecurityList)
                         {
-                            tc_publicsecurity model_publicsecurity = (tc_publicsecurity)item;
+                            tc_publicsecurity model_publicsecurity = item;
                             // An empty TagContent matches every plate with StartsWith, Contains
                             // and EndsWith, so one blank tag row makes every plate reaching here
                             // special.
-                            if (carCode.ToString().StartsWith(model_publicsecurity.TagContent))
+                            if (carCode.StartsWith(model_publicsecurity.TagContent))
                             {
                                 val = true;
                                 return val;
@@ -1824,7 +1824,7 @@ namespace DormeVo.Commons
                     {
                         foreach (var item in publicSecurityList)
                         {
-                            tc_publicsecurity model_publicsecurity = (tc_publicsecurity)item;
+                            tc_publicsecurity model_publicsecurity = item;
                             if (carCode.Contains(model_publicsecurity.TagContent))
                             {
                                 val = true;
@@ -1837,7 +1837,7 @@ namespace DormeVo.Commons
                     {
                         foreach (var item in publicSecurityList)
                         {
-                            tc_publicsecurity model_publicsecurity = (tc_publicsecurity)item;
+                            tc_publicsecurity model_publicsecurity = item;
                             if (carCode.EndsWith(model_publicsecurity.TagContent))
                             {
                                 val = true;
@@ -1877,8 +1877,8 @@ namespace DormeVo.Commons
                     {
                         foreach (var item in publicSecurityList)
                         {
-                            tc_publicsecurity model_publicsecurity = (tc_publicsecurity)item;
-                            if (carCode.ToString().StartsWith(model_publicsecurity.TagContent))
+                            tc_publicsecurity model_publicsecurity = item;
+                            if (carCode.StartsWith(model_publicsecurity.TagContent))
                             {
                                 // The tag's PublicSecurityType must convert to an integer. A value
                                 // that does not convert throws into the silent catch, and the
@@ -1893,7 +1893,7 @@ namespace DormeVo.Commons
                     {
                         foreach (var item in publicSecurityList)
                         {
-                            tc_publicsecurity model_publicsecurity = (tc_publicsecurity)item;
+                            tc_publicsecurity model_publicsecurity = item;
                             if (carCode.Contains(model_publicsecurity.TagContent))
                             {
                                 val = Convert.ToInt32(model_publicsecurity.PublicSecurityType);
@@ -1906,7 +1906,7 @@ namespace DormeVo.Commons
                     {
                         foreach (var item in publicSecurityList)
                         {
-                            tc_publicsecurity model_publicsecurity = (tc_publicsecurity)item;
+                            tc_publicsecurity model_publicsecurity = item;
                             if (carCode.EndsWith(model_publicsecurity.TagContent))
                             {
                                 val = Convert.ToInt32(model_publicsecurity.PublicSecurityType);
@@ -3137,7 +3137,7 @@ namespace DormeVo.Commons
                 List<tc_publicsecurity> publicSecurityList = TableDataCache.ALLControlVehicle.FindAll(b => b.TagPosition == "车牌头部") ?? new List<tc_publicsecurity>();
                 // Matching is case-sensitive and uses culture-aware StartsWith. An empty
                 // TagContent matches every plate.
-                tc_publicsecurity Model_publicsecurity = publicSecurityList.ToArray().ToList().Find(i => carCode.StartsWith(i.TagContent) && (i.ControlType == 0 || i.ControlType == 1 + inOrOut));
+                tc_publicsecurity Model_publicsecurity = publicSecurityList.Find(i => carCode.StartsWith(i.TagContent) && (i.ControlType == 0 || i.ControlType == 1 + inOrOut));
                 if (Model_publicsecurity != null)
                 {
                     isOk = true;
@@ -3146,14 +3146,14 @@ namespace DormeVo.Commons
                 // "Contains" rules run after head rules. Only whether some rule matches matters,
                 // not which one.
                 publicSecurityList = TableDataCache.ALLControlVehicle.FindAll(b => b.TagPosition == "车牌包含") ?? new List<tc_publicsecurity>();
-                Model_publicsecurity = publicSecurityList.ToArray().ToList().Find(i => carCode.Contains(i.TagContent) && (i.ControlType == 0 || i.ControlType == 1 + inOrOut));
+                Model_publicsecurity = publicSecurityList.Find(i => carCode.Contains(i.TagContent) && (i.ControlType == 0 || i.ControlType == 1 + inOrOut));
                 if (Model_publicsecurity != null)
                 {
                     isOk = true;
                     return true;
                 }
                 publicSecurityList = TableDataCache.ALLControlVehicle.FindAll(b => b.TagPosition == "车牌尾部") ?? new List<tc_publicsecurity>();
-                Model_publicsecurity = publicSecurityList.ToArray().ToList().Find(i => carCode.EndsWith(i.TagContent) && (i.ControlType == 0 || i.ControlType == 1 + inOrOut));
+                Model_publicsecurity = publicSecurityList.Find(i => carCode.EndsWith(i.TagContent) && (i.ControlType == 0 || i.ControlType == 1 + inOrOut));
                 if (Model_publicsecurity != null)
                 {
                     isOk = true;
