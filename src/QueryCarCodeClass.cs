@@ -98,21 +98,21 @@ namespace DormeVo.Commons
 
                         else if (!string.IsNullOrEmpty(code4) && TriggerCarCode == code4)
                             matchCode = code4;
-                        var num = TriggerCarCode.Length;
+                        var codeLength = TriggerCarCode.Length;
                         //6字母以上的比较后几位
-                        if (num >= 6)
+                        if (codeLength >= 6)
                         {
                             #region 优化6字母及以上的===>首位替换的校验
-                            if (!string.IsNullOrEmpty(code) && code.Length == num && TriggerCarCode.Substring(1, num - 1) == code.Substring(1, num - 1))
+                            if (!string.IsNullOrEmpty(code) && code.Length == codeLength && TriggerCarCode.Substring(1, codeLength - 1) == code.Substring(1, codeLength - 1))
 
                                 matchCode = code;
-                            else if (!string.IsNullOrEmpty(code1) && code1.Length == num && TriggerCarCode.Substring(1, num - 1) == code1.Substring(1, num - 1))
+                            else if (!string.IsNullOrEmpty(code1) && code1.Length == codeLength && TriggerCarCode.Substring(1, codeLength - 1) == code1.Substring(1, codeLength - 1))
                                 matchCode = code1;
-                            else if (!string.IsNullOrEmpty(code2) && code2.Length == num && TriggerCarCode.Substring(1, num - 1) == code2.Substring(1, num - 1))
+                            else if (!string.IsNullOrEmpty(code2) && code2.Length == codeLength && TriggerCarCode.Substring(1, codeLength - 1) == code2.Substring(1, codeLength - 1))
                                 matchCode = code2;
-                            else if (!string.IsNullOrEmpty(code3) && code3.Length == num && TriggerCarCode.Substring(1, num - 1) == code3.Substring(1, num - 1))
+                            else if (!string.IsNullOrEmpty(code3) && code3.Length == codeLength && TriggerCarCode.Substring(1, codeLength - 1) == code3.Substring(1, codeLength - 1))
                                 matchCode = code3;
-                            else if (!string.IsNullOrEmpty(code4) && code4.Length == num && TriggerCarCode.Substring(1, num - 1) == code4.Substring(1, num - 1))
+                            else if (!string.IsNullOrEmpty(code4) && code4.Length == codeLength && TriggerCarCode.Substring(1, codeLength - 1) == code4.Substring(1, codeLength - 1))
                                 matchCode = code4;
                             #endregion
                             else
@@ -350,12 +350,12 @@ namespace DormeVo.Commons
                 if (!string.IsNullOrEmpty(TriggerCarCode))
                 {
                     char[] carcode = TriggerCarCode.Trim().ToCharArray();
-                    string c = "";
-                    foreach (var str in carcode)
+                    string pattern = "";
+                    foreach (var ch in carcode)
                     {
-                        c += "%" + str;
+                        pattern += "%" + ch;
                     }
-                    CarCodeWhere = " (CarCode like '" + EscapeSql(c) + "%' or CarCode2 like '" + EscapeSql(c) + "%')";
+                    CarCodeWhere = " (CarCode like '" + EscapeSql(pattern) + "%' or CarCode2 like '" + EscapeSql(pattern) + "%')";
                 }
 
                 if (!string.IsNullOrEmpty(strWhere))
@@ -478,12 +478,12 @@ namespace DormeVo.Commons
             if (TriggerCarCode.Length < 6)
             {
                 char[] carcode = TriggerCarCode.Trim().ToCharArray();
-                string c = "";
-                foreach (var str in carcode)
+                string pattern = "";
+                foreach (var ch in carcode)
                 {
-                    c += "%" + str;
+                    pattern += "%" + ch;
                 }
-                sqlWhere = " CarCode like '" + EscapeSql(c) + "%'";
+                sqlWhere = " CarCode like '" + EscapeSql(pattern) + "%'";
             }
             else
             {
