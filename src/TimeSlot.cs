@@ -53,7 +53,7 @@ namespace DormeVo.Commons
         /// A lower number wins: in GetListFrom a slot keeps its whole range only when its Priority
         /// is smaller than the other slot's.
         /// </summary>
-        int _PriorityLeverl;
+        int _priority;
         bool _IsSpecial;
         /*-----------------------公共属性-----------------------------*/
         /// <summary>
@@ -71,7 +71,7 @@ namespace DormeVo.Commons
         /// <summary>
         /// 优先级别。用于区分节假日收费规则和平日收费规则
         /// </summary>
-        public int Priority { get { return _PriorityLeverl; } set { _PriorityLeverl = value; } }
+        public int Priority { get { return _priority; } set { _priority = value; } }
         /// <summary>
         /// 是否是特殊时段。只有平日？用于计算累加时使用 true的时候不计算小时数。false的时候计算小时数
         /// </summary>
@@ -196,7 +196,7 @@ namespace DormeVo.Commons
         public List<TimeSlot> GetListFromList(List<TimeSlot> ts)
         {
             List<TimeSlot> re = new List<TimeSlot>();
-            List<TimeSlot> tem = new List<TimeSlot>();
+            List<TimeSlot> pieces = new List<TimeSlot>();
             // The method works on a copy, so this instance is never changed or returned.
             TimeSlot tsItemSourse = new TimeSlot(this, this);
 
@@ -247,17 +247,17 @@ namespace DormeVo.Commons
 
                 for (int j = liststart; j <= listend; j++)
                 {
-                    tem =  tsItemSourse.GetListFrom(listTargetTem[j]);
-                    if (tem.Count > 1)
+                    pieces =  tsItemSourse.GetListFrom(listTargetTem[j]);
+                    if (pieces.Count > 1)
                     {
-                        for (int k = 0; k < tem.Count - 1; k++)
+                        for (int k = 0; k < pieces.Count - 1; k++)
                         {
-                            re.Add(tem[k]);
+                            re.Add(pieces[k]);
                         }
                     }
                     // Every piece but the last is final; the last piece is cut again by the next
                     // target.
-                    tsItemSourse = tem[tem.Count - 1];
+                    tsItemSourse = pieces[pieces.Count - 1];
                 }
 
                 re.Add(tsItemSourse);//最后一个要加上,确保其存在
@@ -308,8 +308,8 @@ namespace DormeVo.Commons
                 re.AddRange(ts.OrderBy(b => b.startTime));//按时间升序
                 for (int i = 0; i < re.Count - 1; i++)
                 {
-                    bool bi = false;
-                    while (!bi)
+                    bool done = false;
+                    while (!done)
                     {
                         // The next slot is merged in while both share an ID and the next starts no
                         // more than adjustTime seconds after this one ends. i stays put, so a
@@ -324,7 +324,7 @@ namespace DormeVo.Commons
                         }
                         else
                         {
-                            bi = true;
+                            done = true;
                         }
                     }
                 }
