@@ -49,7 +49,7 @@ namespace DormeVo.Commons
         {
             // Starts false so any path that does not set it, including the exception path, rejects
             // the event.
-            bool flag = false;
+            bool accepted = false;
 
             // An empty plate or card ID cannot be tracked, so it is always accepted and never
             // added to the list.
@@ -93,7 +93,7 @@ namespace DormeVo.Commons
                                 // Only the time is refreshed; IsAlreadyPlate keeps any earlier
                                 // true value.
                                 CarCodeOrSerialList[CarCode].EventDate = dateTimeNow;
-                                flag = true;
+                                accepted = true;
                             }
                             else //如果车牌或卡Id，但是发生时间没有超过设置的时间
                             {
@@ -112,7 +112,7 @@ namespace DormeVo.Commons
  
                                 // A duplicate inside the window does not move EventDate, so a
                                 // steady stream of repeats cannot hold the key blocked forever.
-                                flag = false;//记录重复，不处理
+                                accepted = false;//记录重复，不处理
                             }
                         }
                         else
@@ -120,24 +120,24 @@ namespace DormeVo.Commons
                             // Called while this method still holds the lock; AddCarCodeInfo takes
                             // no lock of its own and relies on that.
                             AddCarCodeInfo(IsReadCard, CarCode);
-                            flag = true;
+                            accepted = true;
                         }
                     }
                     else
                     {
                         // The empty-list branch does the same add as the missing-key branch.
                         AddCarCodeInfo(IsReadCard, CarCode);
-                        flag = true;
+                        accepted = true;
                     }
                 }
             }
             catch (Exception ex)
             {
-                flag = false;
+                accepted = false;
                 LogFile.WriteErrorLogMessage("添加车牌或卡模式列表中车牌号失败," + ex.ToString());
             }
 
-            return flag;
+            return accepted;
         }
         /// <summary>
         /// Caller must hold the lock on CarCodeOrSerialList; the indexer overwrites any existing
@@ -177,11 +177,11 @@ namespace DormeVo.Commons
         {
             // Returns true even when the list is null, empty or does not contain the key; false
             // only on an exception.
-            bool flag = true;
+            bool succeeded = true;
             try
             {
                 // Same empty-key rule as insert: nothing to remove, reported as success.
-                if (string.IsNullOrEmpty(CarCode)) return flag;
+                if (string.IsNullOrEmpty(CarCode)) return succeeded;
                 // The null and Count checks happen outside the lock, so they can be stale by the
                 // time the lock is taken.
                 if (CarCodeOrSerialList != null && CarCodeOrSerialList.Count > 0)
@@ -206,11 +206,11 @@ namespace DormeVo.Commons
             }
             catch (Exception ex)
             {
-                flag = false;
+                succeeded = false;
                 LogFile.WriteErrorLogMessage("移除车牌或卡模式列表中车牌号失败," + ex.ToString());
             }
 
-            return flag;
+            return succeeded;
         }
         /// <summary>
         /// 从处理过的 车牌或卡Id列表中，移除车牌
