@@ -68,16 +68,16 @@ namespace DormeVo.Commons.CommonBusiness
                         break;
                     case 2://按时间
                         // Value is in minutes and is stored as hours: 90 gives 1.5.
-                        JMMoney = (decimal)discount_value_int * 1.0m / 60;
+                        JMMoney = discount_value_int * 1.0m / 60;
                         break;
                     case 3: //按比例  
                         // Value is in percent and is stored as a discount on a scale of 10: 85
                         // gives 0.85.
-                        JMDiscount = ((decimal)discount_value_int * 1.0m) / (decimal)100;
+                        JMDiscount = discount_value_int * 1.0m / 100;
                         break;
                     case 4://按金额
                         // Value is in cents and is stored as yuan: 1250 gives 12.50.
-                        JMMoneyLY = ((decimal)discount_value_int * 1.0m) / (decimal)100;
+                        JMMoneyLY = discount_value_int * 1.0m / 100;
                         break;
                     // A key outside 1 to 4 gives null, which the list builders skip silently.
                     default:
@@ -108,10 +108,10 @@ namespace DormeVo.Commons.CommonBusiness
             int discount_type_int = !string.IsNullOrEmpty(discount_type) ? int.Parse(discount_type) : 0;
             // Minutes are stored as hours: 30 gives 0.5. int.Parse throws on non-numeric text, and
             // the list caller catches and logs it.
-            decimal discount_time_int = !string.IsNullOrEmpty(discount_time) ? (decimal)(int.Parse(discount_time)) * 1.0m / 60 : 0;
+            decimal discount_time_int = !string.IsNullOrEmpty(discount_time) ? int.Parse(discount_time) * 1.0m / 60 : 0;
             // Cents are stored as yuan: 500 gives 5.00.
-            decimal discount_amount_int = !string.IsNullOrEmpty(discount_amount) ? (decimal)(int.Parse(discount_amount)) * 1.0m / 100 : 0;
-            decimal discount_amount_theory_int = !string.IsNullOrEmpty(discount_amount_theory) ? (decimal)(int.Parse(discount_amount_theory)) * 1.0m / 100 : 0;
+            decimal discount_amount_int = !string.IsNullOrEmpty(discount_amount) ? int.Parse(discount_amount) * 1.0m / 100 : 0;
+            decimal discount_amount_theory_int = !string.IsNullOrEmpty(discount_amount_theory) ? int.Parse(discount_amount_theory) * 1.0m / 100 : 0;
             int discount_rule_id_int = !string.IsNullOrEmpty(discount_rule_id) ? int.Parse(discount_rule_id) : 0;
             string JMNumber=discount_code;
 
@@ -139,7 +139,7 @@ namespace DormeVo.Commons.CommonBusiness
                         // values.
                         if (jmInfo.discount_key == 3)
                         {
-                            JMDiscount = ((decimal)jmInfo.discount_value * 1.0m) / (decimal)100;
+                            JMDiscount = jmInfo.discount_value * 1.0m / 100;
                         }
                         else if (jmInfo.discount_key == 1)
                         {
@@ -291,16 +291,16 @@ namespace DormeVo.Commons.CommonBusiness
                         {
                             // Matched by coupon code; if several models share a code, the first
                             // one wins.
-                            MallConsumerReliefModel temp =lstMallConsumerReliefModel.Find(m=>m.JMNumber==item.discount_code);
-                            if (temp != null)
+                            MallConsumerReliefModel reliefModel =lstMallConsumerReliefModel.Find(m=>m.JMNumber==item.discount_code);
+                            if (reliefModel != null)
                             {
                                 DiscountClass ditem = new DiscountClass();
                                 ditem.card_id =item.card_id;
 	                            ditem.card_name =item.card_name;
 	                            // Converts back from yuan to cents; the int cast truncates, so
 	                            // 12.345 gives 1234.
-	                            ditem.discount_amount =((int)(temp.JMMoney * 100)).ToString();
-                                ditem.discount_amount_theory = ((int)(temp.JMMoneyLY * 100)).ToString();
+	                            ditem.discount_amount =((int)(reliefModel.JMMoney * 100)).ToString();
+                                ditem.discount_amount_theory = ((int)(reliefModel.JMMoneyLY * 100)).ToString();
 	                            ditem.discount_code =item.discount_code;
 	                            ditem.discount_key =item.discount_key;
 	                            ditem.discount_name =item.discount_name;
@@ -308,11 +308,11 @@ namespace DormeVo.Commons.CommonBusiness
                                 // The relief type ID resolved or created earlier is sent back as
                                 // the rule ID, so a later settled pass can use the existing-rule
                                 // branch.
-                                ditem.discount_rule_id = temp.JMTypeID.ToString();
+                                ditem.discount_rule_id = reliefModel.JMTypeID.ToString();
 	                            // Converts back from hours to whole minutes, rounded: 1.5 gives 90,
 	                            // and 20/60 hours gives 20.
-	                            ditem.discount_time =((int)Math.Round(temp.JMTime*60)).ToString();
-                                ditem.discount_type = temp.JMKind.ToString();
+	                            ditem.discount_time =((int)Math.Round(reliefModel.JMTime*60)).ToString();
+                                ditem.discount_type = reliefModel.JMKind.ToString();
 	                            ditem.discount_value =item.discount_value;
 	                            ditem.mch_id =item.mch_id;
 	                            ditem.mch_name =item.mch_name;
@@ -376,7 +376,7 @@ namespace DormeVo.Commons.CommonBusiness
         /// <returns></returns>
         public static bool SaveXBDiscountWriteOffRecord(int chargeRecordID, DateTime payTime, int order_amount, MallConsumerReliefModel mallConsumerReliefModel, string plate_no = "")
         {
-            bool flag = false;
+            bool queued = false;
             try
             {
                 // The order number comes from the charge record and pay time; if it is empty,
@@ -397,14 +397,14 @@ namespace DormeVo.Commons.CommonBusiness
                     // The request is queued for later upload rather than sent now. The JSON body
                     // is encoded before storage, and the result reflects only whether the queue
                     // insert succeeded.
-                    flag = tc_upload_httprequest_bll.Add(payTime, ConfigInfo.publicParam.xb_main_url + ConfigInfo.publicParam.xb_card_system_verifycard, "", "", DormeVo.Model.tc_upload_httprequest.UpLoadHttpRequestDataType.行呗订单.ToString(), BJNetComm.encString_SIMPLE_CHANGE(JsonConvert.SerializeObject(req_data)), 0, "");
+                    queued = tc_upload_httprequest_bll.Add(payTime, ConfigInfo.publicParam.xb_main_url + ConfigInfo.publicParam.xb_card_system_verifycard, "", "", DormeVo.Model.tc_upload_httprequest.UpLoadHttpRequestDataType.行呗订单.ToString(), BJNetComm.encString_SIMPLE_CHANGE(JsonConvert.SerializeObject(req_data)), 0, "");
                 }
             }
             catch (Exception ex)
             {
                 LogFile.WriteErrorLogMessage("保存单张行呗优惠券核销记录,异常" + ex.ToString());
             }
-            return flag;
+            return queued;
         }
 
         public static string GetTCQParam(string code)
