@@ -318,7 +318,7 @@ namespace DormeVo.Commons.CommonData
         {
             // This converts stored cents to currency units with no rounding: an arrearage of 1250
             // reads as 12.50. Getting after setting can therefore return less than was set.
-            get { return this.arrearage * (decimal)0.01; }
+            get { return this.arrearage * 0.01m; }
             // The setter multiplies by 100 and casts to int, which truncates toward zero, so
             // 12.345 is stored as 1234 and -0.019 as -1. A value whose cent count exceeds the int
             // range throws OverflowException instead of wrapping.

@@ -116,7 +116,7 @@ namespace DormeVo.Commons.CommonInterface
             if (tc_Charge_JM != null && tc_Charge_JM.JMTypeId > 0)
             {
                 int consumerReliefID = tc_Charge_JM.JMTypeId;           //设置条码所对应的减免类型ID
-                int jmKind = (int)tc_Charge_JM.JMKind;                  //减免分类
+                int jmKind = tc_Charge_JM.JMKind;                  //减免分类
                 string jmName = tc_Charge_JM.JMTypeName;                //减免名称
                 string jmCode = tc_Charge_JM.JMCode == null ? "" : tc_Charge_JM.JMCode.ToString();    //减免编号
                 decimal jmTime = tc_Charge_JM.JMTime != null ? (decimal)(tc_Charge_JM.JMTime) : 0;      //减免时间
@@ -127,7 +127,7 @@ namespace DormeVo.Commons.CommonInterface
                 // A missing discount defaults to 10, while missing time and money default to 0.
                 decimal jmDiscount = tc_Charge_JM.JMDiscount != null ? (decimal)(tc_Charge_JM.JMDiscount) : 10;   //减免折扣
                 // Only kinds 1 and 5 are used per count; every other kind gives false.
-                bool isPayUseNumber = tc_Charge_JM.JMKind == 1 || tc_Charge_JM.JMKind == 5 ? true : false; //是否按次使用
+                bool isPayUseNumber = tc_Charge_JM.JMKind == 1 || tc_Charge_JM.JMKind == 5; //是否按次使用
                 Result = new MallConsumerReliefModel(consumerReliefID, jmKind, jmName, jmCode, jmTime, hisChargeMoney, jmMoney, jmDiscount, isPayUseNumber, operatorID
                                                                                             , DeviceSysID);
             }
