@@ -64,7 +64,7 @@ namespace DormeVo.Commons
         {
             // The starting value is overwritten on the next line. It only shows the value this
             // method falls back to when the whitelist lookup throws.
-            int carType = 13;
+            int carType = (int)EnumCarCode_WhiteType.JYCFS;
             #region  判断车辆属性
             // The special-plate check runs first. Only its two fallback results, 13 and 12, go on
             // to the blacklist and whitelist checks. Any other special type returns at once, so a
@@ -95,7 +95,7 @@ namespace DormeVo.Commons
                     {
                         // Any failure in the whitelist lookup gives 13 and is not logged, so a
                         // data-layer outage looks the same as an ordinary plate.
-                        carType = 13;
+                        carType = (int)EnumCarCode_WhiteType.JYCFS;
                     }
                 }
             }
