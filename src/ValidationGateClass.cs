@@ -3087,7 +3087,7 @@ namespace DormeVo.Commons
         /// <summary>
         /// 判断特殊安保车辆
         /// </summary>
-        /// <param name="str">车牌号</param>
+        /// <param name="carCode">车牌号</param>
         /// <returns>true:安保车辆;FALSE:不是安保车辆</returns>
         public bool IsPublic_Security(string carCode)
         {
