@@ -46,14 +46,14 @@ namespace DormeVo.Commons
            // value returns false without touching a camera.
            switch (model_viewcamera.CameraBrandType)
             {
-                case 1:
+                case (int)CameraTypeEnum.Dahua:
                     bool IsExistIdentifier = true;
                     // The initialisation flag is dropped here; callers that need it must call the
                     // two-argument overload directly.
                     return ConnectCamera(model_viewcamera, out IsExistIdentifier);                
-                case 2:
+                case (int)CameraTypeEnum.BJ:
                     return  NewConnectCamrea(model_viewcamera);
-               case 3:
+               case (int)CameraTypeEnum.RV140e:
                    return ConnectCameraE(model_viewcamera);
                 default:
                     return false;

@@ -26,7 +26,7 @@ namespace LF
             {
                 DormeVo.BLL.tc_recognitioncamera bll = new DormeVo.BLL.tc_recognitioncamera();
                 DormeVo.Model.tc_recognitioncamera item = bll.GetModel(Convert.ToInt32(CameraID)); 
-                if (item.CameraBrandType != 1)
+                if (item.CameraBrandType != (int)DormeVo.Commons.CameraTypeEnum.Dahua)
                     return;
                 if (DormeVo.Commons.VideoRecognition.Dahua_Camera.DaHuaCameraList == null) DormeVo.Commons.VideoRecognition.Dahua_Camera.DaHuaCameraList = new Dictionary<string, DormeVo.Commons.VideoRecognition.CameraItem>();
                 if (!DormeVo.Commons.VideoRecognition.Dahua_Camera.DaHuaCameraList.ContainsKey(CameraID) || !DormeVo.Commons.VideoRecognition.Dahua_Camera.DaHuaCameraList[CameraID].connect)
