@@ -452,8 +452,8 @@ namespace DormeVo.Commons
                 {
                     if (item.Value.connect)
                     {
-                        connnectList.Add(int.Parse(item.Key.ToString()));
-                        LogFile.WriteLogMessage("记录已连接的相机：Id为 " + item.Key.ToString() );
+                        connnectList.Add(int.Parse(item.Key));
+                        LogFile.WriteLogMessage("记录已连接的相机：Id为 " + item.Key );
                     }
                 }
             }
@@ -463,8 +463,8 @@ namespace DormeVo.Commons
                 {
                     if (item.Value.connect)
                     {
-                        connnectList.Add(int.Parse(item.Key.ToString()));
-                        LogFile.WriteLogMessage("记录已连接的相机：Id为 " + item.Key.ToString() );
+                        connnectList.Add(int.Parse(item.Key));
+                        LogFile.WriteLogMessage("记录已连接的相机：Id为 " + item.Key );
                     }
                 }
             }
@@ -474,8 +474,8 @@ namespace DormeVo.Commons
                 {
                     if (item.Value.connect)
                     {
-                        connnectList.Add(int.Parse(item.Key.ToString()));
-                        LogFile.WriteLogMessage("记录已连接的相机：Id为 " + item.Key.ToString() );
+                        connnectList.Add(int.Parse(item.Key));
+                        LogFile.WriteLogMessage("记录已连接的相机：Id为 " + item.Key );
                     }
                 }
             }
@@ -503,10 +503,10 @@ namespace DormeVo.Commons
                     {
                         // A camera whose ID is absent from the list is disconnected; keys are
                         // parsed as int the same way as in GetConnectedCameraList.
-                        if (!HasConnectList.Contains(int.Parse(item.Key.ToString())))
+                        if (!HasConnectList.Contains(int.Parse(item.Key)))
                         {
-                            LogFile.WriteLogMessage("相机Id：" + item.Key.ToString() + " 之前没有连接，现在断开连接！");
-                            camera_new.Disconnect(item.Key.ToString());
+                            LogFile.WriteLogMessage("相机Id：" + item.Key + " 之前没有连接，现在断开连接！");
+                            camera_new.Disconnect(item.Key);
                         }
 
                     }
@@ -516,10 +516,10 @@ namespace DormeVo.Commons
                     Dahua_Camera camera_dah = new Dahua_Camera();
                     foreach (KeyValuePair<string, CameraItem> item in Dahua_Camera.DaHuaCameraList)
                     {
-                        if (!HasConnectList.Contains(int.Parse(item.Key.ToString())))
+                        if (!HasConnectList.Contains(int.Parse(item.Key)))
                         {
-                            LogFile.WriteLogMessage("相机Id：" + item.Key.ToString() + " 之前没有连接，现在断开连接！");
-                            camera_dah.Disconnect(item.Key.ToString());
+                            LogFile.WriteLogMessage("相机Id：" + item.Key + " 之前没有连接，现在断开连接！");
+                            camera_dah.Disconnect(item.Key);
                         }
 
                     }
@@ -529,10 +529,10 @@ namespace DormeVo.Commons
                     CameraE camera_RV140E = new CameraE();
                     foreach (KeyValuePair<string, CameraItem> item in CameraE.CameraList)
                     {
-                        if (!HasConnectList.Contains(int.Parse(item.Key.ToString())))
+                        if (!HasConnectList.Contains(int.Parse(item.Key)))
                         {
-                            LogFile.WriteLogMessage("相机Id：" + item.Key.ToString() + " 之前没有连接，现在断开连接！");
-                            camera_RV140E.Disconnect(item.Key.ToString());
+                            LogFile.WriteLogMessage("相机Id：" + item.Key + " 之前没有连接，现在断开连接！");
+                            camera_RV140E.Disconnect(item.Key);
                         }
                     }
                 }

@@ -863,7 +863,7 @@ namespace DormeVo.Commons
                 for (int j = height - 1, k = 0; j >= 0; j--)
                 {
                     Color color = mybm.GetPixel(i, j);
-                    bm.SetPixel(i, k++, Color.FromArgb((int)color.R, (int)color.G, (int)color.B));
+                    bm.SetPixel(i, k++, Color.FromArgb(color.R, color.G, color.B));
                 }
             }
             return bm;

@@ -174,7 +174,7 @@ namespace DAHUASDK
         {
             //设备类型
             String sstdevtype = "";
-            switch (Int32.Parse(byDevType.ToString()))
+            switch (byDevType)
             {
                 case (int)EdevtypeImpl.DHWERTYPE_DDNS : sstdevtype = "DDNS服务器"; break;
                 case (int)EdevtypeImpl.DHWERTYPE_MPEG4_SDIP : sstdevtype = "MPEG4视豪录像机"; break;

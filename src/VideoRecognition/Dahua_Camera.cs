@@ -75,7 +75,7 @@ namespace DormeVo.Commons.VideoRecognition
             Dahua_SDK.DHSetEncoding(Dahua_SDK.LANGUAGE_ENCODING.gb2312);
             Thread threadPollIsSubed = new Thread(WhileRealLoadPicture);                //启动线程定时轮训
             threadPollIsSubed.IsBackground = true;
-            threadPollIsSubed.Start((int)5);
+            threadPollIsSubed.Start(5);
         }
         /// <summary>
         /// 识别相机初始化
@@ -468,7 +468,7 @@ namespace DormeVo.Commons.VideoRecognition
                     }
                     string fullimgpath = fullpath + "\\" + imgname;
                     //抓拍图像保存到文件
-                    bool b = Dahua_SDK.CLIENT_CapturePicture(DaHuaCameraList[CameraID.ToString()].previewHandle, fullimgpath);
+                    bool b = Dahua_SDK.CLIENT_CapturePicture(DaHuaCameraList[CameraID].previewHandle, fullimgpath);
                     if (b)
                     {
                         Image img = Image.FromFile(fullimgpath);
@@ -502,8 +502,8 @@ namespace DormeVo.Commons.VideoRecognition
                 // The flag is stored on the camera entry and the snapshot command is sent. No
                 // image path is returned; the outcome comes back later through the analyzer
                 // callback.
-                DaHuaCameraList[CameraID.ToString()].IsOpenGate = IsOpenGate;//开闸标识
-                DHControlDevice(DaHuaCameraList[CameraID.ToString()].loginid);
+                DaHuaCameraList[CameraID].IsOpenGate = IsOpenGate;//开闸标识
+                DHControlDevice(DaHuaCameraList[CameraID].loginid);
             }
             catch (Exception ex)
             {
@@ -560,7 +560,7 @@ namespace DormeVo.Commons.VideoRecognition
                 ProcessDeviceModel _processDeviceModel = new ProcessDeviceModel();
                 // Drive direction is read only for traffic-gate events. For the other event types
                 // it stays 0.
-                if ((uint)EventIvs.EVENT_IVS_TRAFFICGATE == dwAlarmType)
+                if (EventIvs.EVENT_IVS_TRAFFICGATE == dwAlarmType)
                 {
                     DEV_EVENT_TRAFFICGATE_INFO objtmp = (DEV_EVENT_TRAFFICGATE_INFO)Marshal.PtrToStructure(pAlarmInfo, typeof(DEV_EVENT_TRAFFICGATE_INFO));
                     direction = objtmp.byDriveDirection;
@@ -575,7 +575,7 @@ namespace DormeVo.Commons.VideoRecognition
                     //获取车牌颜色,单双层
                     carbrand = GetPlateColor(objtmp.stuObject.rgbaMainColor);
                 }
-                else if ((uint)EventIvs.EVENT_IVS_TRAFFICJUNCTION == dwAlarmType)
+                else if (EventIvs.EVENT_IVS_TRAFFICJUNCTION == dwAlarmType)
                 {
                     DEV_EVENT_TRAFFICJUNCTION_INFO objtmp = (DEV_EVENT_TRAFFICJUNCTION_INFO)Marshal.PtrToStructure(pAlarmInfo, typeof(DEV_EVENT_TRAFFICJUNCTION_INFO));
 
@@ -588,7 +588,7 @@ namespace DormeVo.Commons.VideoRecognition
                     //获取车牌颜色,单双层
                     carbrand = GetPlateColor(objtmp.stuObject.rgbaMainColor);
                 }
-                else if ((uint)EventIvs.EVENT_IVS_TRAFFIC_MANUALSNAP == dwAlarmType)
+                else if (EventIvs.EVENT_IVS_TRAFFIC_MANUALSNAP == dwAlarmType)
                 {
                     DEV_EVENT_TRAFFIC_MANUALSNAP_INFO objtmp = (DEV_EVENT_TRAFFIC_MANUALSNAP_INFO)Marshal.PtrToStructure(pAlarmInfo, typeof(DEV_EVENT_TRAFFIC_MANUALSNAP_INFO));
                     carNumber = Encoding.Default.GetString(objtmp.stTrafficCar.szPlateNumber).Replace("\0", "").Trim();
