@@ -312,9 +312,6 @@ namespace DormeVo.Commons
 
                 //先裁剪图片
 
-                int x = 0;
-                int y = 0;
-
                 // Cropping starts at row 65 and asks for the full height; CutImage clamps the
                 // height to h - 65, so the result is the source minus its top 65 rows, then
                 // stretched to iWidth x iHeight with no aspect ratio kept.
@@ -580,7 +577,7 @@ namespace DormeVo.Commons
                         int Read_length = 0;
                         // The return value and the out values are not used here; failures show up
                         // only in the log written by Send_ServiceRequest.
-                        bool result_Task = Send_ServiceRequest(Service_IPs[0]
+                        Send_ServiceRequest(Service_IPs[0]
                             , sendData.ToArray(), out Read_length, out pResult, out pWriteByte);
                     }
                 }

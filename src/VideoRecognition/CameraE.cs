@@ -234,14 +234,13 @@ namespace DormeVo.Commons.VideoRecognition
             {
                 CameraList = new Dictionary<string, CameraItem>();
             }
-            string cameraID = CameraID;
-            if (!CameraList.ContainsKey(cameraID))
+            if (!CameraList.ContainsKey(CameraID))
             {
                 CameraItem item = new CameraItem();
                 item.init = true;
                 item.carmeraId = CameraID;
 
-                CameraList[cameraID] = item;
+                CameraList[CameraID] = item;
             }
         }
         public void Disconnect(int LoginID)

@@ -187,7 +187,7 @@ namespace DormeVo.Commons.VideoRecognition
                 // never holds two sessions.
                 if (DaHuaCameraList[CameraID].connect)
                 {
-                    bool b = Dahua_SDK.CLIENT_Logout(DaHuaCameraList[CameraID].loginid);  //断开连接重新连接
+                    Dahua_SDK.CLIENT_Logout(DaHuaCameraList[CameraID].loginid);  //断开连接重新连接
                 }
                 NET_DEVICEINFO deviceInfo = new NET_DEVICEINFO();
                 int nError = 0;
@@ -263,7 +263,7 @@ namespace DormeVo.Commons.VideoRecognition
                 }
                 if (DaHuaCameraList[CameraID].connect)
                 {
-                    bool b = Dahua_SDK.CLIENT_Logout(DaHuaCameraList[CameraID].loginid);  //断开连接重新连接
+                    Dahua_SDK.CLIENT_Logout(DaHuaCameraList[CameraID].loginid);  //断开连接重新连接
                 }
                 NET_DEVICEINFO deviceInfo = new NET_DEVICEINFO();
                 int nError = 0;
@@ -363,8 +363,8 @@ namespace DormeVo.Commons.VideoRecognition
                 if (DaHuaCameraList != null && DaHuaCameraList.Count > 0)
                 {
                     //大华预览需要断开预览连接
-                    bool session = Dahua_SDK.CLIENT_StopRealPlay(DaHuaCameraList[CameraID].previewHandle);
-                    bool bret = Dahua_SDK.CLIENT_StopLoadPic(DaHuaCameraList[CameraID].lRet);
+                    Dahua_SDK.CLIENT_StopRealPlay(DaHuaCameraList[CameraID].previewHandle);
+                    Dahua_SDK.CLIENT_StopLoadPic(DaHuaCameraList[CameraID].lRet);
                     bolResult = Dahua_SDK.CLIENT_Logout(DaHuaCameraList[CameraID].loginid);  //断开连接
                     DaHuaCameraList[CameraID].connect = false;
                     DaHuaCameraList[CameraID].preview = false;
@@ -399,7 +399,7 @@ namespace DormeVo.Commons.VideoRecognition
                         CameraItem item = DaHuaCameraList[keys[i]];
                         if (item.connect)
                         {
-                            bool b = Dahua_SDK.CLIENT_Logout(item.loginid);
+                            Dahua_SDK.CLIENT_Logout(item.loginid);
                             DaHuaCameraList[item.carmeraId].connect = false;
                             DaHuaCameraList[item.carmeraId].preview = false;
                         }
@@ -421,7 +421,7 @@ namespace DormeVo.Commons.VideoRecognition
                 {
                     foreach (CameraItem item in DaHuaCameraList.Values)
                     {
-                        bool b = Dahua_SDK.CLIENT_Logout(item.loginid);    //断开连接
+                        Dahua_SDK.CLIENT_Logout(item.loginid);    //断开连接
                     }
                     // Cleanup is called once, after every camera has logged out. Afterwards the
                     // list is set to null, so later calls rebuild it from scratch.
@@ -1015,7 +1015,6 @@ namespace DormeVo.Commons.VideoRecognition
                 p = Marshal.AllocHGlobal(Marshal.SizeOf(alarmControl));
                 Marshal.StructureToPtr(alarmControl, p, true);
                 int cbOutBuffer = Marshal.SizeOf(alarmControl);
-                ALARM_CONTROL[] ary_state = new ALARM_CONTROL[4];
                 bret = Dahua_SDK.CLIENT_IOControl(item.loginid, IOTYPE.DH_ALARMOUTPUT, p, cbOutBuffer);
                 alarmControl = new ALARM_CONTROL();
                 alarmControl.index = 1;
