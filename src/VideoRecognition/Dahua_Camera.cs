@@ -547,7 +547,7 @@ namespace DormeVo.Commons.VideoRecognition
         {
             try
             {
-                string carbrand = "蓝色";
+                string plateColor = "蓝色";
                 string CarColor = "";
                 string CarBrand = "";
                 int CarType = 0;
@@ -573,7 +573,7 @@ namespace DormeVo.Commons.VideoRecognition
                     //获取相似度
                     Reliability = Math.Round(Convert.ToDecimal(objtmp.stuObject.nConfidence / 255.000), 4).ToString();
                     //获取车牌颜色,单双层
-                    carbrand = GetPlateColor(objtmp.stuObject.rgbaMainColor);
+                    plateColor = GetPlateColor(objtmp.stuObject.rgbaMainColor);
                 }
                 else if (EventIvs.EVENT_IVS_TRAFFICJUNCTION == dwAlarmType)
                 {
@@ -586,7 +586,7 @@ namespace DormeVo.Commons.VideoRecognition
                     //获取相似度
                     Reliability = Math.Round(Convert.ToDecimal(objtmp.stuObject.nConfidence / 255.000), 4).ToString();
                     //获取车牌颜色,单双层
-                    carbrand = GetPlateColor(objtmp.stuObject.rgbaMainColor);
+                    plateColor = GetPlateColor(objtmp.stuObject.rgbaMainColor);
                 }
                 else if (EventIvs.EVENT_IVS_TRAFFIC_MANUALSNAP == dwAlarmType)
                 {
@@ -605,7 +605,7 @@ namespace DormeVo.Commons.VideoRecognition
                     //获取相似度
                     Reliability = Math.Round(Convert.ToDecimal(objtmp.stuObject.nConfidence / 255.000), 4).ToString();
                     //获取车牌颜色,单双层
-                    carbrand = GetPlateColor(objtmp.stuObject.rgbaMainColor);
+                    plateColor = GetPlateColor(objtmp.stuObject.rgbaMainColor);
                 }
                 try
                 {
@@ -631,7 +631,7 @@ namespace DormeVo.Commons.VideoRecognition
                 // character has been removed.
                 if (carNumber.Length > 5 || carNumber == "无车牌")
                 {
-                    carbrand = "蓝色";
+                    plateColor = "蓝色";
                 }
                 //获取大华通过标准图像接口传输过来的图片流，可以对图像进行优化操作
                 byte[] buffer = null;
@@ -689,7 +689,7 @@ namespace DormeVo.Commons.VideoRecognition
                                 camRecod.CameraBrand = 'D';
                                 camRecod.Reliability = Reliability;
                                 camRecod.openGateType = openGateType;
-                                camRecod.Plate_Color = carbrand;
+                                camRecod.Plate_Color = plateColor;
                                 camRecod.CarColor = CarColor;
                                 camRecod.CarBrand = CarBrand;
                                 camRecod.CarType = CarType;
@@ -744,39 +744,39 @@ namespace DormeVo.Commons.VideoRecognition
         public static string GetPlateColor(uint color)
         {
             // An unknown plate colour code falls back to blue.
-            string carbrand = "蓝色";
+            string plateColor = "蓝色";
             try
             {
                 if (PlateColorEum.Red == color)
                 {
-                    carbrand = "红色";
+                    plateColor = "红色";
                 }
                 else if (PlateColorEum.Green == color)
                 {
-                    carbrand = "绿色";
+                    plateColor = "绿色";
                 }
                 else if (PlateColorEum.Blue == color)
                 {
-                    carbrand = "蓝色";
+                    plateColor = "蓝色";
                 }
                 else if (PlateColorEum.White == color)
                 {
-                    carbrand = "白色";
+                    plateColor = "白色";
                 }
                 else if (PlateColorEum.Black == color)
                 {
-                    carbrand = "黑色";
+                    plateColor = "黑色";
                 }
                 else if (PlateColorEum.Yellow == color)
                 {
-                    carbrand = "黄色";
+                    plateColor = "黄色";
                 }
             }
             catch (Exception ex)
             {
                 LogFile.WriteErrorLogMessage("大华相机获得车牌颜色失败！" + ex.ToString());
             }
-            return carbrand;
+            return plateColor;
         }
 
         /// <summary>
@@ -897,16 +897,16 @@ namespace DormeVo.Commons.VideoRecognition
             bool bolResult = false;
             if (DaHuaCameraList != null && DaHuaCameraList.Count > 0)
             {
-                List<string> list_results = new List<string>();
-                foreach (string results in DaHuaCameraList.Keys)
+                List<string> keys = new List<string>();
+                foreach (string key in DaHuaCameraList.Keys)
                 {
-                    list_results.Add(results);
+                    keys.Add(key);
                 }
-                for (int i = 0; i < list_results.Count; i++)
+                for (int i = 0; i < keys.Count; i++)
                 {
-                    if (!DaHuaCameraList.ContainsKey(list_results[i]))
+                    if (!DaHuaCameraList.ContainsKey(keys[i]))
                         continue;
-                    CameraItem item = DaHuaCameraList[list_results[i]];
+                    CameraItem item = DaHuaCameraList[keys[i]];
                     if (item.carmeraId == CameraID)
                     {
                         bolResult = item.connect;
@@ -1045,8 +1045,8 @@ namespace DormeVo.Commons.VideoRecognition
                 bool _query_states = Dahua_SDK.CLIENT_QueryIOControlState(item.loginid, IOTYPE.DH_ALARMOUTPUT, point, length, out res, 1000);
                 for (int i = 0; _query_states && i < 4; i++)
                 {
-                    IntPtr newPiont = (IntPtr)(point.ToInt64() + (i * sizeof(int)));
-                    ary_state[i] = (ALARM_CONTROL)Marshal.PtrToStructure(newPiont, typeof(ALARM_CONTROL));
+                    IntPtr newPoint = (IntPtr)(point.ToInt64() + (i * sizeof(int)));
+                    ary_state[i] = (ALARM_CONTROL)Marshal.PtrToStructure(newPoint, typeof(ALARM_CONTROL));
                 }
                 Marshal.FreeHGlobal(point);
             }
