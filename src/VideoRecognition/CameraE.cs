@@ -448,11 +448,11 @@ namespace DormeVo.Commons.VideoRecognition
                         // After that the loop breaks, so one event produces at most one result.
                         if (camItem.loginid == tHandle)
                         {
-                            string plateColer = "蓝色";
+                            string plateColor = "蓝色";
                             string carColor = "", carBrand = "";
                             int carType = 0;
                             string reliability = "1.0000";
-                            string carCord = string.Empty;
+                            string carCode = string.Empty;
                             DateTime nowTime = DateTime.Now;
                             // Only events with ucViolateCode 0 are reported; any other code is
                             // ignored.
@@ -461,22 +461,22 @@ namespace DormeVo.Commons.VideoRecognition
                                 // The native buffer is fixed length and padded with NULs, which
                                 // are stripped so the plate can be used in file names and
                                 // compared.
-                                carCord = Encoding.Default.GetString(tImageInfo.szLprResult).Replace("\0", "");
+                                carCode = Encoding.Default.GetString(tImageInfo.szLprResult).Replace("\0", "");
                                 // An empty read, or either "not recognised" marker from the
                                 // camera, is normalised to the single no-plate value used in later
                                 // processing.
-                                if (string.IsNullOrEmpty(carCord) || carCord.Equals("未识别") || carCord.Equals("无牌车"))
+                                if (string.IsNullOrEmpty(carCode) || carCode.Equals("未识别") || carCode.Equals("无牌车"))
                                 {
-                                    carCord = "无车牌";
+                                    carCode = "无车牌";
                                 }
                                 // When enabled, removes one leading CJK character, but only when
                                 // an uppercase letter follows it. The rest of the plate is left as
                                 // it is.
                                 if (ConfigInfo.IsShieldingChineseChar)
                                 {
-                                    if (Regex.IsMatch(carCord, "^[一-龥]{1}[A-Z]{1}"))
+                                    if (Regex.IsMatch(carCode, "^[一-龥]{1}[A-Z]{1}"))
                                     {
-                                        carCord = carCord.Substring(1, carCord.Length - 1);
+                                        carCode = carCode.Substring(1, carCode.Length - 1);
                                     }
                                 }
                                 carBrand = Encoding.Default.GetString(tImageInfo.strVehicleBrand).Replace("\0", "");
@@ -505,22 +505,22 @@ namespace DormeVo.Commons.VideoRecognition
                                         break;
                                 }
 
-                                plateColer = GetColor(tImageInfo.ucPlateColor);
+                                plateColor = GetColor(tImageInfo.ucPlateColor);
                                 carColor = GetColor(tImageInfo.ucVehicleColor);
                                 carBrand = GetCarBrand(tImageInfo.ucVehicleBrand);
                                
                                 // The file name is the plate plus a 17-digit timestamp down to
                                 // milliseconds. Images go into a folder per day and then a
                                 // subfolder per plate.
-                                string imageName = carCord + "_" + nowTime.ToString("yyyyMMddHHmmssfff") + ".jpg";
-                                String filepath = "\\Capture_Images\\" + nowTime.ToString("yyyyMMdd") + "\\" + carCord + "\\";
+                                string imageName = carCode + "_" + nowTime.ToString("yyyyMMddHHmmssfff") + ".jpg";
+                                String filepath = "\\Capture_Images\\" + nowTime.ToString("yyyyMMdd") + "\\" + carCode + "\\";
 
                                 CameraResult CR = new CameraResult();
 
                                 CR.cameraID = camItem.carmeraId;
                                 CR.cameraip = camItem.ip;
                                 CR.channelid = 1;
-                                CR.pateno = carCord;
+                                CR.pateno = carCode;
                                 CR.FilePath = filepath;
                                 CR.imagePath = filepath + imageName;
                                 CR.imgName = imageName;
@@ -528,14 +528,14 @@ namespace DormeVo.Commons.VideoRecognition
                                 CR.CameraBrand = 'E';
                                 //可信度
                                 CR.Reliability = reliability;
-                                CR.Plate_Color = plateColer;
+                                CR.Plate_Color = plateColor;
                                 CR.CarColor = carColor;
                                 CR.CarBrand = carBrand;
                                 CR.CarType = carType;
                                 // The text result is sent before the image is copied, so receivers
                                 // get the plate even when the event has no panorama picture.
                                 OnTransferFinishedThread(CR);
-                                LogFile.WriteLogMessage("[RV140E]ip地址：" + camItem.ip + "，识别车牌：" + carCord);
+                                LogFile.WriteLogMessage("[RV140E]ip地址：" + camItem.ip + "，识别车牌：" + carCode);
                                 if (tPicInfo.ptPanoramaPicBuff != IntPtr.Zero && tPicInfo.uiPanoramaPicLen != 0)
                                 {
                                     // The image is copied out of native memory inside the
@@ -545,7 +545,7 @@ namespace DormeVo.Commons.VideoRecognition
                                     Marshal.Copy(tPicInfo.ptPanoramaPicBuff, bs_img, 0, (int)tPicInfo.uiPanoramaPicLen);
                                     CameraImageResult cameraImageResult = new CameraImageResult();
                                     cameraImageResult.cameraIp = camItem.ip;
-                                    cameraImageResult.carCode = carCord;
+                                    cameraImageResult.carCode = carCode;
                                     cameraImageResult.bs_img = bs_img;
                                     cameraImageResult.FilePath = filepath;
                                     cameraImageResult.imageName = imageName;
@@ -631,20 +631,20 @@ namespace DormeVo.Commons.VideoRecognition
         /// <returns></returns>
         public int OperateGate(int loginID, int status)
         {
-            int temp = -1;
+            int result = -1;
             try
             {
                 CameraE_SDK.T_ControlGate param = new CameraE_SDK.T_ControlGate();
                 param.ucState = (byte)status;
                 byte[] keep = new byte[3];
                 param.ucReserved = keep;
-                temp = CameraE_SDK.Net_GateSetup(loginID, ref param);
+                result = CameraE_SDK.Net_GateSetup(loginID, ref param);
             }
             catch (Exception ex)
             {
                 LogFile.WriteErrorLogMessage("RV140E操作道闸，异常" + ex.ToString());
             }
-            return temp;
+            return result;
         }
         /// <summary>
         /// 远程开关闸（普通识别开闸/远程开关闸/普通关闸）
@@ -715,7 +715,7 @@ namespace DormeVo.Commons.VideoRecognition
         /// <returns></returns>
         public override int UrgentOpenGate(string CameraID, OpenGateType OpenType, int ChannelID, string ImagePath, int UserID)
         {
-            int temp = -1;
+            int result = -1;
             try
             {
                 if (CameraList != null && CameraList.Count > 0)
@@ -729,7 +729,7 @@ namespace DormeVo.Commons.VideoRecognition
                             // short-circuits, IO 1 is not written if the first write fails.
                             if (0 == CameraE_SDK.Net_WriteGPIOState(camItem.loginid, 0, 1) && 0 == CameraE_SDK.Net_WriteGPIOState(camItem.loginid, 1, 0))
                             {
-                                temp = 0;
+                                result = 0;
                             }
                         }
                         else if (OpenType == OpenGateType.UrgentClosenGate)
@@ -739,7 +739,7 @@ namespace DormeVo.Commons.VideoRecognition
                             // tell the two holds apart.
                             if (0 == CameraE_SDK.Net_WriteGPIOState(camItem.loginid, 1, 1) && 0 == CameraE_SDK.Net_WriteGPIOState(camItem.loginid, 0, 0))
                             {
-                                temp = 0;
+                                result = 0;
                             }
                         }
                         else
@@ -747,7 +747,7 @@ namespace DormeVo.Commons.VideoRecognition
                             LogFile.WriteLogMessage("RV140E相机:非紧急开关闸请勿调用此方法,开闸类型：" + OpenType);
                             return -1;
                         }
-                        if (0 != temp)
+                        if (0 != result)
                         {
                             LogFile.WriteLogMessage("RV140E设置紧急开关闸失败：开闸类型：" + OpenType + "相机iP：" + camItem.ip);
                         }
@@ -766,7 +766,7 @@ namespace DormeVo.Commons.VideoRecognition
             {
                 LogFile.WriteErrorLogMessage("RV140E设置紧急开关闸,异常：" + ex.ToString());
             }
-            return temp;
+            return result;
         }
         /// <summary>
         /// 解除道闸紧急状态
@@ -776,7 +776,7 @@ namespace DormeVo.Commons.VideoRecognition
         /// <returns></returns>
         public override int RemoveUrgentState(string CameraID, OpenGateType OpenType)
         {
-            int temp = -1;
+            int result = -1;
             try
             {
                 if (CameraList != null && CameraList.Count > 0)
@@ -788,7 +788,7 @@ namespace DormeVo.Commons.VideoRecognition
                         // CheckGateStateIsUrgent reports no emergency state.
                         if (0 == CameraE_SDK.Net_WriteGPIOState(camItem.loginid, 0, 0) && 0 == CameraE_SDK.Net_WriteGPIOState(camItem.loginid, 1, 0))
                         {
-                            temp = 0;
+                            result = 0;
                         }
                         else
                         {
@@ -809,7 +809,7 @@ namespace DormeVo.Commons.VideoRecognition
             {
                 LogFile.WriteErrorLogMessage("RV140E解除紧急状态,异常：" + ex.ToString());
             }
-            return temp;
+            return result;
         }
         /// <summary>
         /// 检测开关闸状态（紧急需要处理）

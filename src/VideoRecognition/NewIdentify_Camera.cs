@@ -120,23 +120,23 @@ namespace DormeVo.Commons.VideoRecognition
                 {
                     if (!camItem.connect || camItem.ip != pcIP) continue;
                     DateTime nowTime = DateTime.Now;
-                    string carCord = pcNumber;
-                    if (string.IsNullOrEmpty(carCord) || carCord.Equals("未识别") || carCord.Equals("无牌车"))
+                    string carCode = pcNumber;
+                    if (string.IsNullOrEmpty(carCode) || carCode.Equals("未识别") || carCode.Equals("无牌车"))
                     {
-                        carCord = "无车牌";
+                        carCode = "无车牌";
                     }
-                    if (ConfigInfo.IsShieldingChineseChar && Regex.IsMatch(carCord, "^[一-龥]{1}[A-Z]{1}"))
+                    if (ConfigInfo.IsShieldingChineseChar && Regex.IsMatch(carCode, "^[一-龥]{1}[A-Z]{1}"))
                     {
-                        carCord = carCord.Substring(1, carCord.Length - 1);
+                        carCode = carCode.Substring(1, carCode.Length - 1);
                     }
-                    string imageName = carCord + "_" + nowTime.ToString("yyyyMMddHHmmssfff") + ".jpg";
-                    string filepath = "\\Capture_Images\\" + nowTime.ToString("yyyyMMdd") + "\\" + carCord + "\\";
+                    string imageName = carCode + "_" + nowTime.ToString("yyyyMMddHHmmssfff") + ".jpg";
+                    string filepath = "\\Capture_Images\\" + nowTime.ToString("yyyyMMdd") + "\\" + carCode + "\\";
 
                     CameraResult CR = new CameraResult();
                     CR.cameraID = camItem.carmeraId;
                     CR.cameraip = camItem.ip;
                     CR.channelid = 1;
-                    CR.pateno = carCord;
+                    CR.pateno = carCode;
                     CR.FilePath = filepath;
                     CR.imagePath = filepath + imageName;
                     CR.imgName = imageName;
@@ -145,14 +145,14 @@ namespace DormeVo.Commons.VideoRecognition
                     CR.Reliability = (fPlateConfidence / 100).ToString("f2");
                     CR.Plate_Color = pcColor;
                     AbstractCamera.OnTransferFinishedThread(CR);
-                    LogFile.WriteLogMessage("[BJ]ip地址：" + camItem.ip + "，识别车牌：" + carCord);
+                    LogFile.WriteLogMessage("[BJ]ip地址：" + camItem.ip + "，识别车牌：" + carCode);
                     if (pcPicData != IntPtr.Zero && u32PicLen != 0)
                     {
                         byte[] bs_img = new byte[u32PicLen];
                         Marshal.Copy(pcPicData, bs_img, 0, (int)u32PicLen);
                         CameraImageResult cameraImageResult = new CameraImageResult();
                         cameraImageResult.cameraIp = camItem.ip;
-                        cameraImageResult.carCode = carCord;
+                        cameraImageResult.carCode = carCode;
                         cameraImageResult.bs_img = bs_img;
                         cameraImageResult.FilePath = filepath;
                         cameraImageResult.imageName = imageName;
