@@ -339,20 +339,20 @@ namespace DormeVo.Commons
         /// <summary>
         /// 裁剪图像
         /// </summary>
-        /// <param name="b"></param>
+        /// <param name="image"></param>
         /// <param name="StartX"></param>
         /// <param name="StartY"></param>
         /// <param name="iWidth"></param>
         /// <param name="iHeight"></param>
         /// <returns></returns>
-        public static Bitmap CutImage(Image b, int StartX, int StartY, int iWidth, int iHeight)
+        public static Bitmap CutImage(Image image, int StartX, int StartY, int iWidth, int iHeight)
         {
-            if (b == null)
+            if (image == null)
             {
                 return null;
             }
-            int w = b.Width;
-            int h = b.Height;
+            int w = image.Width;
+            int h = image.Height;
             // A start point outside the image gives null rather than an empty bitmap.
             if (StartX >= w || StartY >= h)
             {
@@ -374,7 +374,7 @@ namespace DormeVo.Commons
                 Bitmap bmpOut = new Bitmap(iWidth, iHeight);
                 using (Graphics g = Graphics.FromImage(bmpOut))
                 {
-                    g.DrawImage(b, new Rectangle(0, 0, iWidth, iHeight), new Rectangle(StartX, StartY, iWidth, iHeight), GraphicsUnit.Pixel);
+                    g.DrawImage(image, new Rectangle(0, 0, iWidth, iHeight), new Rectangle(StartX, StartY, iWidth, iHeight), GraphicsUnit.Pixel);
                     g.Dispose();  //图片被占用，需要释放
                 }
                 return bmpOut;
@@ -766,19 +766,19 @@ namespace DormeVo.Commons
                 //类型
                 buffer.Add(byte.Parse(RequestType));
                 //添加图片名称长度
-                byte[] nameLength = System.Text.Encoding.UTF8.GetBytes(FilePathName);
+                byte[] nameBytes = System.Text.Encoding.UTF8.GetBytes(FilePathName);
                 // The name length is sent as three ASCII digits padded with zeros, e.g. a 42-byte
                 // UTF-8 name gives "042". Names of 1000 bytes or more give four digits and break
                 // this fixed-width field.
-                byte[] B_nameLength = System.Text.Encoding.UTF8.GetBytes(((nameLength.Length.ToString()).PadLeft(3, '0')));
+                byte[] B_nameLength = System.Text.Encoding.UTF8.GetBytes(((nameBytes.Length.ToString()).PadLeft(3, '0')));
                 for (int i = 0; i < B_nameLength.Length; i++)
                 {
                     buffer.Add(B_nameLength[i]);
                 }
                 //添加图片名称
-                for (int i = 0; i < nameLength.Length; i++)
+                for (int i = 0; i < nameBytes.Length; i++)
                 {
-                    buffer.Add(nameLength[i]);
+                    buffer.Add(nameBytes[i]);
                 }
                 //读取图片 
                 string imagePath = TerminalInformation.PhotoPath + FilePathName;
