@@ -391,7 +391,7 @@ namespace DormeVo.Commons
         /// <param name="isFind">返回传入车牌在数据库内</param>
         public bool ChangeDoubleCameraModel(string CarCode,out bool isFind)
         {
-            bool b = false;
+            bool changed = false;
             isFind = false;
             tc_usercrdtm_in model = null;
             try
@@ -411,21 +411,21 @@ namespace DormeVo.Commons
                         {
                             isFind = true;
 
-                            b = true;
+                            changed = true;
                             model = models[0];
                             // CarCode and CarCode2 are exchanged, and the same swap is applied to
                             // the usercrdtm and inout tables, keyed by the old primary code and
                             // the entry time.
-                            var temp = model.CarCode;
-                            var temp2 = model.CarCode2;
-                            model.CarCode2 = temp;
-                            model.CarCode = temp2;
+                            var oldCarCode = model.CarCode;
+                            var oldCarCode2 = model.CarCode2;
+                            model.CarCode2 = oldCarCode;
+                            model.CarCode = oldCarCode2;
                             bllusercrdtm_in.Update(model);
 
                             //同时切换usercrdtm表
-                            bllusercrdtm.ChangeDoubleCarCodeByCarCode1(temp, model.Crdtm);
+                            bllusercrdtm.ChangeDoubleCarCodeByCarCode1(oldCarCode, model.Crdtm);
                             //同事切换inout表
-                            bllusercrdtm_inout.ChangeDoubleCarCode(temp, temp2, model.Crdtm);
+                            bllusercrdtm_inout.ChangeDoubleCarCode(oldCarCode, oldCarCode2, model.Crdtm);
                         }
 
                     }
@@ -441,7 +441,7 @@ namespace DormeVo.Commons
                 LogFile.WriteErrorLogMessage("双相机：是否传入车牌在数据库内进行了切换异常" + exs.ToString());
             }
 
-            return b;
+            return changed;
         }
 
         public bool IsMainCameraByIp(string ip)
@@ -670,7 +670,7 @@ namespace DormeVo.Commons
         /// </summary>
         public bool ChangeDoubleCameraModelByImage(string CarCode, out bool isFind)
         {
-            bool b = false;
+            bool matchedCarCode2 = false;
             isFind = false;
             try
             {
@@ -684,7 +684,7 @@ namespace DormeVo.Commons
                         if (models != null && models.Count > 0)
                         {
                             isFind = true;
-                            b = true;
+                            matchedCarCode2 = true;
                         }
                     }
                     else
@@ -697,7 +697,7 @@ namespace DormeVo.Commons
             {
             }
 
-            return b;
+            return matchedCarCode2;
         }
     }
 }
