@@ -112,7 +112,7 @@ namespace LF
         {
             bool r = false;
             if (nLoginID != 0)
-            { r = SetTrafficListEanble(OkorCencel); }
+            { r = SetTrafficListEnable(OkorCencel); }
             return r;
         }
 
@@ -121,7 +121,7 @@ namespace LF
         /// writes it back, so every other setting keeps the value the device reported. If the read
         /// fails, nothing is written. Each call waits up to 3000 ms.
         /// </summary>
-        private static bool SetTrafficListEanble(bool OkorCencel)
+        private static bool SetTrafficListEnable(bool OkorCencel)
         {
             object objCfgTraffic = new object();
             bool r = false;
@@ -226,9 +226,9 @@ namespace LF
                         Marshal.StructureToPtr(record[i], (IntPtr)(outNext.pRecordList.ToInt64() + i * record_size), true);
                     }
 
-                    uint dwRetNmu = 0;
-                    dwRetNmu = DAHUASDK.DHClient.DHFindNextRecord(ref inNext, ref outNext, 2000);
-                    if (dwRetNmu != 0)
+                    uint dwRetNum = 0;
+                    dwRetNum = DAHUASDK.DHClient.DHFindNextRecord(ref inNext, ref outNext, 2000);
+                    if (dwRetNum != 0)
                     {
                         for (int i = 0; i < nFileCount; i++)
                         {
