@@ -443,7 +443,7 @@ namespace DormeVo.Commons
         {
             // IDs are gathered in the order BJ, Dahua, RV140E from entries whose connect flag is
             // true; each key must parse as an int or int.Parse throws.
-            List<int> connnectList = new List<int>();
+            List<int> connectList = new List<int>();
           
             //已经连接的相机，将实时重新核对连接的相机
             if (NewIdentify_Camera.NEWIdCameraList != null)
@@ -452,7 +452,7 @@ namespace DormeVo.Commons
                 {
                     if (item.Value.connect)
                     {
-                        connnectList.Add(int.Parse(item.Key));
+                        connectList.Add(int.Parse(item.Key));
                         LogFile.WriteLogMessage("记录已连接的相机：Id为 " + item.Key );
                     }
                 }
@@ -463,7 +463,7 @@ namespace DormeVo.Commons
                 {
                     if (item.Value.connect)
                     {
-                        connnectList.Add(int.Parse(item.Key));
+                        connectList.Add(int.Parse(item.Key));
                         LogFile.WriteLogMessage("记录已连接的相机：Id为 " + item.Key );
                     }
                 }
@@ -474,13 +474,13 @@ namespace DormeVo.Commons
                 {
                     if (item.Value.connect)
                     {
-                        connnectList.Add(int.Parse(item.Key));
+                        connectList.Add(int.Parse(item.Key));
                         LogFile.WriteLogMessage("记录已连接的相机：Id为 " + item.Key );
                     }
                 }
             }
 
-            return connnectList;
+            return connectList;
         }
 
 
