@@ -115,11 +115,11 @@ namespace DormeVo.Commons.VideoRecognition
             if (sender is ISdkCaptureObject)
             {
                 ISdkCaptureObject data = (ISdkCaptureObject)sender;
-                VideoEvent temp = new VideoEvent();
-                temp.CameraID = data.ComeraUniqueCode;
-                temp.Time = data.Time;
-                temp.Type = (VideoEventType)data.VedioEvent;
-                OnCameraMessage(sender, temp);
+                VideoEvent videoEvent = new VideoEvent();
+                videoEvent.CameraID = data.ComeraUniqueCode;
+                videoEvent.Time = data.Time;
+                videoEvent.Type = (VideoEventType)data.VedioEvent;
+                OnCameraMessage(sender, videoEvent);
             }
         }
 
@@ -131,10 +131,10 @@ namespace DormeVo.Commons.VideoRecognition
         {
             if (UploadCarStop != null)
             {
-                var temp = new VideoEvent();
-                temp.Time = DateTime.Now;
-                temp.Type = VideoEventType.CONNECT;
-                UploadCarStop(packateKey, temp);
+                var videoEvent = new VideoEvent();
+                videoEvent.Time = DateTime.Now;
+                videoEvent.Type = VideoEventType.CONNECT;
+                UploadCarStop(packateKey, videoEvent);
             }
         }
     }
