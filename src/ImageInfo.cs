@@ -845,8 +845,8 @@ namespace DormeVo.Commons
         /// <summary>
         /// Bitmap图片顺时针旋转九十度
         /// </summary>
-        /// <param name="mybm"mybm>位图</param>
-        /// <param name="width"mybm位图宽度</param>
+        /// <param name="mybm">位图</param>
+        /// <param name="width">位图宽度</param>
         /// <param name="height">位图高度</param>
         /// <returns></returns>
         public static Bitmap RevPic(Bitmap mybm, int width, int height)
