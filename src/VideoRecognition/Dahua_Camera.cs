@@ -562,50 +562,50 @@ namespace DormeVo.Commons.VideoRecognition
                 // it stays 0.
                 if (EventIvs.EVENT_IVS_TRAFFICGATE == dwAlarmType)
                 {
-                    DEV_EVENT_TRAFFICGATE_INFO objtmp = (DEV_EVENT_TRAFFICGATE_INFO)Marshal.PtrToStructure(pAlarmInfo, typeof(DEV_EVENT_TRAFFICGATE_INFO));
-                    direction = objtmp.byDriveDirection;
-                    carNumber = Encoding.Default.GetString(objtmp.stuObject.szText).Replace("\0", "").Trim();
+                    DEV_EVENT_TRAFFICGATE_INFO eventInfo = (DEV_EVENT_TRAFFICGATE_INFO)Marshal.PtrToStructure(pAlarmInfo, typeof(DEV_EVENT_TRAFFICGATE_INFO));
+                    direction = eventInfo.byDriveDirection;
+                    carNumber = Encoding.Default.GetString(eventInfo.stuObject.szText).Replace("\0", "").Trim();
                     // The time parts are joined without zero padding, for example "9:7:2".
                     // DateTime.Parse accepts that form.
-                    strtime = objtmp.UTC.dwYear.ToString() + "-" + objtmp.UTC.dwMonth + "-" + objtmp.UTC.dwDay + " " + objtmp.UTC.dwHour
-                        + ":" + objtmp.UTC.dwMinute + ":" + objtmp.UTC.dwSecond;
+                    strtime = eventInfo.UTC.dwYear.ToString() + "-" + eventInfo.UTC.dwMonth + "-" + eventInfo.UTC.dwDay + " " + eventInfo.UTC.dwHour
+                        + ":" + eventInfo.UTC.dwMinute + ":" + eventInfo.UTC.dwSecond;
                     _processDeviceModel.EventType = 0; //无牌取线圈
                     //获取相似度
-                    Reliability = Math.Round(Convert.ToDecimal(objtmp.stuObject.nConfidence / 255.000), 4).ToString();
+                    Reliability = Math.Round(Convert.ToDecimal(eventInfo.stuObject.nConfidence / 255.000), 4).ToString();
                     //获取车牌颜色,单双层
-                    plateColor = GetPlateColor(objtmp.stuObject.rgbaMainColor);
+                    plateColor = GetPlateColor(eventInfo.stuObject.rgbaMainColor);
                 }
                 else if (EventIvs.EVENT_IVS_TRAFFICJUNCTION == dwAlarmType)
                 {
-                    DEV_EVENT_TRAFFICJUNCTION_INFO objtmp = (DEV_EVENT_TRAFFICJUNCTION_INFO)Marshal.PtrToStructure(pAlarmInfo, typeof(DEV_EVENT_TRAFFICJUNCTION_INFO));
+                    DEV_EVENT_TRAFFICJUNCTION_INFO eventInfo = (DEV_EVENT_TRAFFICJUNCTION_INFO)Marshal.PtrToStructure(pAlarmInfo, typeof(DEV_EVENT_TRAFFICJUNCTION_INFO));
 
-                    carNumber = Encoding.Default.GetString(objtmp.stTrafficCar.szPlateNumber).Replace("\0", "").Trim();
-                    strtime = objtmp.UTC.dwYear.ToString() + "-" + objtmp.UTC.dwMonth + "-" + objtmp.UTC.dwDay + " " + objtmp.UTC.dwHour
-                        + ":" + objtmp.UTC.dwMinute + ":" + objtmp.UTC.dwSecond;
+                    carNumber = Encoding.Default.GetString(eventInfo.stTrafficCar.szPlateNumber).Replace("\0", "").Trim();
+                    strtime = eventInfo.UTC.dwYear.ToString() + "-" + eventInfo.UTC.dwMonth + "-" + eventInfo.UTC.dwDay + " " + eventInfo.UTC.dwHour
+                        + ":" + eventInfo.UTC.dwMinute + ":" + eventInfo.UTC.dwSecond;
                     _processDeviceModel.EventType = 1;
                     //获取相似度
-                    Reliability = Math.Round(Convert.ToDecimal(objtmp.stuObject.nConfidence / 255.000), 4).ToString();
+                    Reliability = Math.Round(Convert.ToDecimal(eventInfo.stuObject.nConfidence / 255.000), 4).ToString();
                     //获取车牌颜色,单双层
-                    plateColor = GetPlateColor(objtmp.stuObject.rgbaMainColor);
+                    plateColor = GetPlateColor(eventInfo.stuObject.rgbaMainColor);
                 }
                 else if (EventIvs.EVENT_IVS_TRAFFIC_MANUALSNAP == dwAlarmType)
                 {
-                    DEV_EVENT_TRAFFIC_MANUALSNAP_INFO objtmp = (DEV_EVENT_TRAFFIC_MANUALSNAP_INFO)Marshal.PtrToStructure(pAlarmInfo, typeof(DEV_EVENT_TRAFFIC_MANUALSNAP_INFO));
-                    carNumber = Encoding.Default.GetString(objtmp.stTrafficCar.szPlateNumber).Replace("\0", "").Trim();
-                    strtime = objtmp.UTC.dwYear.ToString() + "-" + objtmp.UTC.dwMonth + "-" + objtmp.UTC.dwDay + " " + objtmp.UTC.dwHour
-                        + ":" + objtmp.UTC.dwMinute + ":" + objtmp.UTC.dwSecond;
+                    DEV_EVENT_TRAFFIC_MANUALSNAP_INFO eventInfo = (DEV_EVENT_TRAFFIC_MANUALSNAP_INFO)Marshal.PtrToStructure(pAlarmInfo, typeof(DEV_EVENT_TRAFFIC_MANUALSNAP_INFO));
+                    carNumber = Encoding.Default.GetString(eventInfo.stTrafficCar.szPlateNumber).Replace("\0", "").Trim();
+                    strtime = eventInfo.UTC.dwYear.ToString() + "-" + eventInfo.UTC.dwMonth + "-" + eventInfo.UTC.dwDay + " " + eventInfo.UTC.dwHour
+                        + ":" + eventInfo.UTC.dwMinute + ":" + eventInfo.UTC.dwSecond;
                     _processDeviceModel.EventType = 2;
                     // Only a manual-snap event can switch the result to hand-control opening.
                     // Every other event is reported as a recognition opening.
-                    EM_OPEN_STROBE_STATE tmp = (EM_OPEN_STROBE_STATE)objtmp.byOpenStrobeState;
-                    if (tmp == EM_OPEN_STROBE_STATE.MANUAL)
+                    EM_OPEN_STROBE_STATE strobeState = (EM_OPEN_STROBE_STATE)eventInfo.byOpenStrobeState;
+                    if (strobeState == EM_OPEN_STROBE_STATE.MANUAL)
                     {
                         openGateType = OpenGateType.HandControlOpenGate;
                     }
                     //获取相似度
-                    Reliability = Math.Round(Convert.ToDecimal(objtmp.stuObject.nConfidence / 255.000), 4).ToString();
+                    Reliability = Math.Round(Convert.ToDecimal(eventInfo.stuObject.nConfidence / 255.000), 4).ToString();
                     //获取车牌颜色,单双层
-                    plateColor = GetPlateColor(objtmp.stuObject.rgbaMainColor);
+                    plateColor = GetPlateColor(eventInfo.stuObject.rgbaMainColor);
                 }
                 try
                 {
