@@ -1115,7 +1115,7 @@ namespace DormeVo.Commons.VideoRecognition
                 {
                     if (dic_notconnectcamera != null && dic_notconnectcamera.Count > 0)
                     {
-                        List<string> camOutCons = new List<string>();
+                        List<string> connectedCameraIDList = new List<string>();
                         foreach (CameraItem item in dic_notconnectcamera.Values)
                         {
                             NET_DEVICEINFO deviceInfo = new NET_DEVICEINFO();
@@ -1126,7 +1126,7 @@ namespace DormeVo.Commons.VideoRecognition
                             // fail stay queued and are retried on the next poll.
                             if (loginID != 0)
                             {
-                                camOutCons.Add(item.carmeraId);//队列值无法被删除还在处理，这里先保存后再删除
+                                connectedCameraIDList.Add(item.carmeraId);//队列值无法被删除还在处理，这里先保存后再删除
                                 LogFile.WriteLogMessage("相机：" + item.ip + ",返回值：" + loginID + ",重连登录成功...");
 
                                 // This is the same lock that loopNoSubed takes, so resubscription
@@ -1170,11 +1170,11 @@ namespace DormeVo.Commons.VideoRecognition
                                 }
                             }
                         }
-                        LogFile.WriteLogMessage("重连登录成功相机数量：" + camOutCons.Count + ",未成功连接数量:" + (dic_notconnectcamera.Count - camOutCons.Count));
-                        for (var i = 0; i < camOutCons.Count; i++)
+                        LogFile.WriteLogMessage("重连登录成功相机数量：" + connectedCameraIDList.Count + ",未成功连接数量:" + (dic_notconnectcamera.Count - connectedCameraIDList.Count));
+                        for (var i = 0; i < connectedCameraIDList.Count; i++)
                         {
                             CameraItem value = null;
-                            dic_notconnectcamera.TryRemove(camOutCons[i], out value);
+                            dic_notconnectcamera.TryRemove(connectedCameraIDList[i], out value);
                         }
                     }
                 }
