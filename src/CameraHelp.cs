@@ -46,14 +46,14 @@ namespace DormeVo.Commons
            // value returns false without touching a camera.
            switch (model_viewcamera.CameraBrandType)
             {
-                case 1:
+                case (int)CameraTypeEnum.Dahua:
                     bool IsExistIdentifier = true;
                     // The initialisation flag is dropped here; callers that need it must call the
                     // two-argument overload directly.
                     return ConnectCamera(model_viewcamera, out IsExistIdentifier);                
-                case 2:
+                case (int)CameraTypeEnum.BJ:
                     return  NewConnectCamrea(model_viewcamera);
-               case 3:
+               case (int)CameraTypeEnum.RV140e:
                    return ConnectCameraE(model_viewcamera);
                 default:
                     return false;
@@ -443,7 +443,7 @@ namespace DormeVo.Commons
         {
             // IDs are gathered in the order BJ, Dahua, RV140E from entries whose connect flag is
             // true; each key must parse as an int or int.Parse throws.
-            List<int> connnectList = new List<int>();
+            List<int> connectList = new List<int>();
           
             //已经连接的相机，将实时重新核对连接的相机
             if (NewIdentify_Camera.NEWIdCameraList != null)
@@ -452,8 +452,8 @@ namespace DormeVo.Commons
                 {
                     if (item.Value.connect)
                     {
-                        connnectList.Add(int.Parse(item.Key.ToString()));
-                        LogFile.WriteLogMessage("记录已连接的相机：Id为 " + item.Key.ToString() );
+                        connectList.Add(int.Parse(item.Key));
+                        LogFile.WriteLogMessage("记录已连接的相机：Id为 " + item.Key );
                     }
                 }
             }
@@ -463,8 +463,8 @@ namespace DormeVo.Commons
                 {
                     if (item.Value.connect)
                     {
-                        connnectList.Add(int.Parse(item.Key.ToString()));
-                        LogFile.WriteLogMessage("记录已连接的相机：Id为 " + item.Key.ToString() );
+                        connectList.Add(int.Parse(item.Key));
+                        LogFile.WriteLogMessage("记录已连接的相机：Id为 " + item.Key );
                     }
                 }
             }
@@ -474,13 +474,13 @@ namespace DormeVo.Commons
                 {
                     if (item.Value.connect)
                     {
-                        connnectList.Add(int.Parse(item.Key.ToString()));
-                        LogFile.WriteLogMessage("记录已连接的相机：Id为 " + item.Key.ToString() );
+                        connectList.Add(int.Parse(item.Key));
+                        LogFile.WriteLogMessage("记录已连接的相机：Id为 " + item.Key );
                     }
                 }
             }
 
-            return connnectList;
+            return connectList;
         }
 
 
@@ -503,10 +503,10 @@ namespace DormeVo.Commons
                     {
                         // A camera whose ID is absent from the list is disconnected; keys are
                         // parsed as int the same way as in GetConnectedCameraList.
-                        if (!HasConnectList.Contains(int.Parse(item.Key.ToString())))
+                        if (!HasConnectList.Contains(int.Parse(item.Key)))
                         {
-                            LogFile.WriteLogMessage("相机Id：" + item.Key.ToString() + " 之前没有连接，现在断开连接！");
-                            camera_new.Disconnect(item.Key.ToString());
+                            LogFile.WriteLogMessage("相机Id：" + item.Key + " 之前没有连接，现在断开连接！");
+                            camera_new.Disconnect(item.Key);
                         }
 
                     }
@@ -516,10 +516,10 @@ namespace DormeVo.Commons
                     Dahua_Camera camera_dah = new Dahua_Camera();
                     foreach (KeyValuePair<string, CameraItem> item in Dahua_Camera.DaHuaCameraList)
                     {
-                        if (!HasConnectList.Contains(int.Parse(item.Key.ToString())))
+                        if (!HasConnectList.Contains(int.Parse(item.Key)))
                         {
-                            LogFile.WriteLogMessage("相机Id：" + item.Key.ToString() + " 之前没有连接，现在断开连接！");
-                            camera_dah.Disconnect(item.Key.ToString());
+                            LogFile.WriteLogMessage("相机Id：" + item.Key + " 之前没有连接，现在断开连接！");
+                            camera_dah.Disconnect(item.Key);
                         }
 
                     }
@@ -529,10 +529,10 @@ namespace DormeVo.Commons
                     CameraE camera_RV140E = new CameraE();
                     foreach (KeyValuePair<string, CameraItem> item in CameraE.CameraList)
                     {
-                        if (!HasConnectList.Contains(int.Parse(item.Key.ToString())))
+                        if (!HasConnectList.Contains(int.Parse(item.Key)))
                         {
-                            LogFile.WriteLogMessage("相机Id：" + item.Key.ToString() + " 之前没有连接，现在断开连接！");
-                            camera_RV140E.Disconnect(item.Key.ToString());
+                            LogFile.WriteLogMessage("相机Id：" + item.Key + " 之前没有连接，现在断开连接！");
+                            camera_RV140E.Disconnect(item.Key);
                         }
                     }
                 }

@@ -75,7 +75,7 @@ namespace DormeVo.Commons.VideoRecognition
             Dahua_SDK.DHSetEncoding(Dahua_SDK.LANGUAGE_ENCODING.gb2312);
             Thread threadPollIsSubed = new Thread(WhileRealLoadPicture);                //启动线程定时轮训
             threadPollIsSubed.IsBackground = true;
-            threadPollIsSubed.Start((int)5);
+            threadPollIsSubed.Start(5);
         }
         /// <summary>
         /// 识别相机初始化
@@ -187,7 +187,7 @@ namespace DormeVo.Commons.VideoRecognition
                 // never holds two sessions.
                 if (DaHuaCameraList[CameraID].connect)
                 {
-                    bool b = Dahua_SDK.CLIENT_Logout(DaHuaCameraList[CameraID].loginid);  //断开连接重新连接
+                    Dahua_SDK.CLIENT_Logout(DaHuaCameraList[CameraID].loginid);  //断开连接重新连接
                 }
                 NET_DEVICEINFO deviceInfo = new NET_DEVICEINFO();
                 int nError = 0;
@@ -263,7 +263,7 @@ namespace DormeVo.Commons.VideoRecognition
                 }
                 if (DaHuaCameraList[CameraID].connect)
                 {
-                    bool b = Dahua_SDK.CLIENT_Logout(DaHuaCameraList[CameraID].loginid);  //断开连接重新连接
+                    Dahua_SDK.CLIENT_Logout(DaHuaCameraList[CameraID].loginid);  //断开连接重新连接
                 }
                 NET_DEVICEINFO deviceInfo = new NET_DEVICEINFO();
                 int nError = 0;
@@ -363,8 +363,8 @@ namespace DormeVo.Commons.VideoRecognition
                 if (DaHuaCameraList != null && DaHuaCameraList.Count > 0)
                 {
                     //大华预览需要断开预览连接
-                    bool session = Dahua_SDK.CLIENT_StopRealPlay(DaHuaCameraList[CameraID].previewHandle);
-                    bool bret = Dahua_SDK.CLIENT_StopLoadPic(DaHuaCameraList[CameraID].lRet);
+                    Dahua_SDK.CLIENT_StopRealPlay(DaHuaCameraList[CameraID].previewHandle);
+                    Dahua_SDK.CLIENT_StopLoadPic(DaHuaCameraList[CameraID].lRet);
                     bolResult = Dahua_SDK.CLIENT_Logout(DaHuaCameraList[CameraID].loginid);  //断开连接
                     DaHuaCameraList[CameraID].connect = false;
                     DaHuaCameraList[CameraID].preview = false;
@@ -399,7 +399,7 @@ namespace DormeVo.Commons.VideoRecognition
                         CameraItem item = DaHuaCameraList[keys[i]];
                         if (item.connect)
                         {
-                            bool b = Dahua_SDK.CLIENT_Logout(item.loginid);
+                            Dahua_SDK.CLIENT_Logout(item.loginid);
                             DaHuaCameraList[item.carmeraId].connect = false;
                             DaHuaCameraList[item.carmeraId].preview = false;
                         }
@@ -421,7 +421,7 @@ namespace DormeVo.Commons.VideoRecognition
                 {
                     foreach (CameraItem item in DaHuaCameraList.Values)
                     {
-                        bool b = Dahua_SDK.CLIENT_Logout(item.loginid);    //断开连接
+                        Dahua_SDK.CLIENT_Logout(item.loginid);    //断开连接
                     }
                     // Cleanup is called once, after every camera has logged out. Afterwards the
                     // list is set to null, so later calls rebuild it from scratch.
@@ -468,7 +468,7 @@ namespace DormeVo.Commons.VideoRecognition
                     }
                     string fullimgpath = fullpath + "\\" + imgname;
                     //抓拍图像保存到文件
-                    bool b = Dahua_SDK.CLIENT_CapturePicture(DaHuaCameraList[CameraID.ToString()].previewHandle, fullimgpath);
+                    bool b = Dahua_SDK.CLIENT_CapturePicture(DaHuaCameraList[CameraID].previewHandle, fullimgpath);
                     if (b)
                     {
                         Image img = Image.FromFile(fullimgpath);
@@ -502,8 +502,8 @@ namespace DormeVo.Commons.VideoRecognition
                 // The flag is stored on the camera entry and the snapshot command is sent. No
                 // image path is returned; the outcome comes back later through the analyzer
                 // callback.
-                DaHuaCameraList[CameraID.ToString()].IsOpenGate = IsOpenGate;//开闸标识
-                DHControlDevice(DaHuaCameraList[CameraID.ToString()].loginid);
+                DaHuaCameraList[CameraID].IsOpenGate = IsOpenGate;//开闸标识
+                DHControlDevice(DaHuaCameraList[CameraID].loginid);
             }
             catch (Exception ex)
             {
@@ -547,7 +547,7 @@ namespace DormeVo.Commons.VideoRecognition
         {
             try
             {
-                string carbrand = "蓝色";
+                string plateColor = "蓝色";
                 string CarColor = "";
                 string CarBrand = "";
                 int CarType = 0;
@@ -560,52 +560,52 @@ namespace DormeVo.Commons.VideoRecognition
                 ProcessDeviceModel _processDeviceModel = new ProcessDeviceModel();
                 // Drive direction is read only for traffic-gate events. For the other event types
                 // it stays 0.
-                if ((uint)EventIvs.EVENT_IVS_TRAFFICGATE == dwAlarmType)
+                if (EventIvs.EVENT_IVS_TRAFFICGATE == dwAlarmType)
                 {
-                    DEV_EVENT_TRAFFICGATE_INFO objtmp = (DEV_EVENT_TRAFFICGATE_INFO)Marshal.PtrToStructure(pAlarmInfo, typeof(DEV_EVENT_TRAFFICGATE_INFO));
-                    direction = objtmp.byDriveDirection;
-                    carNumber = Encoding.Default.GetString(objtmp.stuObject.szText).Replace("\0", "").Trim();
+                    DEV_EVENT_TRAFFICGATE_INFO eventInfo = (DEV_EVENT_TRAFFICGATE_INFO)Marshal.PtrToStructure(pAlarmInfo, typeof(DEV_EVENT_TRAFFICGATE_INFO));
+                    direction = eventInfo.byDriveDirection;
+                    carNumber = Encoding.Default.GetString(eventInfo.stuObject.szText).Replace("\0", "").Trim();
                     // The time parts are joined without zero padding, for example "9:7:2".
                     // DateTime.Parse accepts that form.
-                    strtime = objtmp.UTC.dwYear.ToString() + "-" + objtmp.UTC.dwMonth + "-" + objtmp.UTC.dwDay + " " + objtmp.UTC.dwHour
-                        + ":" + objtmp.UTC.dwMinute + ":" + objtmp.UTC.dwSecond;
+                    strtime = eventInfo.UTC.dwYear.ToString() + "-" + eventInfo.UTC.dwMonth + "-" + eventInfo.UTC.dwDay + " " + eventInfo.UTC.dwHour
+                        + ":" + eventInfo.UTC.dwMinute + ":" + eventInfo.UTC.dwSecond;
                     _processDeviceModel.EventType = 0; //无牌取线圈
                     //获取相似度
-                    Reliability = Math.Round(Convert.ToDecimal(objtmp.stuObject.nConfidence / 255.000), 4).ToString();
+                    Reliability = Math.Round(Convert.ToDecimal(eventInfo.stuObject.nConfidence / 255.000), 4).ToString();
                     //获取车牌颜色,单双层
-                    carbrand = GetPlateColor(objtmp.stuObject.rgbaMainColor);
+                    plateColor = GetPlateColor(eventInfo.stuObject.rgbaMainColor);
                 }
-                else if ((uint)EventIvs.EVENT_IVS_TRAFFICJUNCTION == dwAlarmType)
+                else if (EventIvs.EVENT_IVS_TRAFFICJUNCTION == dwAlarmType)
                 {
-                    DEV_EVENT_TRAFFICJUNCTION_INFO objtmp = (DEV_EVENT_TRAFFICJUNCTION_INFO)Marshal.PtrToStructure(pAlarmInfo, typeof(DEV_EVENT_TRAFFICJUNCTION_INFO));
+                    DEV_EVENT_TRAFFICJUNCTION_INFO eventInfo = (DEV_EVENT_TRAFFICJUNCTION_INFO)Marshal.PtrToStructure(pAlarmInfo, typeof(DEV_EVENT_TRAFFICJUNCTION_INFO));
 
-                    carNumber = Encoding.Default.GetString(objtmp.stTrafficCar.szPlateNumber).Replace("\0", "").Trim();
-                    strtime = objtmp.UTC.dwYear.ToString() + "-" + objtmp.UTC.dwMonth + "-" + objtmp.UTC.dwDay + " " + objtmp.UTC.dwHour
-                        + ":" + objtmp.UTC.dwMinute + ":" + objtmp.UTC.dwSecond;
+                    carNumber = Encoding.Default.GetString(eventInfo.stTrafficCar.szPlateNumber).Replace("\0", "").Trim();
+                    strtime = eventInfo.UTC.dwYear.ToString() + "-" + eventInfo.UTC.dwMonth + "-" + eventInfo.UTC.dwDay + " " + eventInfo.UTC.dwHour
+                        + ":" + eventInfo.UTC.dwMinute + ":" + eventInfo.UTC.dwSecond;
                     _processDeviceModel.EventType = 1;
                     //获取相似度
-                    Reliability = Math.Round(Convert.ToDecimal(objtmp.stuObject.nConfidence / 255.000), 4).ToString();
+                    Reliability = Math.Round(Convert.ToDecimal(eventInfo.stuObject.nConfidence / 255.000), 4).ToString();
                     //获取车牌颜色,单双层
-                    carbrand = GetPlateColor(objtmp.stuObject.rgbaMainColor);
+                    plateColor = GetPlateColor(eventInfo.stuObject.rgbaMainColor);
                 }
-                else if ((uint)EventIvs.EVENT_IVS_TRAFFIC_MANUALSNAP == dwAlarmType)
+                else if (EventIvs.EVENT_IVS_TRAFFIC_MANUALSNAP == dwAlarmType)
                 {
-                    DEV_EVENT_TRAFFIC_MANUALSNAP_INFO objtmp = (DEV_EVENT_TRAFFIC_MANUALSNAP_INFO)Marshal.PtrToStructure(pAlarmInfo, typeof(DEV_EVENT_TRAFFIC_MANUALSNAP_INFO));
-                    carNumber = Encoding.Default.GetString(objtmp.stTrafficCar.szPlateNumber).Replace("\0", "").Trim();
-                    strtime = objtmp.UTC.dwYear.ToString() + "-" + objtmp.UTC.dwMonth + "-" + objtmp.UTC.dwDay + " " + objtmp.UTC.dwHour
-                        + ":" + objtmp.UTC.dwMinute + ":" + objtmp.UTC.dwSecond;
+                    DEV_EVENT_TRAFFIC_MANUALSNAP_INFO eventInfo = (DEV_EVENT_TRAFFIC_MANUALSNAP_INFO)Marshal.PtrToStructure(pAlarmInfo, typeof(DEV_EVENT_TRAFFIC_MANUALSNAP_INFO));
+                    carNumber = Encoding.Default.GetString(eventInfo.stTrafficCar.szPlateNumber).Replace("\0", "").Trim();
+                    strtime = eventInfo.UTC.dwYear.ToString() + "-" + eventInfo.UTC.dwMonth + "-" + eventInfo.UTC.dwDay + " " + eventInfo.UTC.dwHour
+                        + ":" + eventInfo.UTC.dwMinute + ":" + eventInfo.UTC.dwSecond;
                     _processDeviceModel.EventType = 2;
                     // Only a manual-snap event can switch the result to hand-control opening.
                     // Every other event is reported as a recognition opening.
-                    EM_OPEN_STROBE_STATE tmp = (EM_OPEN_STROBE_STATE)objtmp.byOpenStrobeState;
-                    if (tmp == EM_OPEN_STROBE_STATE.MANUAL)
+                    EM_OPEN_STROBE_STATE strobeState = (EM_OPEN_STROBE_STATE)eventInfo.byOpenStrobeState;
+                    if (strobeState == EM_OPEN_STROBE_STATE.MANUAL)
                     {
                         openGateType = OpenGateType.HandControlOpenGate;
                     }
                     //获取相似度
-                    Reliability = Math.Round(Convert.ToDecimal(objtmp.stuObject.nConfidence / 255.000), 4).ToString();
+                    Reliability = Math.Round(Convert.ToDecimal(eventInfo.stuObject.nConfidence / 255.000), 4).ToString();
                     //获取车牌颜色,单双层
-                    carbrand = GetPlateColor(objtmp.stuObject.rgbaMainColor);
+                    plateColor = GetPlateColor(eventInfo.stuObject.rgbaMainColor);
                 }
                 try
                 {
@@ -631,7 +631,7 @@ namespace DormeVo.Commons.VideoRecognition
                 // character has been removed.
                 if (carNumber.Length > 5 || carNumber == "无车牌")
                 {
-                    carbrand = "蓝色";
+                    plateColor = "蓝色";
                 }
                 //获取大华通过标准图像接口传输过来的图片流，可以对图像进行优化操作
                 byte[] buffer = null;
@@ -689,7 +689,7 @@ namespace DormeVo.Commons.VideoRecognition
                                 camRecod.CameraBrand = 'D';
                                 camRecod.Reliability = Reliability;
                                 camRecod.openGateType = openGateType;
-                                camRecod.Plate_Color = carbrand;
+                                camRecod.Plate_Color = plateColor;
                                 camRecod.CarColor = CarColor;
                                 camRecod.CarBrand = CarBrand;
                                 camRecod.CarType = CarType;
@@ -744,39 +744,39 @@ namespace DormeVo.Commons.VideoRecognition
         public static string GetPlateColor(uint color)
         {
             // An unknown plate colour code falls back to blue.
-            string carbrand = "蓝色";
+            string plateColor = "蓝色";
             try
             {
                 if (PlateColorEum.Red == color)
                 {
-                    carbrand = "红色";
+                    plateColor = "红色";
                 }
                 else if (PlateColorEum.Green == color)
                 {
-                    carbrand = "绿色";
+                    plateColor = "绿色";
                 }
                 else if (PlateColorEum.Blue == color)
                 {
-                    carbrand = "蓝色";
+                    plateColor = "蓝色";
                 }
                 else if (PlateColorEum.White == color)
                 {
-                    carbrand = "白色";
+                    plateColor = "白色";
                 }
                 else if (PlateColorEum.Black == color)
                 {
-                    carbrand = "黑色";
+                    plateColor = "黑色";
                 }
                 else if (PlateColorEum.Yellow == color)
                 {
-                    carbrand = "黄色";
+                    plateColor = "黄色";
                 }
             }
             catch (Exception ex)
             {
                 LogFile.WriteErrorLogMessage("大华相机获得车牌颜色失败！" + ex.ToString());
             }
-            return carbrand;
+            return plateColor;
         }
 
         /// <summary>
@@ -897,16 +897,16 @@ namespace DormeVo.Commons.VideoRecognition
             bool bolResult = false;
             if (DaHuaCameraList != null && DaHuaCameraList.Count > 0)
             {
-                List<string> list_results = new List<string>();
-                foreach (string results in DaHuaCameraList.Keys)
+                List<string> keys = new List<string>();
+                foreach (string key in DaHuaCameraList.Keys)
                 {
-                    list_results.Add(results);
+                    keys.Add(key);
                 }
-                for (int i = 0; i < list_results.Count; i++)
+                for (int i = 0; i < keys.Count; i++)
                 {
-                    if (!DaHuaCameraList.ContainsKey(list_results[i]))
+                    if (!DaHuaCameraList.ContainsKey(keys[i]))
                         continue;
-                    CameraItem item = DaHuaCameraList[list_results[i]];
+                    CameraItem item = DaHuaCameraList[keys[i]];
                     if (item.carmeraId == CameraID)
                     {
                         bolResult = item.connect;
@@ -1015,7 +1015,6 @@ namespace DormeVo.Commons.VideoRecognition
                 p = Marshal.AllocHGlobal(Marshal.SizeOf(alarmControl));
                 Marshal.StructureToPtr(alarmControl, p, true);
                 int cbOutBuffer = Marshal.SizeOf(alarmControl);
-                ALARM_CONTROL[] ary_state = new ALARM_CONTROL[4];
                 bret = Dahua_SDK.CLIENT_IOControl(item.loginid, IOTYPE.DH_ALARMOUTPUT, p, cbOutBuffer);
                 alarmControl = new ALARM_CONTROL();
                 alarmControl.index = 1;
@@ -1046,8 +1045,8 @@ namespace DormeVo.Commons.VideoRecognition
                 bool _query_states = Dahua_SDK.CLIENT_QueryIOControlState(item.loginid, IOTYPE.DH_ALARMOUTPUT, point, length, out res, 1000);
                 for (int i = 0; _query_states && i < 4; i++)
                 {
-                    IntPtr newPiont = (IntPtr)(point.ToInt64() + (i * sizeof(int)));
-                    ary_state[i] = (ALARM_CONTROL)Marshal.PtrToStructure(newPiont, typeof(ALARM_CONTROL));
+                    IntPtr newPoint = (IntPtr)(point.ToInt64() + (i * sizeof(int)));
+                    ary_state[i] = (ALARM_CONTROL)Marshal.PtrToStructure(newPoint, typeof(ALARM_CONTROL));
                 }
                 Marshal.FreeHGlobal(point);
             }
@@ -1116,7 +1115,7 @@ namespace DormeVo.Commons.VideoRecognition
                 {
                     if (dic_notconnectcamera != null && dic_notconnectcamera.Count > 0)
                     {
-                        List<string> camOutCons = new List<string>();
+                        List<string> connectedCameraIDList = new List<string>();
                         foreach (CameraItem item in dic_notconnectcamera.Values)
                         {
                             NET_DEVICEINFO deviceInfo = new NET_DEVICEINFO();
@@ -1127,7 +1126,7 @@ namespace DormeVo.Commons.VideoRecognition
                             // fail stay queued and are retried on the next poll.
                             if (loginID != 0)
                             {
-                                camOutCons.Add(item.carmeraId);//队列值无法被删除还在处理，这里先保存后再删除
+                                connectedCameraIDList.Add(item.carmeraId);//队列值无法被删除还在处理，这里先保存后再删除
                                 LogFile.WriteLogMessage("相机：" + item.ip + ",返回值：" + loginID + ",重连登录成功...");
 
                                 // This is the same lock that loopNoSubed takes, so resubscription
@@ -1171,11 +1170,11 @@ namespace DormeVo.Commons.VideoRecognition
                                 }
                             }
                         }
-                        LogFile.WriteLogMessage("重连登录成功相机数量：" + camOutCons.Count + ",未成功连接数量:" + (dic_notconnectcamera.Count - camOutCons.Count));
-                        for (var i = 0; i < camOutCons.Count; i++)
+                        LogFile.WriteLogMessage("重连登录成功相机数量：" + connectedCameraIDList.Count + ",未成功连接数量:" + (dic_notconnectcamera.Count - connectedCameraIDList.Count));
+                        for (var i = 0; i < connectedCameraIDList.Count; i++)
                         {
                             CameraItem value = null;
-                            dic_notconnectcamera.TryRemove(camOutCons[i], out value);
+                            dic_notconnectcamera.TryRemove(connectedCameraIDList[i], out value);
                         }
                     }
                 }
